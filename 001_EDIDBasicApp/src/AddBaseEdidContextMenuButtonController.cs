@@ -1,0 +1,99 @@
+using BRIVIRIO.EDID.Application;
+using BRIVIRIO.EDID.Infrastracture;
+using BRIVIRIO.MonitorEdid;
+using System.Text.RegularExpressions;
+
+namespace EDIDBasicApp
+{
+    /// <summary>
+    /// Handles the menu actions that add base EDIDs; each path ends by writing the EDID out as an
+    /// XML file with a default name and an empty second field.
+    /// </summary>
+    internal class AddBaseEdidContextMenuButtonController
+    {
+        private StoreDispatcherPair<DestinationGroup> DestinationsStoreDispatcherPair { get; set; }
+        private DestinationGroupService DestinationGroupService { get; set; }
+        private EdidFileWorkspace EdidFileWorkspace { get; set; }
+        private ImportFileAction ImportFileAction { get; } = new ImportFileAction();
+        private WriteFileAction2 WriteFileAction { get; } = new WriteFileAction2();
+
+        public AddBaseEdidContextMenuButtonController(StoreDispatcherPair<DestinationGroup> destinationsStoreDispatcherPair, DestinationGroupService destinationGroupService, EdidFileWorkspace edidFileWorkspace)
+        {
+            DestinationsStoreDispatcherPair = destinationsStoreDispatcherPair;
+            DestinationGroupService = destinationGroupService;
+            EdidFileWorkspace = edidFileWorkspace;
+        }
+
+        public void CreateNewEdid()
+        {
+            // Invoked after the editor form closes, with the bytes that were edited.
+            void onClosed(byte[] edid)
+            {
+                var newEdidFileStructDto = new BaseEdidInfo("New EDID", "");
+                WriteFileAction.WriteToXmlFile(edid, newEdidFileStructDto);
+            }
+
+            SimpleEdidForm.Show(onClosed);
+        }
+
+        public void AddFromMonitorEdidAll(IEnumerable<MonitorEdidInfo> monitorEdidGroup)
+        {
+            foreach (var monitorEdid in monitorEdidGroup)
+            {
+                AddFromMonitorEdid(monitorEdid);
+            }
+        }
+
+        public void AddFromMonitorEdid(MonitorEdidInfo monitorEdid)
+        {
+            // Keeps the first run of characters in the range 0x20 to 0xFF, cutting off control
+            // characters such as a trailing newline; a name that starts with one yields only the
+            // text before it, or an empty string.
+            var monitorName = Regex.Match(monitorEdid.MonitorName, @"[\x20-\xFF]+").Value;
+            var newEdidFileStructDto = new BaseEdidInfo(monitorName, "");
+            WriteFileAction.WriteToXmlFile(monitorEdid.Edid, newEdidFileStructDto);
+        }
+
+        public void AddFromDevice()
+        {
+            bool onChecked(byte[] edid)
+            {
+                var newEdidFileStructDto = new BaseEdidInfo("Device EDID", "");
+                WriteFileAction.WriteToXmlFile(edid, newEdidFileStructDto);
+                // Returning true accepts the read EDID in the dialog.
+                return true;
+            }
+
+            ReadToUnitForm.ShowDialog(DestinationsStoreDispatcherPair, DestinationGroupService, onChecked);
+        }
+
+        /// <summary>
+        /// EDIDファイルをインポートする
+        /// </summary>
+        public void ImportFile()
+        {
+            ImportFileAction.Import();
+        }
+
+        public void ImportBaseEdidListFromZipFile()
+        {
+            var dialog = new System.Windows.Forms.OpenFileDialog();
+            dialog.InitialDirectory = Properties.Settings.Default.ShareZipFileDirectory;
+
+            if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                return;
+            }
+
+            var zipFilePath = dialog.FileName;
+            // ExtractToDirectory throws if any entry already exists in the workspace, so a
+            // re-import of the same archive fails partway through.
+            System.IO.Compression.ZipFile.ExtractToDirectory(zipFilePath, $"{EdidFileWorkspace.WorkspaceDirectory}");
+
+            // The folder is remembered only after a successful extraction, so a failed import
+            // leaves the previous start folder in place.
+            Properties.Settings.Default.ShareZipFileDirectory = Path.GetDirectoryName(zipFilePath);
+            Properties.Settings.Default.Save();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using BRIVIRIO.IDKEDID;
+using ValnoLio.Generic;
+
+namespace EDIDBasicApp;
+
+internal class EdidParameterMatcher
+{
+    private Store<byte[]> EDIDStore { get; set; }
+
+    private EDIDParameterDtoExtracter Extracter { get; set; } = new();
+
+    public EdidParameterMatcher(Store<byte[]> eDIDStore)
+    {
+        EDIDStore = eDIDStore;
+    }
+
+    /// <summary>
+    /// EDIDから値を取り出しその値をトリガーに画面のパラメータを更新する。
+    /// </summary>
+    public void MatchFromEdid()
+    {
+        var edid = EDIDStore.GetValue();
+        Extracter.Extract(edid);
+    }
+}

@@ -1,0 +1,59 @@
+using BRIVIRIO.EDID.Application;
+using BRIVIRIO.EDID.Infrastracture;
+using BRIVIRIO.EDIDUnsafe;
+using BRIVIRIO.IO;
+using System.IO;
+using System.Windows.Forms;
+using EDIDBasicApp.Properties;
+
+namespace EDIDBasicApp;
+
+internal class ImportFileAction
+{
+    private EDIDFileReader Reader { get; } = new();
+
+    private WriteFileAction2 WriteFileAction { get; } = new();
+
+    public ImportFileAction()
+    {
+    }
+
+    public void Import()
+    {
+        var d = new OpenFileDialog
+        {
+            FilterIndex = 2,
+            RestoreDirectory = true,
+            InitialDirectory = Properties.Settings.Default.ImportFileDirectory
+        };
+
+        try
+        {
+            // The chosen folder is saved before the name check, so a rejected file name still
+            // moves the next dialog's starting folder.
+            if (d.ShowDialog() != DialogResult.OK) return;
+
+            Properties.Settings.Default.ImportFileDirectory = Path.GetDirectoryName(d.FileName)!;
+            Properties.Settings.Default.Save();
+
+            if (!FileHelper.IsValidFileName(d.FileName))
+            {
+                EDIDBasicAppMessageBox.ShowFileNameErrorMessage();
+                return;
+            }
+
+            // Only ByteConvertException is caught here; other read or write failures reach the
+            // application-wide handlers set up in Program.
+            var edid = Reader.Read(d.FileName);
+            // The bank entry is named after the imported file without its extension; the second
+            // field is always empty on import.
+            var info = new BaseEdidInfo(Path.GetFileNameWithoutExtension(d.FileName), string.Empty);
+
+            WriteFileAction.WriteToXmlFile(edid, info);
+        }
+        catch (ByteConvertException ex)
+        {
+            EDIDBasicAppMessageBox.ShowEdidByteErrorMessage(ex);
+        }
+    }
+}

@@ -1,0 +1,177 @@
+using BRIVIRIO.IO;
+
+namespace BRIVIRIO.EDID.Infrastracture
+{
+    /// <summary>
+    /// ϑYN
+    /// </summary>
+    public class DestinationGroupQuery
+    {
+        /// <summary>
+        /// Nݒ̃^Cvg߂܂
+        /// </summary>
+        /// <remarks>
+        /// QƌNĂݒ̗p
+        /// </remarks>
+        public DestinationGroupQueryType Type { get; set; }
+
+        /// <summary>
+        /// fNgYͯLAXĪ
+        /// </summary>
+        private DestinationLANSearcherParallel ParallelSearcher { get; init; }
+
+        /// <summary>
+        /// fNgYͲ𕪊Xʬ̕񋓌X
+        /// </summary>
+        private DestinationLANSearcher LinearSearcher { get; init; }
+
+        /// <summary>
+        /// ݒ̃^CvƑAClAgCX^X߂܂
+        /// </summary>
+        private IDestinationLANSearcher DestinationLANSearcher
+        {
+            get
+            {
+                // Parallel is chosen only for that exact value; every other type, including unset,
+                // falls back to the linear searcher.
+                switch (Type)
+                {
+                    case DestinationGroupQueryType.Parallel:
+                        return ParallelSearcher;
+                    default:
+                        return LinearSearcher;
+                }
+            }
+        }
+
+        /// <summary>
+        /// ڑClAg
+        /// </summary>
+        private BRIVIRIOClient Client { get; set; }
+
+        /// <summary>
+        /// ݒ
+        /// </summary>
+        public DestinationSearchSettings Settings { get; set; }
+
+
+        /// <summary>
+        /// RXgN^
+        /// </summary>
+        /// <param name="socketPool">\PbgvZߑgݍ킹ێbZ</param>
+        /// <param name="client">YpClAg</param>
+        /// <param name="settings">ݒ</param>
+        public DestinationGroupQuery(SocketPool socketPool, BRIVIRIOClient client, DestinationSearchSettings settings)
+        {
+            // Both searchers share one socket pool, so sockets opened by either are visible to the
+            // other.
+            ParallelSearcher = new DestinationLANSearcherParallel(socketPool);
+            LinearSearcher = new DestinationLANSearcher(socketPool);
+            Client = client;
+            Settings = settings;
+        }
+
+        /// <summary>
+        /// ݒvZ
+        /// </summary>
+        /// <param name="progressToken">񓯊TŒʒmTi̍Cxg</param>
+        /// <returns>vZʃOJvXg</returns>
+        /// <exception cref="NotImplementedException"></exception>
+        public async Task<DestinationGroup> GetDestinationsAsync(SearchDestinationsProgressToken progressToken = null)
+        {
+            // Only RS and LAN are handled; any other connection type throws rather than returning
+            // an empty group.
+            switch (Settings.ConnectionType)
+            {
+                case ConnectionType.RS:
+                    var s = Settings.RSConnectionSettings;
+                    return await GetRS232CDestinationsAsync(s, progressToken);
+                case ConnectionType.LAN:
+                    var setting = Settings.LANSearchSettings;
+                    return await GetLANDestinationsAsync(setting.LANPort, setting.StartIpAddress, setting.LastIpAddress, progressToken);
+                default:
+                    throw new NotImplementedException();
+            }
+        }
+
+        /// <summary>
+        /// ݒw肵đ܂
+        /// </summary>
+        /// <param name="settings">VݒlZbg</param>
+        public void ConfigureSettings(DestinationSearchSettings settings)
+        {
+            Settings = settings;
+        }
+
+        /// <summary>
+        /// x؂ւ
+        /// </summary>
+        /// <param name="type">Vx</param>
+        public void ChangeType(DestinationGroupQueryType type)
+        {
+            Type = type;
+        }
+
+        /// <summary>
+        /// LAŐݒpXɂݒ̌v郁\bh
+        /// </summary>
+        /// <param name="port">LANپ̃|[gԍ</param>
+        /// <param name="startIpAddress">͈͌JnA</param>
+        /// <param name="lastIpAddress">͈͏I[A</param>
+        /// <param name="progressToken">񓯊TŒʒmTi̍Cxg</param>
+        /// <returns>ݒ±̕񋓌X</returns>
+        private async Task<DestinationGroup> GetLANDestinationsAsync(int port, string startIpAddress, string lastIpAddress, SearchDestinationsProgressToken? progressToken = null)
+        {
+            // EthernetΉórPbgŞKvȂ̂RSConnectionSettingsݒsK
+            var productInfomations = await DestinationLANSearcher.Search(port, startIpAddress, lastIpAddress, progressToken);
+            // LAN destinations still carry a fixed serial setting (port 1, 9600 baud, 8 data bits,
+            // no parity, one stop bit) because ConnectionSettings needs both parts.
+            var commonRSsettings = new RSConnectionSettings(1, new SerialPortSettings(9600, 8, System.IO.Ports.Parity.None, System.IO.Ports.StopBits.One));
+            var destinations = productInfomations.Select(s =>
+                {
+                    var lanSettings = new LANConnectionSettings(s.HostName, s.PortNumber);
+                    var connectionSettings = new ConnectionSettings(ConnectionType.LAN, lanSettings, commonRSsettings);
+                    return new DestinationInfo(s.Version, connectionSettings);
+                }
+            ).ToList();
+
+            return new DestinationGroup(destinations);
+        }
+
+        /// <summary>
+        /// RS-232CÑpXɂݒ̃\bh
+        /// </summary>
+        /// <param name="settings">RS-232CڑߐΏۂݒVXe</param>
+        /// <param name="progressToken">񓯊TŒʒmTi̍Cxg</param>
+        /// <returns>ݒ±̕񋓌X</returns>
+        private async Task<DestinationGroup> GetRS232CDestinationsAsync(RSConnectionSettings settings, SearchDestinationsProgressToken? progressToken = null)
+        {
+            // This changes the shared client's connection type and serial settings before sending,
+            // and they stay changed after the search returns.
+            Client.CurrentConnection = ConnectionType.RS;
+            Client.ChangeRSSetting(settings);
+
+            List<DestinationInfo> destinationList = new List<DestinationInfo>();
+
+            try
+            {
+                // A serial search asks exactly one unit, so progress runs from 0 to 1.
+                progressToken?.SetMax(1);
+                // Two attempts with 500 passed as the retry interval; if both fail,
+                // RetryOverException is caught below and an empty group is returned.
+                var res = await Client.SendToUnitAsync(VersionInfomationCommand.CreateGetCommand(), 2, 500);
+                var version = VersionInfomationCommand.Parse(res.Message);
+                // The settings are read back from the client after ChangeRSSetting, so they
+                // reflect what the client actually applied.
+                var connectionSettings = new ConnectionSettings(ConnectionType.RS, Client.LANConnectionSettings, Client.RSConnectionSettings);
+                destinationList.Add(new DestinationInfo(version, connectionSettings));
+                // The count is only added on success, so a failed serial search leaves progress at
+                // 0 percent.
+                progressToken?.AddCount();
+            }
+            catch (RetryOverException) { }
+
+            return new DestinationGroup(destinationList);
+        }
+    }
+}

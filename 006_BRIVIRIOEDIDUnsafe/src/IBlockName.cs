@@ -1,0 +1,11 @@
+namespace BRIVIRIO.EDIDUnsafe
+{
+    public interface IBlockName
+    {
+        /// <summary>
+        /// A static property in the interface, so implementers declare their own static BlockName
+        /// to be used in constructor base calls.
+        /// </summary>
+        public static string BlockName { get; }
+    }
+}

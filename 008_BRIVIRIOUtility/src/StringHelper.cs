@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+
+namespace BRIVIRIO.Utility
+{
+    public static class StringHelper
+    {
+        /// <summary>
+        /// Returns the text between the first startDesignation and the first lastDesignation.
+        /// Example: "a[xy]b" with "[" and "]" gives "xy". An end marker placed before the start
+        /// marker makes the length negative and Substring throws.
+        /// </summary>
+        public static string ExtractParameterText(string text, string startDesignation, string lastDesignation)
+        {
+            var startPosition = text.IndexOf(startDesignation) + startDesignation.Length;
+            var lastPosition = text.IndexOf(lastDesignation) - startPosition;
+
+            return text.Substring(startPosition, lastPosition);
+        }
+        /// <summary>
+        /// Returns everything after the first startDesignation up to the end of text.
+        /// </summary>
+        public static string ExtractParameterText(string text, string startDesignation)
+        {
+            var startPosition = text.IndexOf(startDesignation) + startDesignation.Length;
+            var lastPosition = text.Count() - startPosition;
+
+            return text.Substring(startPosition, lastPosition);
+        }
+
+        /// <summary>
+        /// True only for text that parses as a 32-bit int under the current culture, so values out
+        /// of that range give false.
+        /// </summary>
+        public static bool IsNumberText(this string text)
+        {
+            int number = 0;
+
+            return int.TryParse(text, out number);
+        }
+    }
+}

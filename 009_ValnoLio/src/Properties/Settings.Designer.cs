@@ -1,0 +1,15 @@
+using System.CodeDom.Compiler;
+using System.Configuration;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+
+namespace ValnoLio.Properties;
+
+[CompilerGenerated]
+[GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.8.0.0")]
+internal sealed partial class Settings : ApplicationSettingsBase
+{
+    private static Settings defaultInstance = (Settings)Synchronized(new Settings());
+
+    public static Settings Default => defaultInstance;
+}
