@@ -1249,7 +1249,32 @@ namespace BRIVIRIO.EDIDUnsafe
         /// <summary>
         /// 保留
         /// </summary>
-        Reserved
+        Reserved,
+        // The same values by audio format code, as the advanced-mode panels name them
+        AudioCodeF0 = L_PCM,
+        AudioCodeF1 = AC_3,
+        AudioCodeF2 = MPEG1,
+        AudioCodeF3 = MP3,
+        AudioCodeF4 = MPEG2,
+        AudioCodeF5 = AAC_LC,
+        AudioCodeF6 = DTS,
+        AudioCodeF7 = ATRAC,
+        AudioCodeF8 = OneBitAudio,
+        AudioCodeF9 = EnhancedAC3,
+        AudioCodeF10 = DTS_HD,
+        AudioCodeF11 = MAT,
+        AudioCodeF12 = DST,
+        AudioCodeF13 = WMAPro,
+        AudioCodeF14 = MPEG4_HE_AAC,
+        AudioCodeF15 = MPEG4_HE_AAC_v2,
+        AudioCodeF16 = MPEG4_AAC_LC,
+        AudioCodeF17 = DRA,
+        AudioCodeF18 = MPEG4_HE_AACAndMPEGSurround,
+        AudioCodeF19 = MPEG4_AAC_LCAndMPEGSurround,
+        AudioCodeF20 = MPEG_H_3D_Audio,
+        AudioCodeF21 = AC4,
+        AudioCodeF22 = L_PCM_3D_Audio,
+        AudioCodeF23 = Reserved,
     }
 
     public static class AudioDataTypeExtension

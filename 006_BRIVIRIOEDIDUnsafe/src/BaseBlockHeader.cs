@@ -22,7 +22,7 @@ namespace BRIVIRIO.EDIDUnsafe
 
         public byte[] ToBytes()
         {
-            return Convert.FromHexString(Header);
+            return Enumerable.Range(0, Header.Length / 2).Select(i => Convert.ToByte(Header.Substring(i * 2, 2), 16)).ToArray();
         }
     }
 }

@@ -1,5 +1,4 @@
 using BRIVIRIO.EDIDUnsafe;
-using BRIVIRIO.EDIDUnsafe.Info;
 using BRIVIRIO.EDIDUnsafe.Loader;
 using ValnoLio;
 namespace BRIVIRIO.EDIDUnsafe

@@ -45,7 +45,7 @@ namespace BRIVIRIO.EDIDUnsafe
         {
             // Two zero bytes are added so ToInt32 gets the four bytes it needs; the read assumes a
             // little-endian host, as the write does.
-            int clock_10khz = BitConverter.ToInt32(new byte[4] { bytes[0], bytes[1], 0, 0 });
+            int clock_10khz = BitConverter.ToInt32(new byte[4] { bytes[0], bytes[1], 0, 0 }, 0);
             // Any remainder below 10 kHz is lost in the round trip, because ToBytes divides by
             // 10000 before storing.
             int clock = clock_10khz * 10000;

@@ -1,4 +1,3 @@
-using BRIVIRIO.EDIDUnsafe.Info;
 
 namespace BRIVIRIO.EDIDUnsafe
 {

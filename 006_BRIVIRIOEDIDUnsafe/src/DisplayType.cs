@@ -6,5 +6,6 @@ namespace BRIVIRIO.EDIDUnsafe;
 public enum DisplayType{
   Monochrome,
   RGBColorDisplay,
-  NonRGBMultiColorDisplay
+  NonRGBMultiColorDisplay,
+  RGB888 = RGBColorDisplay
 }

@@ -90,6 +90,17 @@ namespace BRIVIRIO.EDIDUnsafe
     }
 
 
+    /// <summary>
+    /// CTA data block tag codes as written on the wire (7 = use extended tag)
+    /// </summary>
+    public enum DataBlockTag : byte
+    {
+        /// <summary>
+        /// Extended tag code of the HDR Static Metadata data block
+        /// </summary>
+        EXTENDED_6 = 6,
+    }
+
     public enum ExtensionCode
     {
         VideoCapability = 0x00,
@@ -193,7 +204,12 @@ namespace BRIVIRIO.EDIDUnsafe
         Operation700_300 = 0x00,
         Operation714_286 = 0x01,
         Operation100_040 = 0x02,
-        Operation700 = 0x03
+        Operation700 = 0x03,
+        // The same levels by video/sync voltage, as the advanced-mode panels name them
+        V_0_700__S_0_300 = Operation700_300,
+        V_0_714__S_0_286 = Operation714_286,
+        V_1_000__S_0_400 = Operation100_040,
+        V_0_700__S_0_000 = Operation700,
     }
 
     public enum SyncSignalType

@@ -1,6 +1,5 @@
 using ValnoLio;
 using System.Collections.Specialized;
-using static BRIVIRIO.EDIDUnsafe.Interface.Dispatcher;
 
 namespace BRIVIRIO.EDIDUnsafe;
 /// <summary>

@@ -1,4 +1,3 @@
-using BRIVIRIO.EDIDUnsafe.Interface.IDescriptorBlock;
 using ValnoLio;
 using System.Collections.Specialized;
 

@@ -1,4 +1,3 @@
-using System.Buffers.Text;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using ValnoLio;
@@ -44,7 +43,9 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         interface IEdidBlockItemDescriptor
         {
+#if NET7_0_OR_GREATER
             static abstract object Create(params byte[] bytes);
+#endif
         }
     }
 

@@ -1,7 +1,5 @@
-using BRIVIRIO.EDIDUnsafe.Interface.IDescriptorBlock;
 using ValnoLio;
 using System.Collections.Specialized;
-using static BRIVIRIO.EDIDUnsafe.Interface.Dispatcher;
 
 namespace BRIVIRIO.EDIDUnsafe;
 /// <summary>

@@ -89,6 +89,11 @@ namespace BRIVIRIO.EDIDUnsafe
             return true;
         }
 
+        public IEnumerable<string> IllegalProperties()
+        {
+            return ValidateValid() ? new List<string>() : new List<string> { nameof(StandardTimings) };
+        }
+
         public IEnumerable<int> IllegalIndexes()
         {
             List<int> list = new List<int>();

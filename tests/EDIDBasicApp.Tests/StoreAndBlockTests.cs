@@ -1,0 +1,72 @@
+using BRIVIRIO.EDIDUnsafe;
+using ValnoLio;
+using ValnoLio.Generic;
+
+namespace EDIDBasicApp.Tests;
+
+public class StoreAndBlockTests
+{
+    [Fact]
+    public void DispatchReachesOnlyTheStoreOfItsKey()
+    {
+        var dispatcher = new Dispatcher();
+        var edidStore = new Store<byte[]>("1", new byte[] { 1 }, dispatcher);
+        var otherStore = new Store<byte[]>("BaseEdidGroup", new byte[] { 9 }, dispatcher);
+        int changed = 0;
+        edidStore.OnValueChanged += (s, e) => changed++;
+
+        dispatcher.Dispatch("1", new byte[] { 2 });
+        dispatcher.Dispatch("unknown", new byte[] { 3 });
+        dispatcher.Remove("unknown");
+
+        Assert.Equal(new byte[] { 2 }, edidStore.GetValue());
+        Assert.Equal(new byte[] { 9 }, otherStore.GetValue());
+        Assert.Equal(1, changed);
+        // The store hands out a clone: changing it leaves the stored value as it was.
+        edidStore.GetValue()[0] = 7;
+        Assert.Equal(new byte[] { 2 }, edidStore.GetValue());
+    }
+
+    [Fact]
+    public void EdidWithDataBlocksRoundTripsThroughEdidBlock()
+    {
+        var block = EDIDBlockConverter.Convert(TestEdid.Bytes);
+
+        Assert.Equal(TestEdid.Bytes, block.ToBytes());
+        Assert.Single(block.CTA.DataBlock.GetBlocks(typeof(AudioDataBlock)));
+        Assert.Single(block.CTA.DataBlock.GetBlocks(typeof(VideoDataBlock)));
+    }
+
+    [Fact]
+    public void EditDispatchedToItemPathChangesBytesAndChecksum()
+    {
+        var dispatcher = new Dispatcher();
+        var block = EDIDBlock.Create();
+        block.Subscribe(null, dispatcher);
+        new EDIDLoader(block, dispatcher).Load(TestEdid.Bytes);
+        var original = TestEdid.Bytes;
+        var product = original.Skip(8).Take(10).ToArray();
+        product[2] = 0x78;
+
+        dispatcher.Dispatch("EDID,BaseBlock,ProductIdentification", ProductIdentification.Create(product));
+        var bytes = block.ToBytes();
+
+        Assert.Equal(0x78, bytes[10]);
+        Assert.Equal(0, bytes.Take(128).Sum(b => b) % 256);
+        Assert.NotEqual(original[127], bytes[127]);
+        Assert.Equal(original.Skip(128), bytes.Skip(128));
+    }
+
+    [Fact]
+    public void BrokenEdidIsReportedByTheValidater()
+    {
+        var validater = new EdidValidater();
+        var badVersion = TestEdid.Bytes;
+        badVersion[18] = 2;
+
+        Assert.Null(validater.ValidateEDIDBytes(TestEdid.Bytes));
+        Assert.Equal(new[] { 19 }, validater.ValidateEDIDBytes(badVersion).Positions);
+        Assert.NotNull(validater.ValidateEDIDBytes(new byte[100]));
+        Assert.Throws<ByteConvertException>(() => EDIDBlockConverter.Convert(badVersion));
+    }
+}
