@@ -40,7 +40,7 @@ namespace EDIDBasicApp
         {
             // Only 6000 maps to 60; every other stored value, not just 5000, is reported as 50.
             var v_freq = GetEDIDParameterDto().v_freq;
-            return v_freq == 6000 ? Framerate._60 : Framerate._50;
+            return v_freq == 6000 ? Framerate._60Hz : Framerate._50Hz;
         }
 
         public DeepColor GetDeepColor()

@@ -102,7 +102,7 @@ namespace EDIDBasicApp
             edidParameter.resolution = resolution.ToByte(colorSpace);
             // Stored in hundredths of a hertz: 60 becomes 6000 and 50 becomes 5000, matching what
             // EdidParameterQuery tests for.
-            edidParameter.vertical_freq = (short)(framerate == Framerate._60 ? 6000 : 5000);
+            edidParameter.vertical_freq = (short)(framerate == Framerate._60Hz ? 6000 : 5000);
             UpdateEDID(edidParameter, colorSpace.ToColorSpaceDto());
         }
 
@@ -285,6 +285,7 @@ namespace EDIDBasicApp
                 hdr_support = dto.hdr_support,
                 audio_support = dto.audio_support,
                 color_depth = dto.color_depth,
+                screen_size_adjust = dto.screen_size_adjust,
                 audio_param = dto.audio_param
             };
             return param;

@@ -10,5 +10,5 @@ static class SamplingFrequencyExtension
     /// The first underscore is removed and any others become dots, so a name like "_1_5" becomes
     /// "1.5".
     /// </summary>
-    public static string ToText(this SamplingFrequency samplingFrequency) => Regex.Replace(Enum.GetName(samplingFrequency), "", 1).Replace("_", ".");
+    public static string ToText(this SamplingFrequency samplingFrequency) => Regex.Replace(Enum.GetName(typeof(SamplingFrequency), samplingFrequency), "", 1).Replace("_", ".");
 }

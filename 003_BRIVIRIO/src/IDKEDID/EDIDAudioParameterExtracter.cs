@@ -49,7 +49,7 @@ namespace BRIVIRIO.IDKEDID
         }
 
         /// <summary>
-        /// Channel count of the PCM short audio descriptor
+        /// Channel count of the PCM short audio descriptor, or of the first one when PCM is off
         /// </summary>
         /// <param name="audioBlocks"></param>
         /// <returns></returns>
@@ -75,7 +75,7 @@ namespace BRIVIRIO.IDKEDID
             // [0] uint_20bit
             // [1] uint_24bit
             // [2-7] reserved
-            var pcmAudioBlockBytes = audioBlocks[0];
+            var pcmAudioBlockBytes = audioBlocks[0] ?? audioBlocks.Values.First(s => s != null);
             // 0 ~ 7 : 1 ~ 8ch
             return (byte)((pcmAudioBlockBytes[0] & 0x07) + 1);
         }

@@ -42,6 +42,7 @@ namespace BRIVIRIO.IDKEDID
             analog_mode = ExtractAnalogMode(edid);
             v_freq = ExtractVerticalFrequency(edid);
             resolution = ExtractResolution(edid, hdmi_mode, v_freq);
+            screen_size_adjust = ExtractScreenSizeAdjust(edid, resolution);
 
             // Colour depth, HDR and audio live in the CTA extension, which is only read when byte
             // 128 marks one.
@@ -74,6 +75,15 @@ namespace BRIVIRIO.IDKEDID
         private byte ExtractResolution(byte[] edid, byte hdmi_mode, short v_freq)
         {
             return ResolutionExtractor.Extract(edid, hdmi_mode, v_freq);
+        }
+
+        /// <summary>
+        /// Adjusted (1) when bytes 21 and 22 hold the screen size of the preferred timing.
+        /// </summary>
+        private byte ExtractScreenSizeAdjust(byte[] edid, byte resolution)
+        {
+            var screen = EdidData.kEdid_Hv_Screen[EdidData.kEdid_timing_table[resolution][8]];
+            return (byte)(edid[21] == screen[0] && edid[22] == screen[1] ? 1 : 0);
         }
 
         private byte ExtractHdmiMode(byte[] edid)

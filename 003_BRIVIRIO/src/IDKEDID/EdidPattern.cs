@@ -12,6 +12,8 @@ namespace BRIVIRIO.IDKEDID
         const int VendorLength = 10;
         const int MonitorNameOffset = 90;
         const int MonitorNameLength = 18;
+        const int ScreenSizeOffset = 21;
+        const int ScreenSizeLength = 1;
 
         public byte Resolution { get; private set; }
         public byte HdmiMode { get; private set; }
@@ -65,6 +67,8 @@ namespace BRIVIRIO.IDKEDID
                 if (VendorOffset <= i && i <= VendorOffset + VendorLength)
                     continue;
                 if (MonitorNameOffset <= i && i <= MonitorNameOffset + MonitorNameLength)
+                    continue;
+                if (ScreenSizeOffset <= i && i <= ScreenSizeOffset + ScreenSizeLength)
                     continue;
                 if (Edid[i] != edid[i])
                 {

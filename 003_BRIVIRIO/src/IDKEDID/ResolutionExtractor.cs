@@ -6,11 +6,11 @@ namespace BRIVIRIO.IDKEDID
     internal partial class ResolutionExtractor
     {
         protected const int DETAILED_ADDR = 54;
-        private ReadOnlyCollection<EdidPattern> EdidPatterns { get; set; }
+        private static ReadOnlyCollection<EdidPattern> EdidPatterns { get; set; }
 
 
         /// <summary>
-        /// Patterns are rebuilt on every call; data with a video data block is matched by VICs,
+        /// Patterns are built on the first call; data with a video data block is matched by VICs,
         /// otherwise by the base block.
         /// </summary>
         public byte Extract(byte[] edid, byte hdmi_mode, short v_freq)
@@ -23,14 +23,13 @@ namespace BRIVIRIO.IDKEDID
 
         private byte ExtractResolutionByBaseBlock(byte[] edid, byte hdmi_mode, short v_freq)
         {
-            // First() throws InvalidOperationException, not KeyNotFoundException, when no pattern
-            // matches.
+            // No matching pattern throws KeyNotFoundException, as the VIC path does.
             var edidpattern = EdidPatterns
                 .Where(s => s.Validate(
                     hdmiMode: hdmi_mode,
                     v_Freq: v_freq,
                     edid: edid)
-                ).First();
+                ).FirstOrDefault() ?? throw new KeyNotFoundException();
             return edidpattern.Resolution;
         }
 
@@ -124,6 +123,10 @@ namespace BRIVIRIO.IDKEDID
         /// </summary>
         private void IfNeededCatcheAllResolutionEdidPattern()
         {
+            if (EdidPatterns != null)
+            {
+                return;
+            }
             var vid_60hz = GetEdidPatternsByResolution(0, 6000);
             var vid_50hz = GetEdidPatternsByResolution(0, 5000);
             var hdmi_60hz = GetEdidPatternsByResolution(1, 6000);

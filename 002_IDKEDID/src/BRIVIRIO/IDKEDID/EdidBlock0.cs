@@ -81,7 +81,7 @@ namespace BRIVIRIO.IDKEDID
 			// 000 HEADER
 			Array.Copy(EdidData.EdidHeader, 0, edid, 0, VENDER_ADDR);
 			// 008 VENDER
-			Array.Copy(EdidData.EdidVendor, 0, edid, VENDER_ADDR, PRODUCT_ID_ADDR_L);
+			Array.Copy(EdidData.EdidVendor, 0, edid, VENDER_ADDR, PRODUCT_ID_ADDR_L - VENDER_ADDR);
 			// 010	PRODUCT ID 
 			edid[PRODUCT_ID_ADDR_H] = EDIDCommon.product_code[1];
 			// Product code is little-endian: element 0 is the low byte.

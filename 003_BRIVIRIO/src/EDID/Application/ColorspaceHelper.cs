@@ -31,7 +31,7 @@ namespace BRIVIRIO.EDID.Application
         /// <summary>
         /// Reverses GetColorSpace: each flag is true only when its own bit is set.
         /// </summary>
-        public static ColorspaceDto ToColorSpaceDto(ColorSpace colorSpace)
+        public static ColorspaceDto ToColorSpaceDto(this ColorSpace colorSpace)
         {
             bool rgb = (colorSpace & ColorSpace.RGB) == ColorSpace.RGB;
             bool ycbcr444 = (colorSpace & ColorSpace.YCbCr444) == ColorSpace.YCbCr444;

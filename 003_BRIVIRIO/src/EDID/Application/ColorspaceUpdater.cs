@@ -140,23 +140,21 @@ namespace BRIVIRIO.EDID.Application
             // For example, a highest index of 12 gives Ceiling(12 / 8.0) = 2 map bytes. Max throws
             // when no listed code is found.
             int capMapSize = (int)Math.Ceiling(indexList.Max() / 8.0);
-            var capMaps = Enumerable.Repeat(YCbCr420CapabilityMap.No424data, capMapSize).ToList();
+            var capMaps = Enumerable.Repeat(YCbCr420CapabilityMap.None, capMapSize).ToList();
 
-            // Each found position sets a flag in the map byte picked by index / 9.
+            // Each found position sets its flag (SVD1 for the first of eight) in map byte (index - 1) / 8.
             foreach (var index in indexList)
             {
-                var hasBitMapIndex = index / 9;
+                var hasBitMapIndex = (index - 1) / 8;
                 var targetIndex = index - 8 * hasBitMapIndex;
-                capMaps[hasBitMapIndex] |= (YCbCr420CapabilityMap)targetIndex;
+                capMaps[hasBitMapIndex] |= (YCbCr420CapabilityMap)(1 << (targetIndex - 1));
             }
 
             // Adds one entry per map byte and dispatches its value under that entry's tag.
             for (int index = 0; index <= capMapSize - 1; index++)
             {
                 block.Add();
-                Dispatcher.Dispatch(
-                    $"EDID,CTABlock,DataBlock,YCbCr420CapabilityMap," +
-                    $"{(block as HasDescrptorCTADataBlock)[index].Tag}", new YCbCr420CapabilityMapValue(capMaps[index]));
+                Dispatcher.Dispatch((block as HasDescrptorCTADataBlock)[index].GetFullPath(), new YCbCr420CapabilityMapValue(capMaps[index]));
             }
         }
 
@@ -189,9 +187,7 @@ namespace BRIVIRIO.EDID.Application
             for (int index = 0; index <= dataCount - 1; index++)
             {
                 block.Add();
-                Dispatcher.Dispatch(
-                    $"EDID,CTABlock,DataBlock,YCbCr420VideoData," +
-                    $"{(block as HasDescrptorCTADataBlock)[index].Tag}", new VideoData(datas[index], false));
+                Dispatcher.Dispatch((block as HasDescrptorCTADataBlock)[index].GetFullPath(), new VideoData(datas[index], false));
             }
         }
 

@@ -142,7 +142,7 @@ namespace BRIVIRIO.EDID.Application
         private static byte[] GetProductCodeBytes(string productCode)
         {
             // Splits the code into two-digit hex pairs; for example "1A2B" gives 0x1A, 0x2B.
-            return System.Text.RegularExpressions.Regex.Matches(productCode, "[0-9A-F]{2}").Select(s => Convert.ToByte(s.Value, 16)).ToArray();
+            return System.Text.RegularExpressions.Regex.Matches(productCode, "[0-9A-F]{2}").Cast<System.Text.RegularExpressions.Match>().Select(s => Convert.ToByte(s.Value, 16)).ToArray();
         }
     }
 }

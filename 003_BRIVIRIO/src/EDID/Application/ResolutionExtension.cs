@@ -10,7 +10,7 @@ public static class ResolutionExtension
 	{
 		return resolution switch
 		{
-			_ => Enum.GetName(resolution)!
+			_ => Enum.GetName(typeof(VICResolution), resolution)!
 				.Replace("EDID_", "")
 				.Replace("PLUS", "+")
 				.Replace('_', ' ')
