@@ -16,7 +16,7 @@ namespace BRIVIRIO.EDID.Command
         /// <param name="number">ユーザース依存EDID番号</param>
         /// <param name="isOutput">入力、出力種類
         /// <br />Trueは出力用、Falseは入力用</param>
-        public static string CreateGetCommand(ProductModel model, int number, bool isOutput)
+        public static string CreateGetCommand(ProductModel model, int number, bool isOutput = false)
         {
             // The command shape depends on the product series; any model not listed and not in the
             // NJR family gets the MSD form, so a new series needs its own case here.

@@ -77,14 +77,14 @@ namespace BRIVIRIO.EDID.Command
 
             var length = s.Length / 2;
             // 256 slots hold the two-character pairs for up to 512 characters. The unused slots
-            // stay null and are dropped by the IsByte filter.
+            // stay null and are dropped before the IsByte filter.
             var temp = new string[256];
             for (int i = 0; i < length; i++)
             {
                 temp[i] = s.Substring(i * 2, 2);
             }
 
-            var result = temp.Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
+            var result = temp.Where(s => s != null).Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
 
             return result;
         }

@@ -73,7 +73,7 @@ namespace BRIVIRIO.EDID.Command
                 temp[i] = s.Substring(i * 2, 2);
             }
 
-            var result = temp.Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
+            var result = temp.Where(s => s != null).Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
 
             return result;
         }

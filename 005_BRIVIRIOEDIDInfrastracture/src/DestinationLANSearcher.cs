@@ -25,7 +25,11 @@ namespace BRIVIRIO.EDID.Infrastracture
         {
             // Hosts are found first by DeviceSearcher; only those are asked for a version, one at
             // a time.
-            var exsistDeviceHostNames = await DeviceSearcher.Search(startHostName, lastHostName);
+            var exsistDeviceHostNames = (await DeviceSearcher.Search(startHostName, lastHostName)).ToList();
+            // Progress counts the ping sweep as one step, then each host that answered once its
+            // version query is done.
+            progressToken?.SetMax(exsistDeviceHostNames.Count + 1);
+            progressToken?.AddCount();
 
             return await Task<List<ProductInformation>>.Run(() =>
             {
@@ -36,6 +40,7 @@ namespace BRIVIRIO.EDID.Infrastracture
                     // Each host is queried in turn inside one background task, so total time grows
                     // with the number of hosts found.
                     var productInfomation = SendCommandByIsExistSerchTarget(hostName, portNumber);
+                    progressToken?.AddCount();
                     if (productInfomation is not null)
                         result.Add(productInfomation);
                 }

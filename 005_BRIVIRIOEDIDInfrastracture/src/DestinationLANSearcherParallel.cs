@@ -54,9 +54,8 @@ namespace BRIVIRIO.EDID.Infrastracture
              */
             ThreadPool.SetMinThreads(ConcurrentExecutionCount, ConcurrentExecutionCount);
 
-            // The count excludes the last address: for start .1 and last .10 the difference is 9,
-            // so .1 to .9 are scanned.
-            long num = lastValue - startValue;
+            // The count includes the last address: start .1 and last .10 scan .1 to .10.
+            long num = lastValue - startValue + 1;
             int intCount = 0;
             // Counts above int.MaxValue cannot be held in an int, so the range is rejected.
             if (num > Bit32)
