@@ -2,6 +2,7 @@ using BRIVIRIO.EDID.Application;
 using BRIVIRIO.EDID.Infrastracture;
 using BRIVIRIO.MonitorEdid;
 using System.Text.RegularExpressions;
+using ValnoLio.Generic;
 
 namespace EDIDBasicApp
 {

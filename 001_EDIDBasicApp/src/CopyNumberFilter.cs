@@ -1,13 +1,9 @@
 using System;
-using System.Reflection.Metadata.Ecma335;
 using System.Runtime;
-using System.Text.Json;
 using System.Windows.Forms;
-using AsideApplication;
 
 using BRIVIRIO.EDID;
 using BRIVIRIO.EDID.Infrastracture;
-using BRIVIRIO.MonitorVariants;
 using ValnoLio;
 
 using Newtonsoft.Json.Linq;

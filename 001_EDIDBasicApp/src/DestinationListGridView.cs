@@ -128,7 +128,7 @@ namespace EDIDBasicApp
             this.UpdateCopyEdidAction = updateCopyEdidAction;
             // The handler only sets a flag because the store may raise the event off the UI
             // thread; the grid is touched only from the timer tick.
-            this.DestinationsStore.OnValueChanged += (sender, e) => UpdateFlag = true;
+            this.DestinationsStore.OnValueChanged += SetUpdateFlag;
             this.WriteEdidAction = writeEdidAction;
             this.ReadEdidAction = readEdidAction;
             UpdateTimer.Start();
@@ -365,7 +365,7 @@ namespace EDIDBasicApp
 
                 //指定したユニットに書込み
                 WriteEdidActionResult result = WriteEdidAction.WriteToUnit(version, copyNo, edid);
-                if (result == WriteEdidActionResult.Ok)
+                if (result == WriteEdidActionResult.Completed)
                 {
                     EDIDConfiguratorMessageBox.ShowCompleteWriteEdid();
                 }
@@ -398,6 +398,25 @@ namespace EDIDBasicApp
         /// <summary>COPYNo.セルの値に制限を設ける。</summary>
         /// <param name="sender">送信先リスト DataGridView</param>
         /// <param name="e">情報</param>
+        private void SetUpdateFlag(object sender, EventArgs e)
+        {
+            UpdateFlag = true;
+        }
+
+        /// <summary>
+        /// Stops the refresh and leaves the destinations store, so a closed dialog keeps nothing
+        /// running.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            UpdateTimer.Stop();
+            if (DestinationsStore != null)
+            {
+                DestinationsStore.OnValueChanged -= SetUpdateFlag;
+            }
+            base.Dispose(disposing);
+        }
+
         private void SetLimitTargetNumberCellEditingControl(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             //列コードが無効なら何もしない

@@ -13,7 +13,7 @@ namespace EDIDBasicApp
 
         private EDIDBlock EDIDBlock { get; set; }
         private Dispatcher EDIDBlockDispatcher { get; set; }
-        private EDIDLoader EDIDLoader { get; set; }
+        public EDIDLoader EDIDLoader { get; private set; }
 
         public EDIDAdvancedPanel()
         {

@@ -131,7 +131,7 @@ namespace EDIDBasicApp
         /// </summary>
         private void SetEventHandler()
         {
-            DrawMode = TreeViewDrawMode.OwnerDrawAll;
+            DrawMode = TreeViewDrawMode.OwnerDrawText;
             DrawNode += DrawNodeToKeepSelect;
         }
 

@@ -141,7 +141,7 @@ public partial class ExportFileForm : Form
 			string path = Path.Combine(txtDestination.Text, rowObject.FileName + FileExtension);
 			// Stops at the first entry that does not return Success, so files written before it
 			// stay on disk and later entries are skipped.
-			if (_writeFileAction.WriteToBinaryFile(path, rowObject.Edid) != ErrorCodeList.Success)
+			if (_writeFileAction.WriteToBinaryFile(path, rowObject.Edid) != WriteFileActionResult.Completed)
 			{
 				return false;
 			}
@@ -155,7 +155,7 @@ public partial class ExportFileForm : Form
 		foreach (ExportFileDateGridViewRowObject rowObject in rowObjects)
 		{
 			string path = Path.Combine(txtDestination.Text, rowObject.FileName + FileExtension);
-			if (_writeFileAction.WriteToCommandFile(path, SelectedProduct, SelectedNumber, rowObject.Edid) != ErrorCodeList.Success)
+			if (_writeFileAction.WriteToCommandFile(path, SelectedProduct, SelectedNumber, rowObject.Edid) != WriteFileActionResult.Completed)
 			{
 				return false;
 			}
@@ -222,7 +222,7 @@ public partial class ExportFileForm : Form
 	{
 		FolderBrowserDialog dialog = new()
 		{
-			InitialDirectory = Settings.Default.LastExportDirectory,
+			SelectedPath = Settings.Default.LastExportDirectory,
 		};
 
 		if (dialog.ShowDialog() != DialogResult.OK)

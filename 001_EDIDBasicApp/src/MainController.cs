@@ -212,8 +212,7 @@ namespace EDIDBasicApp
 
             // The directory from the dialog and the file name without its extension are joined,
             // and ".zip" is always added, so "backup.dat" becomes "backup.zip".
-            string defaultPath = Path.GetDirectoryName(saveFileDialog.FileName) + @"\";
-            string zipFilePath = defaultPath + Path.GetFileNameWithoutExtension(saveFileDialog.FileName);
+            string zipFilePath = Path.Combine(Path.GetDirectoryName(saveFileDialog.FileName), Path.GetFileNameWithoutExtension(saveFileDialog.FileName));
 
             // The whole workspace directory is archived. CreateFromDirectory throws if the target
             // file already exists.

@@ -52,10 +52,11 @@ public class SendingEdidPanel : UserControl
 
         DestinationsStoreDispatcherPair = destinationsStoreDispatcherPair;
 
-        // Only the write action is passed; the other slots are null.
+        // The EDID being edited is what Send writes; the read slots are null.
+        destinationListGridView1.UseSendButtonColumns = true;
         destinationListGridView1.Subscribe(
             DestinationsStoreDispatcherPair.Store,
-            null,
+            edidStore,
             null,
             destinationGroupService.WriteEdidAction,
             null);
