@@ -27,8 +27,8 @@ internal class MainForm : Form
     private readonly TextBox txtTitle = new TextBox { Name = "txtTitle", Location = new Point(60, 6), Width = 250 };
     private readonly TextBox txtCaption = new TextBox { Name = "txtCaption", Location = new Point(380, 6), Width = 330 };
     private readonly Button btnSave = new Button { Name = "btnSave", Text = "Save", Location = new Point(720, 5) };
-    private readonly RadioButton optBasic = new RadioButton { Name = "optBasic", Text = "Basic", Location = new Point(8, 32), AutoSize = true, Checked = true };
-    private readonly RadioButton optAdvanced = new RadioButton { Name = "optAdvanced", Text = "Advanced", Location = new Point(100, 32), AutoSize = true };
+    private readonly RadioButton optBasic = new RadioButton { Name = "optBasic", Text = "Basic", Location = new Point(8, 32), Width = 80, Checked = true };
+    private readonly RadioButton optAdvanced = new RadioButton { Name = "optAdvanced", Text = "Advanced", Location = new Point(100, 32), Width = 100 };
     private readonly TabControl tabControl = new TabControl();
     private readonly TabPage tabEdid = new TabPage("EDID");
     private readonly TabPage tabDestinations = new TabPage("Destinations");

@@ -139,10 +139,10 @@ public class SendingEdidPanel : UserControl
         destinationListGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
         destinationListGridView1.Columns.AddRange(new DataGridViewColumn[] { dataGridViewTextBoxColumn1, dataGridViewTextBoxColumn2, dataGridViewTextBoxColumn3, dataGridViewTextBoxColumn4, dataGridViewNumericUpDownColumn1, dataGridViewButtonColumn1, dataGridViewButtonColumn2 });
         destinationListGridView1.EditMode = DataGridViewEditMode.EditOnEnter;
-        destinationListGridView1.Location = new Point(131, 218);
+        destinationListGridView1.Location = new Point(26, 218);
         destinationListGridView1.Name = "destinationListGridView1";
         destinationListGridView1.RowHeadersVisible = false;
-        destinationListGridView1.Size = new Size(460, 185);
+        destinationListGridView1.Size = new Size(690, 185);
         destinationListGridView1.TabIndex = 404;
         destinationListGridView1.UseReadButtonColumns = false;
         destinationListGridView1.UseSendButtonColumns = false;

@@ -1,3 +1,6 @@
+// Windows Forms under Mono takes one UI thread at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace EDIDBasicApp.Tests;
 
 /// <summary>

@@ -1,0 +1,89 @@
+using BRIVIRIO;
+using BRIVIRIO.EDID.Infrastracture;
+using BRIVIRIO.IO;
+using BRIVIRIO.MonitorEdid;
+using DeviceStandIn;
+using Microsoft.Win32;
+
+namespace EDIDBasicApp.Tests;
+
+public class DestinationWindowTests
+{
+    private static void WaitFor(Func<bool> condition)
+    {
+        var until = DateTime.Now.AddSeconds(30);
+        while (!condition() && DateTime.Now < until)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+        }
+        Assert.True(condition());
+    }
+
+    [Fact]
+    public void SearchSendAndVersionFromTheWindowReachTheUnit()
+    {
+        var unit = new Unit(ProductModel.SHG1U.ToID(), "5.10", false);
+        var port = unit.Start("127.0.0.1", 0);
+        Directory.CreateDirectory(Path.GetDirectoryName(ProgramFile.ConnectionSettingsFile));
+        File.WriteAllText(ProgramFile.ConnectionSettingsFile,
+            $"{{\"BaudRate\":9600,\"ComPort\":1,\"ConnectionType\":0,\"DataBits\":8,\"EndIp\":\"127.0.0.1\",\"Parity\":0,\"PortNumber\":{port},\"StartIp\":\"127.0.0.1\",\"StopBits\":1}}");
+        try
+        {
+            var edidPair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
+            var destinationsPair = AppEntitiesInitializer.GetDestinationsStoreDispatcherPair();
+            var service = DestinationGroupServiceInitializer.GetService();
+            using var form = new Form();
+            var panel = new SendingEdidPanel();
+            var strip = new StatusStrip();
+            var progress = new ToolStripProgressBar();
+            strip.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), progress });
+            form.Controls.AddRange(new Control[] { panel, strip });
+            form.Show();
+            panel.Subscribe(destinationsPair, edidPair.Store, service, new SearchDestinationsProgressNotifyControlsUpdater((ToolStripStatusLabel)strip.Items[0], progress));
+
+            ((Button)panel.Controls.Find("btnUpdateDestinations", true).Single()).PerformClick();
+            WaitFor(() => destinationsPair.Store.GetValue().Count == 1);
+            var destination = destinationsPair.Store.GetValue().Single();
+            Assert.Equal(("SHG1U", "5.10"), (destination.version.Model.ToID(), destination.version.FirmwareVersion));
+            WaitFor(() => !progress.Visible || progress.Value == 100);
+
+            service.WriteEdidAction.ChangeConnection(destination.connectionSettings);
+            Assert.Equal(WriteEdidActionResult.Completed, service.WriteEdidAction.WriteToUnit(destination.version, 3, edidPair.Store.GetValue()));
+            Assert.Equal(edidPair.Store.GetValue(), unit.GetBank("EDE:3"));
+
+            using var versionForm = new VersionInformationForm(null);
+            versionForm.LoadVersion();
+            Assert.Equal(("SHG1U", "5.10"), (versionForm.ModelText, versionForm.FirmwareText));
+        }
+        finally
+        {
+            unit.Stop();
+            File.Delete(ProgramFile.ConnectionSettingsFile);
+        }
+    }
+
+    [Fact]
+    public void MonitorEdidsComeFromTheDisplayRegistry()
+    {
+        const string key = @"SYSTEM\CurrentControlSet\Enum\DISPLAY\TST0001";
+        using (var parameters = Registry.LocalMachine.CreateSubKey(key + @"\1&1\Device Parameters"))
+        {
+            parameters.SetValue("EDID", TestEdid.Bytes, RegistryValueKind.Binary);
+        }
+        using (var parameters = Registry.LocalMachine.CreateSubKey(key + @"\2&2\Device Parameters"))
+        {
+            parameters.SetValue("EDID", new byte[128], RegistryValueKind.Binary);
+        }
+        try
+        {
+            var monitor = MonitorEdidQueryEx.GetEdidInfoGroup().Single(s => s.Edid.SequenceEqual(TestEdid.Bytes));
+            Assert.Equal("TEST MONITOR", monitor.MonitorName.Trim());
+            Assert.DoesNotContain(MonitorEdidQueryEx.GetEdidInfoGroup(), s => s.Edid.Length == 128 && s.Edid.All(b => b == 0));
+        }
+        finally
+        {
+            Registry.LocalMachine.DeleteSubKeyTree(key);
+        }
+    }
+}

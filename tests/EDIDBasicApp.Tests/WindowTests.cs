@@ -1,0 +1,141 @@
+using BRIVIRIO.EDID.Application;
+using BRIVIRIO.EDID.Infrastracture;
+using BRIVIRIO.EDIDUnsafe;
+using BRIVIRIO.EDIDView;
+using BRIVIRIO.IDKEDID;
+using EDIDBasicApp.Properties;
+using ValnoLio.Generic;
+
+namespace EDIDBasicApp.Tests;
+
+public class WindowTests
+{
+    private static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+    private static EDIDParameterDto Parameters(StoreDispatcherPair<byte[]> pair) => new EDIDParameterDtoExtracter().Extract(pair.Store.GetValue());
+
+    [Fact]
+    public void BankJobsThroughMainController()
+    {
+        var bank = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bank" + Guid.NewGuid())).FullName;
+        Settings.Default.EdidBankDirectory = bank;
+        var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
+        var workspace = new EdidFileWorkspace(bank, new Store<BaseEdidGroup>("BaseEdidGroup", BaseEdidGroup.Empty, pair.Dispatcher), pair.Dispatcher, "BaseEdidGroup", null);
+        var controller = new MainController(pair, null, workspace);
+        BaseEdidGroup Load() { controller.LoadEdidBank(); return workspace.GetBaseEdids(this); }
+
+        controller.SaveXmlFile(pair.Store.GetValue(), new BaseEdidInfo("First", "one"));
+        var first = Load().Single();
+        controller.ApplyEdidFromBaseEdid(TestEdid.Bytes);
+        controller.SaveXmlFile(new BaseEdidInfo("Renamed", "edited"), first.FilePath);
+        Assert.Equal(("Renamed", "edited"), (Load().Single().Info.Title, Load().Single().Info.Caption));
+        Assert.Equal(TestEdid.Bytes, Load().Single().Edid);
+        Assert.False(controller.IfNeededCancelSelectBaseEdid(first.Edid));
+
+        controller.CloneBaseEdid(Load().ToList().AsReadOnly());
+        Assert.Equal(2, Load().Count(s => s.Info.Title == "Renamed"));
+        controller.DeleteBaseEdid(new[] { Load().First() }.ToList().AsReadOnly());
+        Assert.Single(Load());
+
+        var writer = new WriteFileAction2();
+        var reader = new EDIDFileReader();
+        writer.WriteToBinaryFile(Path.Combine(bank, "..", "export.bin"), TestEdid.Bytes);
+        writer.WriteToCommandFile(Path.Combine(bank, "..", "export.txt"), BRIVIRIO.ProductModel.Unknown, 1, TestEdid.Bytes);
+        Assert.Equal(TestEdid.Bytes, reader.Read(Path.Combine(bank, "..", "export.bin")));
+        Assert.Equal(TestEdid.Bytes, reader.Read(Path.Combine(bank, "..", "export.txt")));
+    }
+
+    [Fact]
+    public void BasicPanelControlsChangeTheStoredEdid()
+    {
+        var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
+        using var panel = new EDIDBasicPanel();
+        panel.Subscribe(pair);
+
+        Find<ComboBox>(panel, "cmbResolution").SelectedItem = VICResolution.EDID_720p;
+        Find<ComboBox>(panel, "cmbFramerate").SelectedItem = Framerate._50Hz;
+        Find<CheckBox>(panel, "chkHDR").Checked = true;
+        Find<ComboBox>(panel, "cmbAudioFormat2").SelectedItem = SamplingFrequency._48kHz;
+        var manufacturer = Find<TextBox>(panel, "txtManufactureName");
+        manufacturer.Text = "QRS";
+        typeof(Control).GetMethod("OnValidated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(manufacturer, new object[] { EventArgs.Empty });
+
+        var dto = Parameters(pair);
+        Assert.Equal((2, (short)5000, 1, 3), (dto.resolution, dto.v_freq, dto.hdr_support, dto.audio_param.audio_dolby));
+        Assert.Equal("QRS", new EdidProductInfoExtractor().Extract(pair.Store.GetValue()).ManufactureName);
+        Find<RadioButton>(panel, "optDVI").Checked = true;
+        Assert.Equal(0, Parameters(pair).hdmi_mode);
+        Assert.Equal(VICResolution.EDID_720p, Find<ComboBox>(panel, "cmbResolution").SelectedItem);
+    }
+
+    [Fact]
+    public void AdvancedPanelAppliesAnEditToTheStoredEdid()
+    {
+        var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
+        using var form = new Form();
+        var panel = new EDIDAdvancedPanel();
+        form.Controls.Add(panel);
+        form.Show();
+        panel.Subscribe(pair);
+        var tree = Find<EDIDTreeView>(panel, "edidTreeView1");
+        var settings = Find<EDIDSettingPanel>(panel, "edidSettingPanel1");
+        TreeNode Node(string path) => Flatten(tree.Nodes).First(s => (s.Tag as DisplaySwitcherKey)?.Path.StartsWith(path) == true);
+
+        tree.SelectedNode = Node("EDID,BaseBlock,CheckSum");
+        Assert.Single(settings.Controls.Find("txtCheckSum", true));
+        tree.SelectedNode = Node("EDID,CTABlock,DataBlock,Audio Data");
+        Assert.IsType<AudioDataSettingPanel>(Flatten(settings.Controls).Single(s => s is IEDIDSettingPanel));
+        tree.SelectedNode = Node("EDID,BaseBlock,BasicDisplayParameter");
+        Find<CheckBox>(settings, "chkCompatibleDFP1_x").Checked = true;
+        settings.Apply();
+
+        Assert.Equal(0x81, pair.Store.GetValue()[20]);
+        Assert.Equal(0, pair.Store.GetValue().Take(128).Sum(b => b) % 256);
+        Assert.True(Parameters(pair).IsValid);
+
+        var before = pair.Store.GetValue();
+        tree.SelectedNode = Node("EDID,BaseBlock,EDIDStructure");
+        var editor = (BytesSettingPanel)Flatten(settings.Controls).Single(s => s is IEDIDSettingPanel);
+        Find<TextBox>(editor, "txtBytes").Text = "02 03";
+        Assert.False(editor.ValidateInputParameter());
+        Assert.Throws<UIInputValueException>(() => editor.ApplySetting());
+        Assert.Equal(before, pair.Store.GetValue());
+    }
+
+    [Fact]
+    public void MainWindowKeepsAnEditAcrossModesAndSavesIt()
+    {
+        var bank = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bank" + Guid.NewGuid())).FullName;
+        Settings.Default.EdidBankDirectory = bank;
+        var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
+        using var form = new MainForm();
+        var workspace = new EdidFileWorkspace(bank, new Store<BaseEdidGroup>("BaseEdidGroup", BaseEdidGroup.Empty, pair.Dispatcher), pair.Dispatcher, "BaseEdidGroup", form);
+        form.Subscribe(pair, AppEntitiesInitializer.GetDestinationsStoreDispatcherPair(), DestinationGroupServiceInitializer.GetService(), workspace);
+        form.Show();
+        try
+        {
+            Find<ComboBox>(form, "cmbResolution").SelectedItem = VICResolution.EDID_1280x1024;
+            form.ChangeMode(ApplicationModeType.Advanced);
+            var tree = Find<EDIDTreeView>(form, "edidTreeView1");
+            tree.SelectedNode = Flatten(tree.Nodes).First(s => (s.Tag as DisplaySwitcherKey)?.Path == "EDID,BaseBlock,BasicDisplayParameter");
+            Find<CheckBox>(form, "chkCompatibleDFP1_x").Checked = true;
+            Find<EDIDSettingPanel>(form, "edidSettingPanel1").Apply();
+            form.ChangeMode(ApplicationModeType.Basic);
+
+            Assert.Equal(VICResolution.EDID_1280x1024, Find<ComboBox>(form, "cmbResolution").SelectedItem);
+            Assert.Equal(0x81, pair.Store.GetValue()[20]);
+            Find<TextBox>(form, "txtTitle").Text = "Edited";
+            form.Save();
+            workspace.Load();
+            Assert.Equal(pair.Store.GetValue(), workspace.GetBaseEdids(this).Single(s => s.Info.Title == "Edited").Edid);
+        }
+        finally
+        {
+            form.ChangeMode(ApplicationModeType.Basic);
+        }
+    }
+
+    private static IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(s => new[] { s }.Concat(Flatten(s.Nodes)));
+
+    private static IEnumerable<Control> Flatten(Control.ControlCollection controls) => controls.Cast<Control>().SelectMany(s => new[] { s }.Concat(Flatten(s.Controls)));
+}
