@@ -1,5 +1,4 @@
 using BRIVIRIO.EDIDUnsafe;
-using ValnoLio;
 
 namespace BRIVIRIO.EDIDView
 {
@@ -7,14 +6,10 @@ namespace BRIVIRIO.EDIDView
     /// Edits the format-dependent value of a short audio descriptor; format, channels and sample
     /// rates stay as they are.
     /// </summary>
-    public class AudioDataSettingPanel : UserControl, IEDIDSettingPanel, IUpdateDisplay
+    public class AudioDataSettingPanel : EDIDItemSettingPanel
     {
         private readonly Label lblType = new Label { Name = "lblType", Location = new Point(10, 10), AutoSize = true };
         private readonly AudioFormatCodeDependentValuePanel dependentValuePanel = new AudioFormatCodeDependentValuePanel { Location = new Point(10, 40) };
-
-        private EDIDBlock EDID { get; set; }
-        private Dispatcher Dispatcher { get; set; }
-        private string Path { get; set; }
 
         public AudioDataSettingPanel()
         {
@@ -22,27 +17,19 @@ namespace BRIVIRIO.EDIDView
             Size = new Size(650, 360);
         }
 
-        public void Subscribe(EDIDBlock edid, Dispatcher dispatcher, string path)
-        {
-            EDID = edid;
-            Dispatcher = dispatcher;
-            Path = path;
-            UpdateDisplay();
-        }
-
-        public void UpdateDisplay()
+        public override void UpdateDisplay()
         {
             var audio = GetAudioData();
             lblType.Text = $"{audio.Type.ToDisplayText()}, {audio.MaxNumberOfChannels} ch";
             dependentValuePanel.SetDependentValue(audio.Type, audio.AudioFormatCodeDependentValue);
         }
 
-        public bool ValidateInputParameter()
+        public override bool ValidateInputParameter()
         {
             return dependentValuePanel.ValidateInputParameter();
         }
 
-        public void ApplySetting()
+        public override void ApplySetting()
         {
             if (!ValidateInputParameter())
             {

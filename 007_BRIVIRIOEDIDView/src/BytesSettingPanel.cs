@@ -1,6 +1,5 @@
 using System.Reflection;
 using BRIVIRIO.EDIDUnsafe;
-using ValnoLio;
 
 namespace BRIVIRIO.EDIDView
 {
@@ -8,13 +7,9 @@ namespace BRIVIRIO.EDIDView
     /// Shows an item's bytes in hex and applies changed bytes through the value type's own
     /// Create; an item whose type has none is shown read-only.
     /// </summary>
-    public class BytesSettingPanel : UserControl, IEDIDSettingPanel, IUpdateDisplay
+    public class BytesSettingPanel : EDIDItemSettingPanel
     {
         private readonly TextBox txtBytes = new TextBox { Name = "txtBytes", Multiline = true, ScrollBars = ScrollBars.Vertical, Location = new Point(10, 10), Size = new Size(420, 160), Font = new Font(FontFamily.GenericMonospace, 9f) };
-
-        private EDIDBlock EDID { get; set; }
-        private Dispatcher Dispatcher { get; set; }
-        private string Path { get; set; }
 
         public BytesSettingPanel()
         {
@@ -22,15 +17,7 @@ namespace BRIVIRIO.EDIDView
             Size = new Size(450, 190);
         }
 
-        public void Subscribe(EDIDBlock edid, Dispatcher dispatcher, string path)
-        {
-            EDID = edid;
-            Dispatcher = dispatcher;
-            Path = path;
-            UpdateDisplay();
-        }
-
-        public void UpdateDisplay()
+        public override void UpdateDisplay()
         {
             var value = EDID.GetValue(Path);
             var bytes = value as byte[] ?? (value as IBytesConvertible)?.ToBytes() ?? new byte[0];
@@ -38,12 +25,12 @@ namespace BRIVIRIO.EDIDView
             txtBytes.ReadOnly = !(value is byte[]) && GetCreate(value.GetType()) == null;
         }
 
-        public bool ValidateInputParameter()
+        public override bool ValidateInputParameter()
         {
             return TryCreate(out _);
         }
 
-        public void ApplySetting()
+        public override void ApplySetting()
         {
             if (!TryCreate(out var value))
             {

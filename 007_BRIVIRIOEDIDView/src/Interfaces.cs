@@ -23,6 +23,30 @@ namespace BRIVIRIO.EDIDView
         void ApplySetting();
     }
 
+    /// <summary>
+    /// An editor of the block item at Path; Subscribe shows the item.
+    /// </summary>
+    public abstract class EDIDItemSettingPanel : UserControl, IEDIDSettingPanel, IUpdateDisplay
+    {
+        protected EDIDBlock EDID { get; private set; }
+        protected ValnoLio.Dispatcher Dispatcher { get; private set; }
+        protected string Path { get; private set; }
+
+        public void Subscribe(EDIDBlock edid, ValnoLio.Dispatcher dispatcher, string path)
+        {
+            EDID = edid;
+            Dispatcher = dispatcher;
+            Path = path;
+            UpdateDisplay();
+        }
+
+        public abstract void UpdateDisplay();
+
+        public abstract bool ValidateInputParameter();
+
+        public abstract void ApplySetting();
+    }
+
     public interface IUpdateDisplay
     {
         void UpdateDisplay();

@@ -1,5 +1,4 @@
 using BRIVIRIO.EDIDUnsafe;
-using ValnoLio;
 
 namespace BRIVIRIO.EDIDView
 {
@@ -7,16 +6,12 @@ namespace BRIVIRIO.EDIDView
     /// Edits the video input definition of the basic display parameters with the digital or the
     /// analog panel; the other parameters stay as they are.
     /// </summary>
-    public class VideoInputDefinitionSettingPanel : UserControl, IEDIDSettingPanel, IUpdateDisplay
+    public class VideoInputDefinitionSettingPanel : EDIDItemSettingPanel
     {
         private readonly RadioButton optDigital = new RadioButton { Name = "optDigital", Text = "Digital", Location = new Point(10, 10), AutoSize = true };
         private readonly RadioButton optAnalog = new RadioButton { Name = "optAnalog", Text = "Analog", Location = new Point(110, 10), AutoSize = true };
         private readonly VideoInputDifinitionDigitalPanel digitalPanel = new VideoInputDifinitionDigitalPanel { Location = new Point(10, 40) };
         private readonly VideoInputDifinitionAnalogPanel analogPanel = new VideoInputDifinitionAnalogPanel { Location = new Point(10, 40) };
-
-        private EDIDBlock EDID { get; set; }
-        private Dispatcher Dispatcher { get; set; }
-        private string Path { get; set; }
 
         public VideoInputDefinitionSettingPanel()
         {
@@ -25,15 +20,7 @@ namespace BRIVIRIO.EDIDView
             Size = new Size(450, 210);
         }
 
-        public void Subscribe(EDIDBlock edid, Dispatcher dispatcher, string path)
-        {
-            EDID = edid;
-            Dispatcher = dispatcher;
-            Path = path;
-            UpdateDisplay();
-        }
-
-        public void UpdateDisplay()
+        public override void UpdateDisplay()
         {
             var definition = GetParameter().VideoInputDefinition;
             optDigital.Checked = definition.Type == SignalType.Digital;
@@ -48,12 +35,12 @@ namespace BRIVIRIO.EDIDView
             ChangeVisiblePanel();
         }
 
-        public bool ValidateInputParameter()
+        public override bool ValidateInputParameter()
         {
             return true;
         }
 
-        public void ApplySetting()
+        public override void ApplySetting()
         {
             var definition = optDigital.Checked
                 ? VideoInputDefinition.CreateDigital(digitalPanel.CompatibleDFP1_X)
