@@ -11,7 +11,7 @@ internal class DataGridViewNumericUpDownCell : DataGridViewCell
 
     public override Type ValueType => typeof(decimal);
 
-    public override Type FormattedValueType => typeof(string);
+    public override Type FormattedValueType => typeof(decimal);
 
     public override object DefaultNewRowValue => 1m;
 

@@ -32,6 +32,7 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
     private static readonly string[] AudioFormatNames = { "L-PCM", "AAC", "Dolby Digital", "Dolby Digital Plus", "Dolby TrueHD", "DTS", "DTS-HD" };
 
     private EDIDBasicAppController Controller { get; set; }
+    private Store<byte[]> EdidStore { get; set; }
     private bool IsUpdating { get; set; }
 
     public EDIDBasicPanel()
@@ -86,7 +87,7 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
 
     public void Subscribe(StoreDispatcherPair<byte[]> edidStoreDispatcherPair)
     {
-        var store = edidStoreDispatcherPair.Store;
+        var store = EdidStore = edidStoreDispatcherPair.Store;
         var dispatcher = edidStoreDispatcherPair.Dispatcher;
         Controller = new EDIDBasicAppController(new EdidParameterUpdater(new EdidGenerator(), store, dispatcher), new EdidParameterQuery(store),
             new ColorspaceQuery(store), new ColorspaceUpdater(store, dispatcher), new EdidProductInfoQuery(store), new MonitorNameQuery(store));
@@ -107,10 +108,12 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
         IsUpdating = true;
         try
         {
-            var isValid = Controller.GetIsValid();
+            // An EDID the generator cannot have made (a monitor's, say) is shown but not editable.
+            var edid = EdidStore.GetValue();
+            var isValid = new BRIVIRIO.EDIDUnsafe.EdidValidater().ValidateEDIDBytes(edid) == null && new EDIDParameterDtoValidater().Validate(edid) && Controller.GetIsValid();
             foreach (Control control in Controls)
             {
-                control.Enabled = isValid || control == txtManufactureName || control == txtProductCode || control == txtMonitorName || control is Label;
+                control.Enabled = isValid || control is Label;
             }
             if (isValid)
             {
@@ -140,9 +143,12 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
                     checkBox.Checked = speakers.ValidateUsed((EdidSpeaker)checkBox.Tag);
                 }
             }
-            txtManufactureName.Text = Controller.GetManufactureName();
-            txtProductCode.Text = Controller.GetProductCode();
-            txtMonitorName.Text = Controller.GetMonitorName().TrimEnd();
+            if (isValid)
+            {
+                txtManufactureName.Text = Controller.GetManufactureName();
+                txtProductCode.Text = Controller.GetProductCode();
+                txtMonitorName.Text = Controller.GetMonitorName().TrimEnd();
+            }
         }
         finally
         {

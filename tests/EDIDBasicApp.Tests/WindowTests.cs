@@ -128,6 +128,12 @@ public class WindowTests
             form.Save();
             workspace.Load();
             Assert.Equal(pair.Store.GetValue(), workspace.GetBaseEdids(this).Single(s => s.Info.Title == "Edited").Edid);
+
+            var dropped = Path.Combine(bank, "..", "dropped.bin");
+            File.WriteAllBytes(dropped, TestEdid.Bytes);
+            form.LoadFile(dropped);
+            Assert.Equal(TestEdid.Bytes, pair.Store.GetValue());
+            Assert.False(Find<ComboBox>(form, "cmbResolution").Enabled);
         }
         finally
         {
