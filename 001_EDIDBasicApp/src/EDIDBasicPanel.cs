@@ -110,7 +110,7 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
         {
             // An EDID the generator cannot have made (a monitor's, say) is shown but not editable.
             var edid = EdidStore.GetValue();
-            var isValid = new BRIVIRIO.EDIDUnsafe.EdidValidater().ValidateEDIDBytes(edid) == null && new EDIDParameterDtoValidater().Validate(edid) && Controller.GetIsValid();
+            var isValid = new BRIVIRIO.EDIDUnsafe.EdidValidater().ValidateEDIDBytes(edid) == null && new EDIDParameterDtoValidater().Validate(edid);
             foreach (Control control in Controls)
             {
                 control.Enabled = isValid || control is Label;
