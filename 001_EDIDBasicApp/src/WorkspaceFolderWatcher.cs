@@ -22,11 +22,9 @@ class WorkspaceFolderWatcher : IDisposable
 
     public WorkspaceFolderWatcher(ISynchronizeInvoke synchronizingObject)
     {
-        // LastAccess means access-time updates also raise Changed.
         Watcher.NotifyFilter = NotifyFilters.FileName
             | NotifyFilters.DirectoryName
-            | NotifyFilters.LastWrite
-            | NotifyFilters.LastAccess;
+            | NotifyFilters.LastWrite;
 
         // Events are marshalled onto this object's thread, so ItemChanged handlers can update UI
         // controls directly.

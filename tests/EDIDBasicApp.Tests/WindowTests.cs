@@ -46,6 +46,28 @@ public class WindowTests
     }
 
     [Fact]
+    public void ReadingTheBankIsNoChangeButANewFileIs()
+    {
+        var bank = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bank" + Guid.NewGuid())).FullName;
+        var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
+        new WriteFileAction2().WriteToXmlFile(Path.Combine(bank, "first.xml"), TestEdid.Bytes, new BaseEdidInfo("First", ""));
+        using var form = new Form();
+        form.Show();
+        var workspace = new EdidFileWorkspace(bank, new Store<BaseEdidGroup>("BaseEdidGroup", BaseEdidGroup.Empty, pair.Dispatcher), pair.Dispatcher, "BaseEdidGroup", form);
+        void Wait()
+        {
+            for (var until = DateTime.Now.AddSeconds(1); DateTime.Now < until; System.Threading.Thread.Sleep(20)) Application.DoEvents();
+        }
+
+        workspace.Load();
+        Wait();
+        Assert.False(workspace.IsUpdated);
+        File.WriteAllBytes(Path.Combine(bank, "second.bin"), TestEdid.Bytes);
+        Wait();
+        Assert.True(workspace.IsUpdated);
+    }
+
+    [Fact]
     public void BasicPanelControlsChangeTheStoredEdid()
     {
         var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
