@@ -108,12 +108,18 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
         IsUpdating = true;
         try
         {
-            // An EDID the generator cannot have made (a monitor's, say) is shown but not editable.
+            // An EDID the generator cannot have made (a monitor's, say) is shown greyed, with what
+            // can be read of it; the rest is left empty.
             var edid = EdidStore.GetValue();
-            var isValid = new BRIVIRIO.EDIDUnsafe.EdidValidater().ValidateEDIDBytes(edid) == null && new EDIDParameterDtoValidater().Validate(edid);
+            var isReadable = new BRIVIRIO.EDIDUnsafe.EdidValidater().ValidateEDIDBytes(edid) == null;
+            var isValid = isReadable && new EDIDParameterDtoValidater().Validate(edid);
             foreach (Control control in Controls)
             {
                 control.Enabled = isValid || control is Label;
+                if (!isValid)
+                {
+                    Clear(control);
+                }
             }
             if (isValid)
             {
@@ -123,11 +129,6 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
                 optDVI.Checked = !isHdmi;
                 cmbFramerate.SelectedItem = Controller.GetFramerate();
                 cmbDeepColor.SelectedItem = Controller.GetDeepColor();
-                var colorspace = Controller.GetColorSpace();
-                chkRGB.Checked = colorspace.RGB;
-                chkYCbCr444.Checked = colorspace.YCbCr444;
-                chkYCbCr422.Checked = colorspace.YCbCr422;
-                chkYCbCr420.Checked = colorspace.YCbCr420;
                 chkHDR.Checked = Controller.GetHDRSupport();
                 chkScreenSizeAdjust.Checked = Controller.GetScreenSizeAdjust();
                 chkAudio.Checked = Controller.GetAudioSupport();
@@ -143,8 +144,13 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
                     checkBox.Checked = speakers.ValidateUsed((EdidSpeaker)checkBox.Tag);
                 }
             }
-            if (isValid)
+            if (isReadable)
             {
+                var colorspace = Controller.GetColorSpace();
+                chkRGB.Checked = colorspace.RGB;
+                chkYCbCr444.Checked = colorspace.YCbCr444;
+                chkYCbCr422.Checked = colorspace.YCbCr422;
+                chkYCbCr420.Checked = colorspace.YCbCr420;
                 txtManufactureName.Text = Controller.GetManufactureName();
                 txtProductCode.Text = Controller.GetProductCode();
                 txtMonitorName.Text = Controller.GetMonitorName().TrimEnd();
@@ -153,6 +159,17 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
         finally
         {
             IsUpdating = false;
+        }
+    }
+
+    private static void Clear(Control control)
+    {
+        switch (control)
+        {
+            case ComboBox comboBox: comboBox.SelectedIndex = -1; break;
+            case CheckBox checkBox: checkBox.Checked = false; break;
+            case RadioButton radioButton: radioButton.Checked = false; break;
+            case TextBox textBox: textBox.Text = string.Empty; break;
         }
     }
 
@@ -196,18 +213,21 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
         {
             checkBox.CheckedChanged += (sender, e) => Change(() => Controller.ChangeSpeakerConfiguration(SpeakerConfiguration));
         }
-        txtManufactureName.Validated += (sender, e) => ChangeText(txtManufactureName, Controller.GetManufactureName(), () => Controller.ChangeManufuctureName(txtManufactureName.Text));
-        txtProductCode.Validated += (sender, e) => ChangeText(txtProductCode, Controller.GetProductCode(), () => Controller.ChangeProductCode(txtProductCode.Text));
-        txtMonitorName.Validated += (sender, e) => ChangeText(txtMonitorName, Controller.GetMonitorName().TrimEnd(), () => Controller.UpdateMonitorName(txtMonitorName.Text));
+        txtManufactureName.Validated += (sender, e) => ChangeText(txtManufactureName, Controller.GetManufactureName, () => Controller.ChangeManufuctureName(txtManufactureName.Text));
+        txtProductCode.Validated += (sender, e) => ChangeText(txtProductCode, Controller.GetProductCode, () => Controller.ChangeProductCode(txtProductCode.Text));
+        txtMonitorName.Validated += (sender, e) => ChangeText(txtMonitorName, () => Controller.GetMonitorName().TrimEnd(), () => Controller.UpdateMonitorName(txtMonitorName.Text));
         foreach (var textBox in new[] { txtManufactureName, txtProductCode, txtMonitorName })
         {
             textBox.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter) ValidateChildren(); };
         }
     }
 
-    private void ChangeText(TextBox textBox, string current, Action change)
+    /// <summary>
+    /// A greyed box shows an EDID that basic mode cannot edit, and changes nothing.
+    /// </summary>
+    private void ChangeText(TextBox textBox, Func<string> current, Action change)
     {
-        if (textBox.Text != current)
+        if (textBox.Enabled && textBox.Text != current())
         {
             Change(change);
         }

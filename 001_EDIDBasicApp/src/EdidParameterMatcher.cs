@@ -20,6 +20,8 @@ internal class EdidParameterMatcher
     public void MatchFromEdid()
     {
         var edid = EDIDStore.GetValue();
+        // An EDID that basic mode cannot edit has no parameters to match; it is shown greyed.
+        if (!new EDIDParameterDtoValidater().Validate(edid)) { return; }
         Extracter.Extract(edid);
     }
 }

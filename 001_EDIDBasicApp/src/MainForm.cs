@@ -1,5 +1,6 @@
 using BRIVIRIO.EDID.Application;
 using BRIVIRIO.EDID.Infrastracture;
+using BRIVIRIO.EDIDUnsafe;
 using EDIDBasicApp.Properties;
 using ValnoLio.Generic;
 
@@ -222,7 +223,7 @@ internal class MainForm : Form
         advancedPanel.Visible = mode == ApplicationModeType.Advanced;
         optBasic.Checked = mode == ApplicationModeType.Basic;
         optAdvanced.Checked = !optBasic.Checked;
-        ModeAction.UpdateDisplayAll();
+        UpdateEditor();
     }
 
     private void ChangeSearchMode(DestinationGroupQueryType type)
@@ -239,7 +240,15 @@ internal class MainForm : Form
 
     private void UpdateCaption()
     {
-        Text = $"{Resources.ApplicationName} - {MainController.GetMonitorName().TrimEnd()}";
+        try
+        {
+            Text = $"{Resources.ApplicationName} - {MainController.GetMonitorName().TrimEnd()}";
+        }
+        catch (ByteConvertException)
+        {
+            // An EDID whose monitor name cannot be read leaves the name out.
+            Text = Resources.ApplicationName;
+        }
     }
 
     private void ShowAbout()

@@ -62,7 +62,7 @@ public class WindowTests
         workspace.Load();
         Wait();
         Assert.False(workspace.IsUpdated);
-        File.WriteAllBytes(Path.Combine(bank, "second.bin"), TestEdid.Bytes);
+        File.Copy(Path.Combine(bank, "first.xml"), Path.Combine(bank, "second.xml"));
         Wait();
         Assert.True(workspace.IsUpdated);
     }
@@ -161,6 +161,35 @@ public class WindowTests
         {
             form.ChangeMode(ApplicationModeType.Basic);
         }
+    }
+
+    [Fact]
+    public void MainWindowShowsAnEdidThatBasicModeCannotEditAndCloses()
+    {
+        var bank = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bank" + Guid.NewGuid())).FullName;
+        Settings.Default.EdidBankDirectory = bank;
+        new WriteFileAction2().WriteToXmlFile(Path.Combine(bank, "zeros.xml"), new byte[128], new BaseEdidInfo("zeros", ""));
+        new WriteFileAction2().WriteToXmlFile(Path.Combine(bank, "monitor.xml"), TestEdid.Bytes, new BaseEdidInfo("Monitor", ""));
+        var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
+        var form = new MainForm();
+        var workspace = new EdidFileWorkspace(bank, new Store<BaseEdidGroup>("BaseEdidGroup", BaseEdidGroup.Empty, pair.Dispatcher), pair.Dispatcher, "BaseEdidGroup", form);
+        form.Subscribe(pair, AppEntitiesInitializer.GetDestinationsStoreDispatcherPair(), DestinationGroupServiceInitializer.GetService(), workspace);
+        form.Show();
+        var bankTree = Find<EdidSelectTreeView>(form, "edidSelectTreeView");
+        TreeNode Entry(string title) => bankTree.Nodes[0].Nodes.Cast<TreeNode>().Single(s => ((BaseEdid)s.Tag).Info.Title == title);
+
+        bankTree.SelectedNode = Entry("Monitor");
+        Assert.Equal(("TEST MONITOR", "DEL", -1), (Find<TextBox>(form, "txtMonitorName").Text, Find<TextBox>(form, "txtManufactureName").Text, Find<ComboBox>(form, "cmbResolution").SelectedIndex));
+        form.ChangeMode(ApplicationModeType.Advanced);
+        Assert.Contains(Flatten(Find<EDIDTreeView>(form, "edidTreeView1").Nodes), s => (s.Tag as DisplaySwitcherKey)?.Path.StartsWith("EDID,CTABlock,DetailedTimingDescription") == true);
+        form.ChangeMode(ApplicationModeType.Basic);
+        Assert.True(Find<EDIDBasicPanel>(form, "basicPanel").Visible);
+        bankTree.SelectedNode = Entry("zeros");
+        Assert.Equal(Resources.ApplicationName, form.Text);
+        form.ValidateChildren();
+        form.Close();
+        Assert.True(form.IsDisposed);
+        Assert.Equal(new byte[128], pair.Store.GetValue());
     }
 
     private static IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(s => new[] { s }.Concat(Flatten(s.Nodes)));
