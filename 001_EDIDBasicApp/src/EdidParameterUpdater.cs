@@ -233,6 +233,13 @@ namespace EDIDBasicApp
             // The stored resolution byte is first adapted to the requested colour space before
             // limits are applied.
             var resolution = ResolutionApplier.ApplyOfColorapace(parameter.resolution, colorSpace);
+            // A code that changes is made anew, so the video blocks carry the modes it lists.
+            if (resolution != parameter.resolution)
+            {
+                parameter.resolution = resolution;
+                UpdateEDID(parameter, colorSpace);
+                return;
+            }
             ChangeColorSpace(colorSpace, resolution);
         }
 

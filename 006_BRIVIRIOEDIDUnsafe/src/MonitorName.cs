@@ -25,8 +25,9 @@ public class MonitorName : IBytesConvertible, IValidatableValid, IBytesConvertib
         bytes.Add(0xfc);
         bytes.Add(0x00);
         // Names longer than 13 characters are not cut, so the result then runs past 18 bytes;
-        // shorter names are space-filled, e.g. "DELL" becomes 5 header bytes plus 13 name bytes.
-        var name = Name.PadRight(13);
+        // shorter names end with 0x0A and are space-filled, e.g. "DELL" becomes 5 header bytes,
+        // "DELL", 0x0A and 8 spaces.
+        var name = Name.Length < 13 ? $"{Name}\n".PadRight(13) : Name;
         for (var i = 0; i <= name.Length - 1; i++)
         {
             var value = Convert.ToInt32(name[i]);
@@ -40,9 +41,9 @@ public class MonitorName : IBytesConvertible, IValidatableValid, IBytesConvertib
     public static MonitorName Create(byte[] bytes)
     {
         var name = string.Empty;
-        // Reads every byte after the 5-byte header, padding spaces included, so names built by
-        // ToBytes come back with trailing spaces.
-        for (var i = 5; i <= bytes.Length - 1; i++)
+        // Reads the bytes after the 5-byte header up to the 0x0A that ends a shorter name, so the
+        // padding after it is left out.
+        for (var i = 5; i <= bytes.Length - 1 && bytes[i] != 0x0A; i++)
         {
             name = $"{name}{(char)bytes[i]}";
         }

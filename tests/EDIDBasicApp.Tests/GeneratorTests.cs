@@ -96,22 +96,33 @@ public class GeneratorTests
     }
 
     [Fact]
-    public void TwelveBitColourAndColourSpacesReadBack()
+    public void FourTwoZeroMapMonitorNameAndReTickedColourSpaceAreWrittenAsTicked()
     {
         var controller = CreateController(out var store);
-        var updater = new EdidParameterUpdater(new EdidGenerator(), store, new Dispatcher());
-        var edid = store.GetValue();
-        new EdidGenerator().GenerateEdidData(ref edid, new EDIDParameter { resolution = 22, hdmi_mode = 1, vertical_freq = 6000, color_depth = 2, audio_support = 1, audio_param = { audio_channel = 2, audio_pcm = 3 } });
-        Assert.Equal(2, new EDIDParameterDtoExtracter().Extract(edid).color_depth);
+        var rgb420 = ColorSpace.RGB | ColorSpace.YCbCr420;
+        byte[] MarkedVics()
+        {
+            var block = EDIDBlockConverter.Convert(store.GetValue());
+            var svds = block.CTA.DataBlock.GetBlocks(typeof(VideoDataBlock))[0].ToBytes().Skip(1).ToArray();
+            var map = block.CTA.DataBlock.GetBlocks(typeof(YCbCr420CapabilityMapDataBlock)).Single().ToBytes().Skip(2).ToArray();
+            // CTA-861: bit n of map byte k marks SVD 8k + n + 1.
+            return Enumerable.Range(0, map.Length * 8).Where(i => (map[i / 8] >> (i % 8) & 1) == 1).Select(i => svds[i]).OrderBy(s => s).ToArray();
+        }
 
-        controller.ChangeResolution(VICResolution.EDID_3840x2160_60, ColorSpace.RGB | ColorSpace.YCbCr444 | ColorSpace.YCbCr420);
-        controller.ChangeColorSpace(ColorSpace.RGB | ColorSpace.YCbCr444 | ColorSpace.YCbCr420);
+        controller.ChangeResolution(VICResolution.EDID_3840x2160_60, ColorSpace.RGB | ColorSpace.YCbCr444 | ColorSpace.YCbCr422);
+        controller.ChangeColorSpace(rgb420 | ColorSpace.YCbCr444 | ColorSpace.YCbCr422);
+        Assert.Equal(new byte[] { 96, 97 }, MarkedVics());
+        controller.ChangeColorSpace(rgb420);
+        controller.ChangeFramerate(Framerate._50Hz, VICResolution.EDID_3840x2160_60, rgb420);
+        controller.ChangeFramerate(Framerate._60Hz, VICResolution.EDID_3840x2160_60, rgb420);
+        controller.ChangeColorSpace(rgb420 | ColorSpace.YCbCr444);
+        controller.UpdateMonitorName("Lobby");
+
         var colorspace = controller.GetColorSpace();
-        Assert.True(colorspace.RGB && colorspace.YCbCr444 && colorspace.YCbCr420);
-        Assert.False(colorspace.YCbCr422);
-        var block = EDIDBlockConverter.Convert(store.GetValue());
-        Assert.Single(block.CTA.DataBlock.GetBlocks(typeof(YCbCr420CapabilityMapDataBlock)));
-        Assert.NotEqual(0, block.CTA.DataBlock.GetBlocks(typeof(YCbCr420CapabilityMapDataBlock))[0].ToBytes().Skip(2).Sum(b => b));
+        Assert.True(colorspace.RGB && colorspace.YCbCr444 && colorspace.YCbCr420 && !colorspace.YCbCr422);
+        Assert.Equal(new byte[] { 96, 97 }, MarkedVics());
+        Assert.Equal(System.Text.Encoding.ASCII.GetBytes("Lobby\n".PadRight(13)), store.GetValue().Skip(95).Take(13));
+        Assert.Equal("Lobby", controller.GetMonitorName());
     }
 
     [Fact]

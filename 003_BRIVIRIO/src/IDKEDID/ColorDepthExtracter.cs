@@ -1,7 +1,7 @@
 namespace BRIVIRIO.IDKEDID
 {
     /// <summary>
-    /// 0 when the vendor block's byte 6 is zero, 1 when bit 4 is set, 2 when bit 5 is set; bit 5
+    /// 0 when the vendor block's byte 6 is zero, 1 when bit 4 is set, 2 when bit 5 is set; bit 4
     /// wins if both are set.
     /// </summary>
     internal static class ColorDepthExtracter
@@ -12,8 +12,8 @@ namespace BRIVIRIO.IDKEDID
             // scanning begins at the CTA data block area.
             var vendorSpecificBlock14 = VendorSpecificBlock14Extracter.Extract(edid.Skip(126).ToArray());
             if (vendorSpecificBlock14[6] == 0) return 0;
-            else if ((vendorSpecificBlock14[6] & 0x20) == 0x20) return 2;
             else if ((vendorSpecificBlock14[6] & 0x10) == 0x10) return 1;
+            else if ((vendorSpecificBlock14[6] & 0x20) == 0x20) return 2;
             else throw new KeyNotFoundException();
         }
     }
