@@ -26,6 +26,14 @@ internal class DataGridViewNumericUpDownCell : DataGridViewCell
         }
     }
 
+    public override void DetachEditingControl()
+    {
+        base.DetachEditingControl();
+        // Mono leaves the editor of an ended edit on the grid, where it would show a number the
+        // cell does not hold; hidden, it comes back when the next edit begins.
+        DataGridView.EditingControl.Visible = false;
+    }
+
     protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
     {
         var selected = (cellState & DataGridViewElementStates.Selected) != 0;

@@ -395,9 +395,6 @@ namespace EDIDBasicApp
             }
         }
 
-        /// <summary>COPYNo.セルの値に制限を設ける。</summary>
-        /// <param name="sender">送信先リスト DataGridView</param>
-        /// <param name="e">情報</param>
         private void SetUpdateFlag(object sender, EventArgs e)
         {
             UpdateFlag = true;
@@ -417,6 +414,9 @@ namespace EDIDBasicApp
             base.Dispose(disposing);
         }
 
+        /// <summary>COPYNo.セルの値に制限を設ける。</summary>
+        /// <param name="sender">送信先リスト DataGridView</param>
+        /// <param name="e">情報</param>
         private void SetLimitTargetNumberCellEditingControl(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             //列コードが無効なら何もしない

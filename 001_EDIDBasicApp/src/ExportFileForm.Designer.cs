@@ -141,7 +141,6 @@ partial class ExportFileForm
 		numOutCh.Name = "numOutCh";
 		numOutCh.Size = new System.Drawing.Size(54, 23);
 		numOutCh.TabIndex = 464;
-		numOutCh.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 		numOutCh.Value = new decimal(new int[] { 1, 0, 0, 0 });
 		// 
 		// lblNumber

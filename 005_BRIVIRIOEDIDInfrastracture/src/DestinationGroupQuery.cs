@@ -123,7 +123,18 @@ namespace BRIVIRIO.EDID.Infrastracture
         private async Task<DestinationGroup> GetLANDestinationsAsync(int port, string startIpAddress, string lastIpAddress, SearchDestinationsProgressToken? progressToken = null)
         {
             // EthernetΉórPbgŞKvȂ̂RSConnectionSettingsݒsK
-            var productInfomations = await DestinationLANSearcher.Search(port, startIpAddress, lastIpAddress, progressToken);
+            var productInfomations = new List<ProductInformation>();
+            try
+            {
+                productInfomations = await DestinationLANSearcher.Search(port, startIpAddress, lastIpAddress, progressToken);
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                // An address that names no host finds no unit; it counts as the one address asked,
+                // so the search ends as a search that found nothing does.
+                progressToken?.SetMax(1);
+                progressToken?.AddCount();
+            }
             // LAN destinations still carry a fixed serial setting (port 1, 9600 baud, 8 data bits,
             // no parity, one stop bit) because ConnectionSettings needs both parts.
             var commonRSsettings = new RSConnectionSettings(1, new SerialPortSettings(9600, 8, System.IO.Ports.Parity.None, System.IO.Ports.StopBits.One));
@@ -165,11 +176,10 @@ namespace BRIVIRIO.EDID.Infrastracture
                 // reflect what the client actually applied.
                 var connectionSettings = new ConnectionSettings(ConnectionType.RS, Client.LANConnectionSettings, Client.RSConnectionSettings);
                 destinationList.Add(new DestinationInfo(version, connectionSettings));
-                // The count is only added on success, so a failed serial search leaves progress at
-                // 0 percent.
-                progressToken?.AddCount();
             }
             catch (RetryOverException) { }
+            // The one unit counts as asked whether or not it answered, so the search ends.
+            progressToken?.AddCount();
 
             return new DestinationGroup(destinationList);
         }

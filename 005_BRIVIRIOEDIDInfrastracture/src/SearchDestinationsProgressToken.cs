@@ -22,7 +22,7 @@ namespace BRIVIRIO.EDID.Infrastracture
         /// <summary>
         /// (0-1)
         /// </summary>
-        public int Percent => Count * 100 / MaxCount;
+        public int Percent => MaxCount == 0 ? 0 : Count * 100 / MaxCount;
 
         /// <summary>
         /// I񂾐ʒm

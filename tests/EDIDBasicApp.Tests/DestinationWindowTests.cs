@@ -48,8 +48,19 @@ public class DestinationWindowTests
             Assert.Equal(("SHG1U", "5.10"), (destination.version.Model.ToID(), destination.version.FirmwareVersion));
             WaitFor(() => !progress.Visible || progress.Value == 100);
 
-            service.WriteEdidAction.ChangeConnection(destination.connectionSettings);
-            Assert.Equal(WriteEdidActionResult.Completed, service.WriteEdidAction.WriteToUnit(destination.version, 3, edidPair.Store.GetValue()));
+            // The copy number is raised in its editor, then Send is clicked; the message box that
+            // reports the write is closed as it opens.
+            var grid = (DestinationListGridView)panel.Controls.Find("destinationListGridView1", true).Single();
+            WaitFor(() => grid.Rows.Count == 1);
+            grid.CurrentCell = grid.Rows[0].Cells[4];
+            var editor = (NumericUpDown)grid.EditingControl;
+            editor.Value = 3;
+            grid.CurrentCell = grid.Rows[0].Cells[5];
+            Assert.False(editor.Visible);
+            using var closer = new Timer { Interval = 200 };
+            closer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+            closer.Start();
+            typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new DataGridViewCellEventArgs(5, 0) });
             Assert.Equal(edidPair.Store.GetValue(), unit.GetBank("EDE:3"));
 
             using var versionForm = new VersionInformationForm(null);

@@ -114,6 +114,22 @@ public class DeviceTests
     }
 
     [Fact]
+    public void SearchThatFindsNoUnitEnds()
+    {
+        Assert.Equal(0, new SearchDestinationsProgressToken().Percent);
+        Environment.SetEnvironmentVariable("EDID_COM9", Path.Combine(Path.GetTempPath(), "no-such-port"));
+        var wrongAddress = new DestinationSearchSettings(ConnectionType.LAN, new DestinationLANSearchSettings(1100, "127.0.0.300", "127.0.0.300"), Serial);
+        var noUnitOnTheLine = new DestinationSearchSettings(ConnectionType.RS, new DestinationLANSearchSettings(1100, "127.0.0.1", "127.0.0.1"), new RSConnectionSettings(9, Serial.Settings));
+
+        foreach (var settings in new[] { wrongAddress, noUnitOnTheLine })
+        {
+            var token = new SearchDestinationsProgressToken();
+            Assert.Empty(new DestinationGroupQuery(SocketPool.GetSocketPool("tests"), Client("127.0.0.1", 1), settings).GetDestinationsAsync(token).Result);
+            Assert.Equal(100, token.Percent);
+        }
+    }
+
+    [Fact]
     public void VersionQueryFallsBackToTheNJRCommand()
     {
         var unit = new Unit(ProductModel.NJR2200.ToID(), "4.00", true);
