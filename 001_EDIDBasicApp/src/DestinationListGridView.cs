@@ -143,10 +143,11 @@ namespace EDIDBasicApp
             //これより前に処理すると送信先未設定でカラムが空になってしまう。
             InitColmns();
 
-            // Columns are rebuilt before this check, so an empty group leaves a grid with headers
-            // and no rows.
+            // Columns are rebuilt before this check and the previous rows are dropped, so an empty
+            // group leaves a grid with headers and no rows.
             if ((destinations).Count < 1)
             {
+                BindingSource.DataSource = new List<DestinationListGridViewRowObject>();
                 return;
             }
 

@@ -66,6 +66,13 @@ public class DestinationWindowTests
             using var versionForm = new VersionInformationForm(null);
             versionForm.LoadVersion();
             Assert.Equal(("SHG1U", "5.10"), (versionForm.ModelText, versionForm.FirmwareText));
+
+            // A search where no unit answers leaves the grid without the rows found before.
+            panel.Controls.Find("txtStartIp", true).Single().Text = "127.0.0.9";
+            panel.Controls.Find("txtLastIp", true).Single().Text = "127.0.0.9";
+            ((Button)panel.Controls.Find("btnUpdateDestinations", true).Single()).PerformClick();
+            WaitFor(() => destinationsPair.Store.GetValue().Count == 0);
+            WaitFor(() => grid.Rows.Count == 0);
         }
         finally
         {
