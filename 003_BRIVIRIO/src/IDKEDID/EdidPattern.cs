@@ -55,8 +55,9 @@ namespace BRIVIRIO.IDKEDID
         }
 
         /// <summary>
-        /// Compares bytes 0 to 126, skipping the vendor range 8 to 18 and monitor-name range 90 to
-        /// 108 inclusive, so the checksum at 127 and naming do not matter. Lengths must match.
+        /// Compares bytes 0 to 126, skipping the vendor range 8 to 18, the screen size 21 to 22 and
+        /// the monitor-name range 90 to 108 inclusive, so the checksum at 127, naming and screen
+        /// size do not matter. Lengths must match.
         /// </summary>
         public bool EqualsEdidBaseBlock(byte[] edid)
         {
