@@ -75,6 +75,7 @@ partial class ExportFileForm
 		// btnExport
 		// 
 		btnExport.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
+		btnExport.AutoSize = true;
 		btnExport.Location = new System.Drawing.Point(827, 385);
 		btnExport.Name = "btnExport";
 		btnExport.Size = new System.Drawing.Size(75, 23);
@@ -86,6 +87,7 @@ partial class ExportFileForm
 		// btnCancel
 		// 
 		btnCancel.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
+		btnCancel.AutoSize = true;
 		btnCancel.Location = new System.Drawing.Point(908, 385);
 		btnCancel.Name = "btnCancel";
 		btnCancel.Size = new System.Drawing.Size(75, 23);
@@ -196,6 +198,7 @@ partial class ExportFileForm
 		// btnBrowseFolder
 		// 
 		btnBrowseFolder.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+		btnBrowseFolder.AutoSize = true;
 		btnBrowseFolder.Location = new System.Drawing.Point(946, 34);
 		btnBrowseFolder.Name = "btnBrowseFolder";
 		btnBrowseFolder.Size = new System.Drawing.Size(37, 20);

@@ -121,6 +121,7 @@ public class SendingEdidPanel : UserControl
         // 
         // btnUpdateDestinations
         // 
+        btnUpdateDestinations.AutoSize = true;
         btnUpdateDestinations.Location = new Point(131, 189);
         btnUpdateDestinations.Name = "btnUpdateDestinations";
         btnUpdateDestinations.Size = new Size(75, 23);

@@ -192,6 +192,29 @@ public class WindowTests
         Assert.Equal(new byte[128], pair.Store.GetValue());
     }
 
+    [Fact]
+    public void UpdateAndExportDialogButtonsShowTheirCaptions()
+    {
+        using var form = new Form();
+        form.Controls.Add(new SendingEdidPanel());
+        form.Show();
+        using var export = new ExportFileForm();
+        export.Show();
+        Assert.All(new[] { Find<Button>(form, "btnUpdateDestinations"), Find<Button>(export, "btnExport"), Find<Button>(export, "btnCancel"), Find<Button>(export, "btnBrowseFolder") }, s =>
+        {
+            // A caption that is drawn is what the button with its text and without it differ in.
+            int[] Draw()
+            {
+                using var bitmap = new System.Drawing.Bitmap(s.Width, s.Height);
+                s.DrawToBitmap(bitmap, new System.Drawing.Rectangle(System.Drawing.Point.Empty, s.Size));
+                return Enumerable.Range(0, s.Width * s.Height).Select(i => bitmap.GetPixel(i % s.Width, i / s.Width).ToArgb()).ToArray();
+            }
+            var withCaption = Draw();
+            s.Text = "";
+            Assert.NotEqual(withCaption, Draw());
+        });
+    }
+
     private static IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(s => new[] { s }.Concat(Flatten(s.Nodes)));
 
     private static IEnumerable<Control> Flatten(Control.ControlCollection controls) => controls.Cast<Control>().SelectMany(s => new[] { s }.Concat(Flatten(s.Controls)));
