@@ -10,6 +10,9 @@ namespace BRIVIRIO.EDIDView
         /// </summary>
         public event EventHandler ValueChanged;
 
+        // The child panel Switch showed. Its Visible reads false while this control is not shown.
+        private Control shownPanel;
+
         public AudioFormatCodeDependentValuePanel()
         {
             InitializeComponent();
@@ -28,7 +31,7 @@ namespace BRIVIRIO.EDIDView
             switch(type)
             {
             case AudioDataType.AudioCodeF0:
-                this.bitRatePanel1.Visible = true;
+                this.ShowPanel(this.bitRatePanel1);
                 break;
             case AudioDataType.AudioCodeF1:
             case AudioDataType.AudioCodeF2:
@@ -50,20 +53,20 @@ namespace BRIVIRIO.EDIDView
             case AudioDataType.AudioCodeF19:
             case AudioDataType.AudioCodeF20:
             case AudioDataType.AudioCodeF21:
-                this.dependentvalueBasicPanel1.Visible = true;
+                this.ShowPanel(this.dependentvalueBasicPanel1);
                 break;
             case AudioDataType.AudioCodeF22:
-                this.bitRatePanel1.Visible = true;
+                this.ShowPanel(this.bitRatePanel1);
                 break;
             case AudioDataType.AudioCodeF23:
-                this.dependentvalueBasicPanel1.Visible = true;
+                this.ShowPanel(this.dependentvalueBasicPanel1);
                 break;
 
             }
 
             // SetType resets the box to "0" and sets its range, so it must run before a stored
             // value is written.
-            if (this.dependentvalueBasicPanel1.Visible == true)
+            if (this.shownPanel == this.dependentvalueBasicPanel1)
             {
                 this.dependentvalueBasicPanel1.SetType(type);
             }
@@ -76,10 +79,10 @@ namespace BRIVIRIO.EDIDView
             this.RemoveEventHandler();
             this.Switch(type);
 
-            if (this.bitRatePanel1.Visible == true)
+            if (this.shownPanel == this.bitRatePanel1)
             {
                 this.bitRatePanel1.SetDependentValue(dependentValue);
-            }else if(this.dependentvalueBasicPanel1.Visible == true)
+            }else if(this.shownPanel == this.dependentvalueBasicPanel1)
             {
                 this.dependentvalueBasicPanel1.SetDependentValue(dependentValue);
             }
@@ -93,11 +96,11 @@ namespace BRIVIRIO.EDIDView
         public int GetAudioCodeDependentValue()
         {
 
-            if (this.bitRatePanel1.Visible == true)
+            if (this.shownPanel == this.bitRatePanel1)
             {
                 return this.bitRatePanel1.GetDependentValue();
             }
-            else if (this.dependentvalueBasicPanel1.Visible == true)
+            else if (this.shownPanel == this.dependentvalueBasicPanel1)
             {
                 return this.dependentvalueBasicPanel1.GetDependentValue();
             }
@@ -108,7 +111,7 @@ namespace BRIVIRIO.EDIDView
 
         public bool ValidateInputParameter()
         {
-            if (this.dependentvalueBasicPanel1.Visible)
+            if (this.shownPanel == this.dependentvalueBasicPanel1)
             {
                 return this.dependentvalueBasicPanel1.ValidateInputParameter();
             }
@@ -123,6 +126,13 @@ namespace BRIVIRIO.EDIDView
         {
             this.bitRatePanel1.Visible = false;
             this.dependentvalueBasicPanel1.Visible = false;
+            this.shownPanel = null;
+        }
+
+        private void ShowPanel(Control panel)
+        {
+            panel.Visible = true;
+            this.shownPanel = panel;
         }
 
         private void AudioFormatCodeDependentValuePanel_Load(object sender, EventArgs e)

@@ -21,8 +21,8 @@ namespace BRIVIRIO.EDIDView
         public VideoInputDifinitionAnalogPanel()
         {
             InitializeComponent();
-            // Handlers are attached after InitializeComponent, so the default selection made in
-            // Load also raises ValueChanged.
+            // Handlers are attached after InitializeComponent, so a default selection made in Load
+            // also raises ValueChanged.
             this.cmbSignalLevelStandard.SelectedIndexChanged += new System.EventHandler(this.InputChanged);
             this.chkSetup.CheckedChanged += new System.EventHandler(this.InputChanged);
             this.chkSeparateSyncs.CheckedChanged += new System.EventHandler(this.InputChanged);
@@ -33,9 +33,12 @@ namespace BRIVIRIO.EDIDView
 
         private void VideoInputDifinitionAnalogPanel_Load(object sender, System.EventArgs e)
         {
-            // Load resets the selection to the first standard, so a SignalLevelStandard set before
-            // the panel is loaded is overwritten here.
-            this.cmbSignalLevelStandard.SelectedIndex = 0;
+            // Load selects the first standard only when none is set, so a SignalLevelStandard set
+            // before the panel is loaded stays.
+            if (this.cmbSignalLevelStandard.SelectedIndex < 0)
+            {
+                this.cmbSignalLevelStandard.SelectedIndex = 0;
+            }
         }
 
         private void ChangeEnableControlByIsReadOnly(bool isReadOnly)

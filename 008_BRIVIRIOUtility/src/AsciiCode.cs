@@ -18,7 +18,7 @@ namespace BRIVIRIO.Utility
             {
                 return ((char)decimalNumber).ToString();
             }
-            else if (0 <= decimalNumber || decimalNumber <= 32 || decimalNumber == 127)
+            else if (0 <= decimalNumber && decimalNumber <= 32 || decimalNumber == 127)
             {
                 // Values with no NotDisplayedAsciiCharacter member come back as an empty string,
                 // not an exception.

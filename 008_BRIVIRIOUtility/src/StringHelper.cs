@@ -6,14 +6,13 @@ namespace BRIVIRIO.Utility
     public static class StringHelper
     {
         /// <summary>
-        /// Returns the text between the first startDesignation and the first lastDesignation.
-        /// Example: "a[xy]b" with "[" and "]" gives "xy". An end marker placed before the start
-        /// marker makes the length negative and Substring throws.
+        /// Returns the text between the first startDesignation and the first lastDesignation after it.
+        /// Example: "a[xy]b" with "[" and "]" gives "xy".
         /// </summary>
         public static string ExtractParameterText(string text, string startDesignation, string lastDesignation)
         {
             var startPosition = text.IndexOf(startDesignation) + startDesignation.Length;
-            var lastPosition = text.IndexOf(lastDesignation) - startPosition;
+            var lastPosition = text.IndexOf(lastDesignation, startPosition) - startPosition;
 
             return text.Substring(startPosition, lastPosition);
         }

@@ -192,30 +192,35 @@ namespace BRIVIRIO.Utility
         }
 
         /// <summary>
-        /// Returns true only when every public constructor passes the check, and also returns true
-        /// for a type with no public constructors.
+        /// Returns true when any public constructor passes the check, and false for a type with no
+        /// public constructors.
         /// </summary>
         private static bool HasExpectConstractor(Type type, params object[] args)
         {
             foreach (var constructorInfo in type.GetConstructors())
             {
-                if (!HasExpectConstractor(constructorInfo.GetParameters(), args))
+                if (HasExpectConstractor(constructorInfo.GetParameters(), args))
                 {
-                    return false;
+                    return true;
                 }
             }
 
-            return true;
+            return false;
         }
 
         private static bool HasExpectConstractor(ParameterInfo[] parameterInfos, params object[] args)
         {
             var i = 0;
 
+            if (parameterInfos.Length != args.Length)
+            {
+                return false;
+            }
+
             foreach (var parameterInfo in parameterInfos)
             {
                 // Requires the exact runtime type, with no subclass or conversion match. A null
-                // arg, or a constructor with more parameters than args, throws here.
+                // arg throws here.
                 if (parameterInfo.ParameterType != args[i].GetType())
                 {
                     return false;

@@ -50,7 +50,7 @@ public class Store : IStore
     {
         if (payload.Type != ID)
         {
-            new ArgumentException();
+            throw new ArgumentException();
         }
         Value = payload.Data;
 

@@ -22,6 +22,8 @@ public class StoreAndBlockTests
         Assert.Equal(new byte[] { 2 }, edidStore.GetValue());
         Assert.Equal(new byte[] { 9 }, otherStore.GetValue());
         Assert.Equal(1, changed);
+        Assert.Throws<ArgumentException>(() => edidStore.InvokeDispatch(new APIData("BaseEdidGroup", new byte[] { 4 })));
+        Assert.Equal(new byte[] { 2 }, edidStore.GetValue());
         // The store hands out a clone: changing it leaves the stored value as it was.
         edidStore.GetValue()[0] = 7;
         Assert.Equal(new byte[] { 2 }, edidStore.GetValue());

@@ -115,6 +115,18 @@ public class WindowTests
         Assert.Equal(0, pair.Store.GetValue().Take(128).Sum(b => b) % 256);
         Assert.True(Parameters(pair).IsValid);
 
+        // The analog editor is filled before it is shown: the signal level standard it shows is
+        // the EDID's own, so applying it changes nothing.
+        var analog = TestEdid.Bytes;
+        analog[20] = 0x20;
+        analog[127] = (byte)((256 - analog.Take(127).Sum(b => b) % 256) % 256);
+        pair.Dispatcher.Dispatch("1", analog);
+        panel.LoadEdid();
+        tree.SelectedNode = Node("EDID,BaseBlock,BasicDisplayParameter");
+        Find<RadioButton>(settings, "optAnalog").Checked = true;
+        settings.Apply();
+        Assert.Equal(analog, pair.Store.GetValue());
+
         var before = pair.Store.GetValue();
         tree.SelectedNode = Node("EDID,BaseBlock,EDIDStructure");
         var editor = (BytesSettingPanel)Flatten(settings.Controls).Single(s => s is IEDIDSettingPanel);
