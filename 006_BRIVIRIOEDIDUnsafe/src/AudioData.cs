@@ -121,9 +121,8 @@ namespace BRIVIRIO.EDIDUnsafe
                     binaryStrings[3] = binaryString.Substring(4, 1);
 
                     // Channels are stored minus one in three bits, so 2 channels writes 001 and 8
-                    // channels writes 111; more than 8 produces a longer string and only the three
-                    // last characters of the padded value are not used, so keep the count within
-                    // 1..8 for these types.
+                    // channels writes 111; ValidateMaxNumberOfChannels keeps the count within 1..8
+                    // for these types.
                     bin3 = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(3, '0');
                     binaryStrings[2] = bin3.Substring(0, 1);
                     binaryStrings[1] = bin3.Substring(1, 1);
@@ -216,6 +215,7 @@ namespace BRIVIRIO.EDIDUnsafe
                 case AudioDataType.MAT:
                 case AudioDataType.DST:
                 case AudioDataType.WMAPro:
+                case AudioDataType.DRA:
                 case AudioDataType.MPEG_H_3D_Audio:
                     // Each listed rate sets one bit at the index equal to its position; bit 7 is
                     // never set for these types.
@@ -500,13 +500,13 @@ namespace BRIVIRIO.EDIDUnsafe
                     binaryStrings[4] = binaryString.Substring(3, 1);
                     binaryStrings[3] = binaryString.Substring(4, 1);
 
-                    // Only bits 2 and 1 are written for these types, matching the two-bit read in
-                    // GetAudioFormatCodeDependentValue.
-                    if ((AudioFormatCodeDependentValue & 0b100) != 0)
+                    // Only bits 2 and 1 are written for these types, from the two-bit value 0..3 that
+                    // GetAudioFormatCodeDependentValue reads.
+                    if ((AudioFormatCodeDependentValue & 0b10) != 0)
                     {
                         binaryStrings[2] = "1";
                     }
-                    if ((AudioFormatCodeDependentValue & 0b010) != 0)
+                    if ((AudioFormatCodeDependentValue & 0b01) != 0)
                     {
                         binaryStrings[1] = "1";
                     }
@@ -518,6 +518,19 @@ namespace BRIVIRIO.EDIDUnsafe
                     binaryStrings[5] = binaryString.Substring(2, 1);
                     binaryStrings[4] = binaryString.Substring(3, 1);
                     binaryStrings[3] = binaryString.Substring(4, 1);
+
+                    if ((AudioFormatCodeDependentValue & 0b100) != 0)
+                    {
+                        binaryStrings[2] = "1";
+                    }
+                    if ((AudioFormatCodeDependentValue & 0b010) != 0)
+                    {
+                        binaryStrings[1] = "1";
+                    }
+                    if ((AudioFormatCodeDependentValue & 0b001) != 0)
+                    {
+                        binaryStrings[0] = "1";
+                    }
                     break;
                 case AudioDataType.MPEG4_HE_AACAndMPEGSurround:
                     binaryString = Convert.ToString((int)(Type) - 10, 2).PadLeft(5, '0');
@@ -753,8 +766,8 @@ namespace BRIVIRIO.EDIDUnsafe
             var rates = new List<SamplingRate>();
 
             // Every set bit becomes a rate whose enum value equals the bit index, including bit 7,
-            // which GetByte2 never writes back.
-            for (double power = 7; 0 <= power; power--)
+            // which GetByte2 never writes back; for L_PCM_3D_Audio bit 7 is a channel bit.
+            for (double power = type == AudioDataType.L_PCM_3D_Audio ? 6 : 7; 0 <= power; power--)
             {
                 var result = (int)Math.Pow(2, power);
 
@@ -969,7 +982,7 @@ namespace BRIVIRIO.EDIDUnsafe
 
             // 32 is the largest count the five-bit L_PCM_3D_Audio field can carry; other types
             // encode at most 8.
-            if (32 < MaxNumberOfChannels)
+            if ((Type == AudioDataType.L_PCM_3D_Audio ? 32 : 8) < MaxNumberOfChannels)
             {
                 return false;
             }

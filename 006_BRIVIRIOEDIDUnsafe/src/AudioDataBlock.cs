@@ -36,9 +36,9 @@ public class AudioDataBlock : HasDescrptorCTADataBlock, IBlockName, IVariableLen
     }
     public void Add()
     {
-        // The header's 5-bit length field holds at most 31, so adding stops before the count
-        // reaches 31.
-        if(31 <= Count)
+        // The header's 5-bit length field holds at most 31, so adding stops before three bytes
+        // more would pass it.
+        if(31 < (Count + 1) * 3)
         {
             throw new DataBlockOverException();
         }

@@ -51,7 +51,7 @@ namespace BRIVIRIO.EDIDUnsafe
                 VideoInputDefinition.ToByte(),
                 BitConverter.GetBytes(HorizontalImageSizeMax).First(),
                 BitConverter.GetBytes(VerticalImageSizeMax).First(),
-                BitConverter.GetBytes((int)(Gamma*100)-100).First(),
+                BitConverter.GetBytes((int)Math.Round(Gamma*100)-100).First(),
                 FeatureSupport.ToByte()
             };
             return bytes.ToArray();

@@ -16,12 +16,11 @@ namespace BRIVIRIO.EDIDUnsafe
             string result = string.Empty;
             double subValue = value;
             // Only the first ten fractional bits are produced; for example, 0.75 gives
-            // "1100000000". Digits are taken from ToString, so the value is expected to be within
-            // 0 <= value < 1.
+            // "1100000000". The value is expected to be within 0 <= value < 1.
             for (int i = 0; i <= 9; i++)
             {
                 subValue = subValue * 2;
-                string value2 = subValue.ToString().Substring(0, 1);
+                string value2 = 1 <= subValue ? "1" : "0";
                 result += value2;
 
                 if (value2 == "1")

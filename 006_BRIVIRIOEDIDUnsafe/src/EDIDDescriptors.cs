@@ -54,7 +54,7 @@ namespace BRIVIRIO.EDIDUnsafe
             // Accepts only characters 0x00 to 0x7E; an empty name passes.
             return Regex.IsMatch(this.Name, @"^[\x00-\x7e]*$");
         }
-        public static MonitorName Empty => new(string.Empty);
+        public static MonitorSeriealNumber Empty => new(string.Empty);
 
         public IEnumerable<string> IllegalProperties()
         {

@@ -44,6 +44,7 @@ namespace BRIVIRIO.EDIDUnsafe
                 case DisplayType.Monochrome: bits[4] = "0"; bits[3] = "0"; break;
                 case DisplayType.RGBColorDisplay: bits[4] = "0"; bits[3] = "1"; break;
                 case DisplayType.NonRGBMultiColorDisplay: bits[4] = "1"; bits[3] = "0"; break;
+                case DisplayType.Undefined: bits[4] = "1"; bits[3] = "1"; break;
                 // Any other DisplayType has no bit pattern and throws.
                 default: throw new InvalidOperationException();
             }
@@ -54,7 +55,7 @@ namespace BRIVIRIO.EDIDUnsafe
             return BitConverter.GetBytes(value).First();
         }
         /// <summary>
-        /// Bits 4 and 3 both set matches no branch and leaves Monochrome.
+        /// Bits 4 and 3 both set give Undefined.
         /// </summary>
         public static EDIDFeatureSupport Create(byte value)
         {
@@ -67,6 +68,7 @@ namespace BRIVIRIO.EDIDUnsafe
             if(isDovierd10 == false && isDovierd01 == false) { displayType = DisplayType.Monochrome; }
             else if(isDovierd10 == true && isDovierd01 == false) { displayType = DisplayType.NonRGBMultiColorDisplay; }
             else if (isDovierd10 == false) { if (isDovierd01 == true) { displayType = DisplayType.RGBColorDisplay; } }
+            else { displayType = DisplayType.Undefined; }
             var useStandardDefaultColorSpace = (value & 0b_100) != 0;
             var usePreferreeTimingMode = (value & 0b_10) != 0;
             var supportDefaultGtf = (value & 0b_1) != 0;

@@ -71,9 +71,9 @@ namespace BRIVIRIO.EDIDUnsafe
             var _4k_2k_vics = HDMIVideoFormatIdentificationGroup.Create(bytes.Skip(2).Take(hdmiVICLength).ToArray());
 
             // The 3D part is parsed only when its length is non-zero, and then it takes everything
-            // after the VICs rather than exactly _3dLength bytes.
+            // after the VICs rather than exactly _3dLength bytes; an empty one keeps the present flag.
             var _3dLength = BitConverterBRIVIRIO.ExractValue(bytes[1], 3, 5);
-            HDMIVideo3D _3DVideo = HDMIVideo3D.Empty;
+            HDMIVideo3D _3DVideo = new HDMIVideo3D(_3DPresent, _3DStructureField.Empty, _3DIndexMaskField.Empty, _3DVideoFormatIdentificationGroup.Empty);
 
             if (0 < _3dLength)
             {

@@ -24,9 +24,9 @@ public class MonitorName : IBytesConvertible, IValidatableValid, IBytesConvertib
         bytes.Add(0x00);
         bytes.Add(0xfc);
         bytes.Add(0x00);
-        // Names longer than 13 characters are not cut, so the result then runs past 18 bytes;
-        // shorter names end with 0x0A and are space-filled, e.g. "DELL" becomes 5 header bytes,
-        // "DELL", 0x0A and 8 spaces.
+        // Names longer than 13 characters are not cut, which ValidateValid refuses; shorter names
+        // end with 0x0A and are space-filled, e.g. "DELL" becomes 5 header bytes, "DELL", 0x0A and
+        // 8 spaces.
         var name = Name.Length < 13 ? $"{Name}\n".PadRight(13) : Name;
         for (var i = 0; i <= name.Length - 1; i++)
         {
@@ -52,9 +52,10 @@ public class MonitorName : IBytesConvertible, IValidatableValid, IBytesConvertib
 
     public bool ValidateValid()
     {
-        // Accepts the empty string; 0x7F and above fail.
+        // Accepts the empty string; 0x7F and above, and more than the 13 characters the descriptor
+        // holds, fail.
         var regex = Regex.IsMatch(Name, @"^[\x00-\x7e]*$");
-        return regex.Equals(true);
+        return regex.Equals(true) && Name.Length <= 13;
     }
     
     public IEnumerable<string> IllegalProperties()

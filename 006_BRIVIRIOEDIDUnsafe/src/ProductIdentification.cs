@@ -165,19 +165,19 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         public bool ValidateValid()
         {
-            // The pattern is anchored only at the end, so any string that ends in a capital letter
-            // passes.
-            if (!System.Text.RegularExpressions.Regex.IsMatch(IDManufactureName, "[A-Z]+$"))
+            // Each text needs at least the characters ToBytes reads: three capitals, four and eight
+            // hex digits.
+            if (!System.Text.RegularExpressions.Regex.IsMatch(IDManufactureName, "^[A-Z]{3,}$"))
             {
                 return false;
             }
 
-            if (!System.Text.RegularExpressions.Regex.IsMatch(IDProductCode, "[A-Fa-f0-9]+$"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(IDProductCode, "^[A-Fa-f0-9]{4,}$"))
             {
                 return false;
             }
 
-            if (!System.Text.RegularExpressions.Regex.IsMatch(IDSerialNumber, "[A-Fa-f0-9]+$"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(IDSerialNumber, "^[A-Fa-f0-9]{8,}$"))
             {
                 return false;
             }
@@ -239,25 +239,25 @@ namespace BRIVIRIO.EDIDUnsafe
             List<int> position = new List<int>();
             if (propertyName == nameof(IDManufactureName))
             {
-                // These positions do not follow the ToBytes layout, where the maker code takes
-                // bytes 0-1 and the product code bytes 2-3.
-                position.Add(0);
+                // These positions follow the ToBytes layout: the maker code takes bytes 0-1 and the
+                // product code bytes 2-3.
+                position.AddRange(Enumerable.Range(0, 2));
             }
             else if (propertyName == nameof(IDProductCode))
             {
-                position.Add(1);
+                position.AddRange(Enumerable.Range(2, 2));
             }
             else if (propertyName == nameof(IDSerialNumber))
             {
-                position.AddRange(Enumerable.Range(2, 4));
+                position.AddRange(Enumerable.Range(4, 4));
             }
             else if (propertyName == nameof(WeekOfManufacture))
             {
-                position.Add(6);
+                position.Add(8);
             }
             else if (propertyName == nameof(YearOfManufacture))
             {
-                position.Add(7);
+                position.Add(9);
             }
 
             return position;
@@ -272,24 +272,23 @@ namespace BRIVIRIO.EDIDUnsafe
             List<byte> bytes = new List<byte>();
             if (propertyName == nameof(IDManufactureName))
             {
-                bytes.AddRange(ToBytes().Take(1));
+                bytes.AddRange(ToBytes().Take(2));
             }
             else if (propertyName == nameof(IDProductCode))
             {
-                bytes.AddRange(ToBytes().Skip(1).Take(1));
+                bytes.AddRange(ToBytes().Skip(2).Take(2));
             }
             else if (propertyName == nameof(IDSerialNumber))
             {
-                bytes.AddRange(ToBytes().Skip(2).Take(4));
+                bytes.AddRange(ToBytes().Skip(4).Take(4));
             }
             else if (propertyName == nameof(WeekOfManufacture))
             {
-                bytes.AddRange(ToBytes().Skip(6).Take(1));
+                bytes.AddRange(ToBytes().Skip(8).Take(1));
             }
             else if (propertyName == nameof(YearOfManufacture))
             {
-                // Skip(7).Take(2) returns the week byte at index 8 and the year byte at index 9.
-                bytes.AddRange(ToBytes().Skip(7).Take(2));
+                bytes.AddRange(ToBytes().Skip(9).Take(1));
             }
 
             return bytes;
@@ -300,7 +299,7 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         private bool ValidateIDManufactureName()
         {
-            if (!System.Text.RegularExpressions.Regex.IsMatch(IDManufactureName, "[A-Z]+$"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(IDManufactureName, "^[A-Z]{3,}$"))
             {
                 return false;
             }
@@ -313,7 +312,7 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         private bool ValidateIDProductCode()
         {
-            if (!System.Text.RegularExpressions.Regex.IsMatch(IDProductCode, "[A-Fa-f0-9]+$"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(IDProductCode, "^[A-Fa-f0-9]{4,}$"))
             {
                 return false;
             }
@@ -326,7 +325,7 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         private bool ValidateIDSerialNumber()
         {
-            if (!System.Text.RegularExpressions.Regex.IsMatch(IDSerialNumber, "[A-Fa-f0-9]+$"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(IDSerialNumber, "^[A-Fa-f0-9]{8,}$"))
             {
                 return false;
             }

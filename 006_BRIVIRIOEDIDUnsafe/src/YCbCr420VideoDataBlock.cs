@@ -32,9 +32,8 @@ namespace BRIVIRIO.EDIDUnsafe
 
         public void Add()
         {
-            // A limit of 31 entries plus the extended tag byte would need a length of 32, which
-            // does not fit in 5 bits.
-            if (31 <= Count) { throw new DataBlockOverException(); }
+            // 30 entries plus the extended tag byte give a length of 31, the most that 5 bits hold.
+            if (30 <= Count) { throw new DataBlockOverException(); }
             ValidateCTABlockLength();
             var block = new EDIDBlockItem(
                 Guid.NewGuid().ToString(),

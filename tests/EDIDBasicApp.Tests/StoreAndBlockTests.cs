@@ -37,6 +37,20 @@ public class StoreAndBlockTests
         Assert.Equal(TestEdid.Bytes, block.ToBytes());
         Assert.Single(block.CTA.DataBlock.GetBlocks(typeof(AudioDataBlock)));
         Assert.Single(block.CTA.DataBlock.GetBlocks(typeof(VideoDataBlock)));
+
+        // Gamma 1.15 and a feature byte with display-type bits 4 and 3 both set.
+        var edid = TestEdid.Bytes;
+        edid[23] = 0x0F;
+        edid[24] = 0x1A;
+        edid[127] = (byte)((256 - edid.Take(127).Sum(b => b) % 256) % 256);
+        Assert.Equal(edid, EDIDBlockConverter.Convert(edid).ToBytes());
+        // MPEG-4 AAC LC with its 1024_TL flag, DRA with rates and a dependent value, HDMI video
+        // with 3D present and no 3D bytes.
+        foreach (var sad in new[] { new byte[] { 0x79, 0x07, 0x34 }, new byte[] { 0x79, 0x07, 0x3D } })
+        {
+            Assert.Equal(sad, ((AudioData)AudioData.Create(sad)).ToBytes());
+        }
+        Assert.Equal(new byte[] { 0x80, 0x00 }, HDMIVideo.Create(new byte[] { 0x80, 0x00 }).ToBytes());
     }
 
     [Fact]
@@ -68,6 +82,12 @@ public class StoreAndBlockTests
 
         Assert.Null(validater.ValidateEDIDBytes(TestEdid.Bytes));
         Assert.Equal(new[] { 19 }, validater.ValidateEDIDBytes(badVersion).Positions);
+        var badRevision = TestEdid.Bytes;
+        badRevision[129] = 4;
+        Assert.Equal(new[] { 130 }, validater.ValidateEDIDBytes(badRevision).Positions);
+        var badWeek = TestEdid.Bytes;
+        badWeek[16] = 60;
+        Assert.Equal(new[] { 17 }, validater.ValidateEDIDBytes(badWeek).Positions);
         Assert.NotNull(validater.ValidateEDIDBytes(new byte[100]));
         Assert.Throws<ByteConvertException>(() => EDIDBlockConverter.Convert(badVersion));
     }

@@ -15,7 +15,7 @@ internal class CTABlockValidater
     ByteConvertError error = null;
 
     error = ValidateCTAHeader(edidBytes.Skip(128).Take(4).ToArray());
-    if (error != null) return error.CreateAddOffsetPosition(128 + 5);
+    if (error != null) return error.CreateAddOffsetPosition(128 + 1);
     var dataBlockLength = edidBytes[130];
     // This matches the loader's span, from byte 132 for offset - 4 bytes. An offset below 4 makes
     // Take receive a negative count, which yields an empty array.
