@@ -91,8 +91,8 @@ namespace BRIVIRIO.EDID.Command
         /// <returns></returns>
         private static string CreateGetCommandHDC_UHDSeries(int number)
         {
-            // The number is appended unchanged here, while the matching send form subtracts one.
-            return "@GDG,GED,1," + number.ToString();
+            // The device counts banks from zero, as in the matching send form.
+            return "@GDG,GED,1," + (number - 1).ToString();
         }
 
         /// <summary>
@@ -204,10 +204,10 @@ namespace BRIVIRIO.EDID.Command
             string convert = string.Empty;
 
             // 拡張ブロック有無確認
-            if ((edid[0x7E] & 0x01) != 0)
+            if (edid[0x7E] != 0)
             {
-                // Bit 0 of byte 0x7E is set, so the whole array is sent, not just the first 128
-                // bytes. A shorter array than 127 bytes throws on this index.
+                // Byte 0x7E counts extension blocks, so the whole array is sent, not just the first
+                // 128 bytes. A shorter array than 127 bytes throws on this index.
                 convert = System.BitConverter.ToString(edid).Replace("-", "");
             }
             else
@@ -248,7 +248,7 @@ namespace BRIVIRIO.EDID.Command
 
             // 上記機種のEdid送受信は256バイト以上のやり取りを行う必要がある
             // その際に拡張ブロック有無で送信バイト数変化するためその処理
-            if ((edid[0x7E] & 0x01) != 0)
+            if (edid[0x7E] != 0)
             {
                 convert = System.BitConverter.ToString(edid).Replace("-", "");
             }

@@ -17,7 +17,7 @@ namespace BRIVIRIO.EDID.Command
         /// <returns></returns>
         public string CreateGetCommand(int number, params object[] parameters)
         {
-            return "@GDG,GED,1";
+            return string.Join(",", "@GDG,GED,1", number - 1);
         }
 
         /// <summary>

@@ -56,9 +56,9 @@ namespace BRIVIRIO.EDID.Command
 
             // 上記機種のEdid送受信は256バイト以上のやり取りを行う必要がある
             // その際に拡張ブロック有無で送信バイト数変化するためその処理
-            if ((edid[0x7E] & 0x01) != 0)
+            if (edid[0x7E] != 0)
             {
-                // Bit 0 of byte 0x7E picks between the full array and the first 128 bytes.
+                // The extension count in byte 0x7E picks between the full array and the first 128 bytes.
                 convert = System.BitConverter.ToString(edid).Replace("-", "");
             }
             else

@@ -11,7 +11,7 @@ namespace BRIVIRIO.EDID.Infrastracture
         /// </summary>
         public static void Write(string fileName, DestinationSearchSettingsFile file)
         {
-            if (!Directory.Exists(Path.GetDirectoryName(fileName)))
+            if (Path.GetDirectoryName(fileName) != string.Empty && !Directory.Exists(Path.GetDirectoryName(fileName)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(fileName));
             }

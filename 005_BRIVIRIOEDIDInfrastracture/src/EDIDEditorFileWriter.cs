@@ -71,7 +71,7 @@ namespace BRIVIRIO.EDID.Infrastracture
         {
             string path = Path.GetDirectoryName(fileName);
 
-            if (!Directory.Exists(path))
+            if (path != string.Empty && !Directory.Exists(path))
                 Directory.CreateDirectory(path);
         }
     }

@@ -40,7 +40,7 @@ namespace BRIVIRIO.EDID.Infrastracture
         {
             List<byte> bytes = new List<byte>();
 
-            using (FileStream fileStream = new FileStream(fileName, FileMode.Open))
+            using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             using (BinaryReader binaryReader = new BinaryReader(fileStream))
             {
                 while (fileStream.Position < fileStream.Length)

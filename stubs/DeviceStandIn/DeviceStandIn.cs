@@ -122,7 +122,7 @@ namespace DeviceStandIn
                         return Ede(f);
                     case "@GDG" when (Series == "DFS" || Series == "HDC") && f[1] == "GED":
                         return f.Length == 3 && Series == "DFS" ? $"{command},{Hex(GetBank("DFS"))}"
-                            : f.Length == 4 && Series == "HDC" ? $"{command},{Hex(GetBank("HDC:" + (int.Parse(f[3]) - 1)))}" : "@ERR,2";
+                            : f.Length == 4 && Series == "HDC" ? $"{command},{Hex(GetBank("HDC:" + int.Parse(f[3])))}" : "@ERR,2";
                     case "@SDG" when (Series == "DFS" || Series == "HDC") && f[1] == "SED":
                         if (f.Length == 3 && Series == "DFS") SetBank("DFS", FromHex(f[2]));
                         else if (f.Length == 4 && Series == "HDC") SetBank("HDC:" + int.Parse(f[2]), FromHex(f[3]));

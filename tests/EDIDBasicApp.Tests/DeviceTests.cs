@@ -46,6 +46,8 @@ public class DeviceTests
             var client = Client("127.0.0.1", port);
             var edid = TestEdid.Bytes.Take(length).ToArray();
             edid[10] = 0x42;
+            // An extension count of 2 also sends the blocks after the first 128 bytes.
+            edid[0x7E] = 2;
             var version = VersionInfomationCommand.Parse(client.SendToUnitRetry(VersionInfomationCommand.CreateGetCommand()).Message);
 
             Assert.Equal(WriteEdidActionResult.Completed, new WriteEdidAction(client).WriteToUnit(version, 2, edid));

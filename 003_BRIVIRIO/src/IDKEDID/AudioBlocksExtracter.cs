@@ -19,8 +19,8 @@ namespace BRIVIRIO.IDKEDID
             };
 
             // Only the first byte is checked, so the concatenated blocks must begin with an audio
-            // block header or nothing is read.
-            if (!ValidateStartIndex(ctaBlock, 0))
+            // block header or nothing is read; with no audio block nothing is read either.
+            if (ctaBlock.Length == 0 || !ValidateStartIndex(ctaBlock, 0))
                 return dic;
             var payloadlength = GetPayloadlength(ctaBlock[0]);
 

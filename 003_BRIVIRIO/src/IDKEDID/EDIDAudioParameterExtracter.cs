@@ -75,7 +75,11 @@ namespace BRIVIRIO.IDKEDID
             // [0] uint_20bit
             // [1] uint_24bit
             // [2-7] reserved
-            var pcmAudioBlockBytes = audioBlocks[0] ?? audioBlocks.Values.First(s => s != null);
+            var pcmAudioBlockBytes = audioBlocks[0] ?? audioBlocks.Values.FirstOrDefault(s => s != null);
+            if (pcmAudioBlockBytes == null)
+            {
+                return 0;
+            }
             // 0 ~ 7 : 1 ~ 8ch
             return (byte)((pcmAudioBlockBytes[0] & 0x07) + 1);
         }

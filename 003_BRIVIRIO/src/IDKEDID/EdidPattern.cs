@@ -13,7 +13,7 @@ namespace BRIVIRIO.IDKEDID
         const int MonitorNameOffset = 90;
         const int MonitorNameLength = 18;
         const int ScreenSizeOffset = 21;
-        const int ScreenSizeLength = 1;
+        const int ScreenSizeLength = 2;
 
         public byte Resolution { get; private set; }
         public byte HdmiMode { get; private set; }
@@ -55,8 +55,8 @@ namespace BRIVIRIO.IDKEDID
         }
 
         /// <summary>
-        /// Compares bytes 0 to 126, skipping the vendor range 8 to 18, the screen size 21 to 22 and
-        /// the monitor-name range 90 to 108 inclusive, so the checksum at 127, naming and screen
+        /// Compares bytes 0 to 126, skipping the vendor range 8 to 17, the screen size 21 to 22 and
+        /// the monitor-name range 90 to 107 inclusive, so the checksum at 127, naming and screen
         /// size do not matter. Lengths must match.
         /// </summary>
         public bool EqualsEdidBaseBlock(byte[] edid)
@@ -65,11 +65,11 @@ namespace BRIVIRIO.IDKEDID
                 return false;
             for (int i = 0; i <= 126; i++)
             {
-                if (VendorOffset <= i && i <= VendorOffset + VendorLength)
+                if (VendorOffset <= i && i < VendorOffset + VendorLength)
                     continue;
-                if (MonitorNameOffset <= i && i <= MonitorNameOffset + MonitorNameLength)
+                if (MonitorNameOffset <= i && i < MonitorNameOffset + MonitorNameLength)
                     continue;
-                if (ScreenSizeOffset <= i && i <= ScreenSizeOffset + ScreenSizeLength)
+                if (ScreenSizeOffset <= i && i < ScreenSizeOffset + ScreenSizeLength)
                     continue;
                 if (Edid[i] != edid[i])
                 {

@@ -4,7 +4,7 @@ namespace BRIVIRIO.IDKEDID
     {
         public static byte[] Extract(byte[] speakerBlock)
         {
-            // Returns the first byte whose bits 7, 1 and 0 are all set, plus the next three bytes.
+            // Returns the first header byte 0x83, plus the next three bytes.
             for (var i = 0; i <= speakerBlock.Length - 1; i++)
             {
                 if (ValidateStartIndex(speakerBlock, i))
@@ -25,7 +25,7 @@ namespace BRIVIRIO.IDKEDID
         /// <returns></returns>
         private static bool ValidateStartIndex(byte[] ctaBlock, int i)
         {
-            return (ctaBlock[i] & 0x83) == 0x83;
+            return ctaBlock[i] == 0x83;
         }
     }
 }

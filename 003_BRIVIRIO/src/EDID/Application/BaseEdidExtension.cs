@@ -41,11 +41,9 @@ namespace BRIVIRIO.EDID.Application
         /// </summary>
         public static int GetOrderByDateTime(this IEnumerable<BaseEdid> baseEdids, BaseEdid baseEdid)
         {
-            // The sorted result is discarded, so the count below follows the order of baseEdids as
-            // given.
-            GetSortedEdidsByDateTimeOrder(baseEdids);
+            var sorted = GetSortedEdidsByDateTimeOrder(baseEdids);
             int count = 0;
-            foreach (var item in baseEdids)
+            foreach (var item in sorted)
             {
                 if (item.Info.Title != baseEdid.Info.Title)
                 {

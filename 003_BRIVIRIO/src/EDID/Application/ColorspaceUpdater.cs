@@ -122,7 +122,6 @@ namespace BRIVIRIO.EDID.Application
             }
 
             var block = new YCbCr420CapabilityMapDataBlock("");
-            EdidBlock.CTA.DataBlock.Add(block);
             // Takes the first VideoDataBlock and expects at least one to exist.
             var videoDataBlockBody = EdidBlock.CTA.DataBlock.GetBlocks(typeof(VideoDataBlock))[0].ToBytes();
 
@@ -137,8 +136,15 @@ namespace BRIVIRIO.EDID.Application
                 }
             }
 
-            // For example, a highest index of 12 gives Ceiling(12 / 8.0) = 2 map bytes. Max throws
-            // when no listed code is found.
+            // With no listed code this returns before the block is added, so no empty map (which
+            // would mark every SVD) is left behind.
+            if (indexList.Count == 0)
+            {
+                return;
+            }
+            EdidBlock.CTA.DataBlock.Add(block);
+
+            // For example, a highest index of 12 gives Ceiling(12 / 8.0) = 2 map bytes.
             int capMapSize = (int)Math.Ceiling(indexList.Max() / 8.0);
             var capMaps = Enumerable.Repeat(YCbCr420CapabilityMap.None, capMapSize).ToList();
 
