@@ -87,9 +87,22 @@ namespace EDIDBasicApp
             }
 
             var zipFilePath = dialog.FileName;
-            // ExtractToDirectory throws if any entry already exists in the workspace, so a
-            // re-import of the same archive fails partway through.
-            System.IO.Compression.ZipFile.ExtractToDirectory(zipFilePath, $"{EdidFileWorkspace.WorkspaceDirectory}");
+            // Entries are kept inside the workspace folder, and an entry already there, such as one
+            // of an archive imported before, is left as it is.
+            var directory = Path.GetFullPath(EdidFileWorkspace.WorkspaceDirectory + Path.DirectorySeparatorChar);
+            using (var archive = System.IO.Compression.ZipFile.OpenRead(zipFilePath))
+            {
+                foreach (var entry in archive.Entries)
+                {
+                    var path = Path.GetFullPath(Path.Combine(directory, entry.FullName));
+                    if (entry.Name == string.Empty || !path.StartsWith(directory) || File.Exists(path))
+                    {
+                        continue;
+                    }
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    System.IO.Compression.ZipFileExtensions.ExtractToFile(entry, path);
+                }
+            }
 
             // The folder is remembered only after a successful extraction, so a failed import
             // leaves the previous start folder in place.

@@ -57,7 +57,8 @@ class ContextMenuDropDownButton : ContextMenuButton
         var measureTextSize = pevent.Graphics.MeasureString(this.Text, this.Font);
         // Text is centred in the width left after the arrow and padding: with width 100, it
         // centres on (100 - 16 - 8) / 2 = 38.
-        pevent.Graphics.DrawString(Text, Font, new SolidBrush(ForeColor), ((Width - ArrowWidth - ItemPadding.Left - ItemPadding.Right) / 2) - (measureTextSize.Width / 2), Height / 2 - (measureTextSize.Height / 2));
+        using var textBrush = new SolidBrush(ForeColor);
+        pevent.Graphics.DrawString(Text, Font, textBrush, ((Width - ArrowWidth - ItemPadding.Left - ItemPadding.Right) / 2) - (measureTextSize.Width / 2), Height / 2 - (measureTextSize.Height / 2));
         // The arrow sits 4 pixels in from the right edge and is centred vertically.
         var arroyRectangle = new Rectangle(clientRectangle.Right - ArrowWidth - ItemPadding.Left, Height / 2 - ArrowHeight / 2, this.ArrowWidth, this.ArrowHeight);
         ToolStripRenderer.DrawArrow(new ToolStripArrowRenderEventArgs(pevent.Graphics,

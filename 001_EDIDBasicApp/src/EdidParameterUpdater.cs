@@ -276,8 +276,7 @@ namespace EDIDBasicApp
         }
 
         /// <summary>
-        /// Fields absent from the DTO mapping, such as screen_size_adjust, are left at their
-        /// defaults when regeneration runs.
+        /// Fields absent from the DTO mapping are left at their defaults when regeneration runs.
         /// </summary>
         private EDIDParameter GetEDIDParameter()
         {

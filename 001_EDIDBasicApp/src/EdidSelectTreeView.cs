@@ -151,8 +151,9 @@ namespace EDIDBasicApp
         /// </summary>
         private void InitTreeView()
         {
-            // A rebuild discards all nodes, so check marks and the selection are lost unless
+            // A rebuild discards all nodes, so check marks are lost, and the selection too unless
             // IsKeepSelectNode is set.
+            var selectedFilePath = SelectedEdid?.FilePath;
             Nodes.Clear();
             var rootNode = new TreeNode(Path.GetFileName(Properties.Settings.Default.EdidBankDirectory));
 
@@ -180,6 +181,10 @@ namespace EDIDBasicApp
             if (IsKeepSelectNode == false)
             {
                 SelectLastNode();
+            }
+            else
+            {
+                SelectedNode = rootNode.Nodes.Cast<TreeNode>().FirstOrDefault(s => ((BaseEdid)s.Tag).FilePath == selectedFilePath);
             }
 
             this.LabelEdit = false;

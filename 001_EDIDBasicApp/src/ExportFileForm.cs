@@ -89,7 +89,7 @@ public partial class ExportFileForm : Form
 	/// <returns>ダイアログの値.</returns>
 	public static DialogResult ShowDialog(IEnumerable<BaseEdid> baseEdids)
 	{
-		ExportFileForm form = new();
+		using ExportFileForm form = new();
 		// Fills the grid before the modal loop starts.
 		form.Subscribe(baseEdids);
 		return form.ShowDialog();
@@ -102,13 +102,14 @@ public partial class ExportFileForm : Form
 		{
 			var rowObjects = exportFileDateGridView1.GetObject();
 
-			if (optBinaryFile.Checked)
+			// A file that is not written ends the export with the error box below.
+			if (optBinaryFile.Checked && !WriteToBinaryFiles(rowObjects))
 			{
-				WriteToBinaryFiles(rowObjects);
+				throw new IOException();
 			}
-			else if (optCommandFile.Checked)
+			else if (optCommandFile.Checked && !WriteCommandFiles(rowObjects))
 			{
-				WriteCommandFiles(rowObjects);
+				throw new IOException();
 			}
 
 			EDIDConfiguratorMessageBox.ShowCompleteExportFile();
@@ -231,8 +232,7 @@ public partial class ExportFileForm : Form
 		}
 
 		txtDestination.Text = dialog.SelectedPath;
-		// Stores the parent of the chosen folder: picking C:\Exports\A saves C:\Exports.
-		Settings.Default.LastExportDirectory = Path.GetDirectoryName(dialog.SelectedPath);
+		Settings.Default.LastExportDirectory = dialog.SelectedPath;
 		Settings.Default.Save();
 	}
 }

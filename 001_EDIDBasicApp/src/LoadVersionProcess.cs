@@ -105,8 +105,12 @@ namespace EDIDBasicApp
                 //送信
                 MessageResult njrSeriesResult = Client.SendToUnitRetry(command, 2, 500);
 
-                // The retry result goes to SuccessAction whatever its IsSuccess value, and
-                // ErrorAction is not called on this path.
+                // A retry that fails too goes to ErrorAction.
+                if (njrSeriesResult.IsSuccess == false)
+                {
+                    ErrorAction(njrSeriesResult);
+                    return;
+                }
                 SuccessAction(njrSeriesResult);
                 return;
             }

@@ -215,7 +215,11 @@ namespace EDIDBasicApp
             string zipFilePath = Path.Combine(Path.GetDirectoryName(saveFileDialog.FileName), Path.GetFileNameWithoutExtension(saveFileDialog.FileName));
 
             // The whole workspace directory is archived. CreateFromDirectory throws if the target
-            // file already exists.
+            // file already exists, so a file the dialog has asked to overwrite is removed first.
+            if (saveFileDialog.FileName == zipFilePath + ".zip")
+            {
+                File.Delete(saveFileDialog.FileName);
+            }
             ZipFile.CreateFromDirectory(EdidFileWorkspace.WorkspaceDirectory, zipFilePath + ".zip");
         }
 
@@ -241,9 +245,9 @@ namespace EDIDBasicApp
         {
             foreach (var baseEdid in baseEdids)
             {
-                // The per-file save results are ignored, so a failed clone is not reported, and
-                // each successful clone clears the unsaved-changes flag.
-                SaveXmlFile(baseEdid.Edid, baseEdid.Info);
+                // The per-file save results are ignored, so a failed clone is not reported; a clone
+                // is not the edited EDID, so the unsaved-changes flag stays.
+                WriteFileAction.WriteToXmlFile(baseEdid.Edid, baseEdid.Info);
             }
         }
 

@@ -66,7 +66,9 @@ namespace EDIDBasicApp
             // used by every write path here.
             var messageResult = Client.SendToUnitRetry(sendCommand, 2, 500);
 
-            if (!messageResult.IsSuccess)
+            // As in the single-command path, a reply that is an error command is a rejection even
+            // when the send succeeded, and the second part is not sent.
+            if (!messageResult.IsSuccess || ErrorCommand.IsErrorCommand(messageResult.Message))
             {
                 return ShowMessageInError(messageResult);
             }
@@ -75,13 +77,11 @@ namespace EDIDBasicApp
 
             messageResult = Client.SendToUnitRetry(sendCommand, 2, 500);
 
-            if (!messageResult.IsSuccess)
+            if (!messageResult.IsSuccess || ErrorCommand.IsErrorCommand(messageResult.Message))
             {
                 return ShowMessageInError(messageResult);
             }
 
-            // In the multi-command path a successful reply is not checked for an error command,
-            // unlike the single-command path.
             return WriteEdidActionResult.Completed;
         }
 

@@ -32,8 +32,11 @@ public class WindowTests
         Assert.Equal(TestEdid.Bytes, Load().Single().Edid);
         Assert.False(controller.IfNeededCancelSelectBaseEdid(first.Edid));
 
+        pair.Dispatcher.Dispatch("1", first.Edid);
         controller.CloneBaseEdid(Load().ToList().AsReadOnly());
         Assert.Equal(2, Load().Count(s => s.Info.Title == "Renamed"));
+        // The edit made before the clone is still unsaved.
+        Assert.True((bool)typeof(MainController).GetProperty("IsNeededConfirmSavingFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(controller));
         controller.DeleteBaseEdid(new[] { Load().First() }.ToList().AsReadOnly());
         Assert.Single(Load());
 
