@@ -13,14 +13,14 @@ namespace EDIDBasicApp
 
         public BaseEdid ReadBaseEdid(string path)
         {
-            // The editor format is tried first; on a format error the file falls back to a bank or
-            // raw read.
+            // The editor format is tried first; on a format error, or a file that is not XML, the
+            // file falls back to a bank or raw read.
             BaseEdid baseEdid;
             try
             {
                 baseEdid = EDIDEditorFileReader2.Read(path);
             }
-            catch (FileFormatException)
+            catch (System.Exception e) when (e is FileFormatException || e is System.Xml.XmlException)
             {
                 var copyEdid = Read(path);
                 if (copyEdid == null) { return null!; }
@@ -50,9 +50,10 @@ namespace EDIDBasicApp
 
                 copyEdid = new CopyEdid(lastWriteTime, name, edidBytes);
             }
-            catch (FileFormatException)
+            catch (System.Exception e) when (e is FileFormatException || e is System.Xml.XmlException)
             {
-                // Files the raw reader rejects are skipped by returning null.
+                // Files the raw reader rejects, such as a zip kept in the folder, are skipped by
+                // returning null.
                 return null!;
             }
 

@@ -23,6 +23,8 @@ public class WindowTests
         var workspace = new EdidFileWorkspace(bank, new Store<BaseEdidGroup>("BaseEdidGroup", BaseEdidGroup.Empty, pair.Dispatcher), pair.Dispatcher, "BaseEdidGroup", null);
         var controller = new MainController(pair, null, workspace);
         BaseEdidGroup Load() { controller.LoadEdidBank(); return workspace.GetBaseEdids(this); }
+        // A shared zip saved in the bank folder is no entry.
+        File.WriteAllText(Path.Combine(bank, "shared.zip"), "PK");
 
         controller.SaveXmlFile(pair.Store.GetValue(), new BaseEdidInfo("First", "one"));
         var first = Load().Single();
