@@ -204,7 +204,8 @@ namespace EDIDBasicApp
         {
             var saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             saveFileDialog.RestoreDirectory = true;
-            saveFileDialog.InitialDirectory = Properties.Settings.Default.EdidBankDirectory;
+            // The bank folder cannot hold its own archive, so the dialog opens in the shared-zip folder.
+            saveFileDialog.InitialDirectory = Properties.Settings.Default.ShareZipFileDirectory;
             if (saveFileDialog.ShowDialog() != DialogResult.OK)
             {
                 return;
