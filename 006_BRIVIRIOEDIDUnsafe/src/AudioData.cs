@@ -512,26 +512,6 @@ namespace BRIVIRIO.EDIDUnsafe
                     }
                     break;
                 case AudioDataType.DRA:
-                    binaryString = Convert.ToString((int)(Type) - 10, 2).PadLeft(5, '0');
-                    binaryStrings[7] = binaryString.Substring(0, 1);
-                    binaryStrings[6] = binaryString.Substring(1, 1);
-                    binaryStrings[5] = binaryString.Substring(2, 1);
-                    binaryStrings[4] = binaryString.Substring(3, 1);
-                    binaryStrings[3] = binaryString.Substring(4, 1);
-
-                    if ((AudioFormatCodeDependentValue & 0b100) != 0)
-                    {
-                        binaryStrings[2] = "1";
-                    }
-                    if ((AudioFormatCodeDependentValue & 0b010) != 0)
-                    {
-                        binaryStrings[1] = "1";
-                    }
-                    if ((AudioFormatCodeDependentValue & 0b001) != 0)
-                    {
-                        binaryStrings[0] = "1";
-                    }
-                    break;
                 case AudioDataType.MPEG4_HE_AACAndMPEGSurround:
                     binaryString = Convert.ToString((int)(Type) - 10, 2).PadLeft(5, '0');
                     binaryStrings[7] = binaryString.Substring(0, 1);
