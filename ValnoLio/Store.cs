@@ -66,19 +66,13 @@ public class Store : IStore
 
     private object SelectBaseObjectOrClone(object baseObject)
     {
-        object toReturn = null;
-
         // Non-cloneable values, and null, are returned as the stored reference itself.
-        if (baseObject is ICloneable)
+        if (baseObject is ICloneable cloneable)
         {
-            toReturn = ((ICloneable)baseObject).Clone();
-        }
-        else
-        {
-            toReturn = baseObject;
+            return cloneable.Clone();
         }
 
-        return toReturn;
+        return baseObject;
     }
 
     public void Register(string id, EventHandler callback)
