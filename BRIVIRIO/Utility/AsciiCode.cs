@@ -12,9 +12,7 @@ namespace BRIVIRIO.Utility
         /// </summary>
         public static string ToAsciiString(int decimalNumber)
         {
-            // Single & evaluates both sides, which is harmless here because both are plain
-            // comparisons.
-            if (33 <= decimalNumber & decimalNumber <= 126)
+            if (33 <= decimalNumber && decimalNumber <= 126)
             {
                 return ((char)decimalNumber).ToString();
             }
@@ -45,7 +43,7 @@ namespace BRIVIRIO.Utility
                 Regex regex = new Regex("^[!-~]+$");
                 if (regex.IsMatch(asciiCode))
                 {
-                    result = Convert.ToInt32(asciiCode.ToCharArray()[0]).ToString("X2");
+                    result = Convert.ToInt32(asciiCode[0]).ToString("X2");
                 }
                 else
                 {
@@ -90,8 +88,7 @@ namespace BRIVIRIO.Utility
             {
                 if (asciiCode == value.GetString())
                 {
-                    var no = (int)value;
-                    return no.ToString("X2");
+                    return ((int)value).ToString("X2");
                 }
             }
 

@@ -7,13 +7,13 @@ namespace BRIVIRIO.Utility
     public static class IEnumerableExtension
     {
         /// <summary>
-        /// True when at least two items share a key from keySelecter. Example: words grouped by
+        /// True when at least two items share a key from keySelector. Example: words grouped by
         /// length, "ab" and "cd" give true. An empty sequence gives false.
         /// </summary>
-        public static bool HasDuplication<T1, T2>(this IEnumerable<T1> values, Func<T1, T2> keySelecter)
+        public static bool HasDuplication<T1, T2>(this IEnumerable<T1> values, Func<T1, T2> keySelector)
         {
             return (from s in values
-                    group s by keySelecter(s) into g
+                    group s by keySelector(s) into g
                     from t in g.Skip(1)
                     select t).Any();
 

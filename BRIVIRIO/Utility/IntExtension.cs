@@ -10,18 +10,18 @@ namespace BRIVIRIO.Utility
         /// </summary>
         public static int[] ToBitArray(this int number)
         {
-            var str = Convert.ToString(number, 2);
+            var binaryText = Convert.ToString(number, 2);
 
-            var array = new int[str.Length];
+            var bits = new int[binaryText.Length];
 
-            for (var i = 0; i <= str.Length - 1; i++)
+            for (var i = 0; i <= binaryText.Length - 1; i++)
             {
-               if (!int.TryParse(str.Substring(i, 1), out array[i]))
+               if (!int.TryParse(binaryText.Substring(i, 1), out bits[i]))
                {
                    return null;
                }
             }
-            return array;
+            return bits;
         }
 
         /// <summary>

@@ -12,9 +12,9 @@ namespace BRIVIRIO.Utility
         public static string ExtractParameterText(string text, string startDesignation, string lastDesignation)
         {
             var startPosition = text.IndexOf(startDesignation) + startDesignation.Length;
-            var lastPosition = text.IndexOf(lastDesignation, startPosition) - startPosition;
+            var length = text.IndexOf(lastDesignation, startPosition) - startPosition;
 
-            return text.Substring(startPosition, lastPosition);
+            return text.Substring(startPosition, length);
         }
         /// <summary>
         /// Returns everything after the first startDesignation up to the end of text.
@@ -22,9 +22,9 @@ namespace BRIVIRIO.Utility
         public static string ExtractParameterText(string text, string startDesignation)
         {
             var startPosition = text.IndexOf(startDesignation) + startDesignation.Length;
-            var lastPosition = text.Count() - startPosition;
+            var length = text.Length - startPosition;
 
-            return text.Substring(startPosition, lastPosition);
+            return text.Substring(startPosition, length);
         }
 
         /// <summary>
@@ -33,9 +33,7 @@ namespace BRIVIRIO.Utility
         /// </summary>
         public static bool IsNumberText(this string text)
         {
-            int number = 0;
-
-            return int.TryParse(text, out number);
+            return int.TryParse(text, out _);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace BRIVIRIO.Utility
         /// </summary>
         public static IReadOnlyList<Type> GetImplementTypes<T>()
         {
-            return Assembly.GetAssembly(typeof(T)).GetTypes().Where(s => typeof(T).IsAssignableFrom(s)).ToArray().ToList();
+            return Assembly.GetAssembly(typeof(T)).GetTypes().Where(s => typeof(T).IsAssignableFrom(s)).ToList();
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace BRIVIRIO.Utility
                 {
                     // Pre-check so types with mismatched constructors are skipped before Activator
                     // tries them.
-                    if (!HasExpectConstractor(type, args))
+                    if (!HasExpectedConstructor(type, args))
                     {
                         continue;
                     }
@@ -57,11 +57,11 @@ namespace BRIVIRIO.Utility
         {
             foreach (var type in GetImplementTypes<T>())
             {
-                var targetlProperty = type.GetProperty(propertyName);
+                var targetProperty = type.GetProperty(propertyName);
 
                 try
                 {
-                    if (!HasExpectConstractor(type, args))
+                    if (!HasExpectedConstructor(type, args))
                     {
                         continue;
                     }
@@ -70,7 +70,7 @@ namespace BRIVIRIO.Utility
 
                     // The property must exist on every type tried and be non-null, or this line
                     // throws something other than MissingMethodException, which is not caught.
-                    if (targetlProperty.GetValue(instance, null).Equals(property))
+                    if (targetProperty.GetValue(instance, null).Equals(property))
                     {
                         return (T)instance;
                     }
@@ -92,11 +92,11 @@ namespace BRIVIRIO.Utility
         public static Type GetType(string className)
         {
 
-            foreach (Assembly ass in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if (ass.GetTypes().Any(s => s.Name == className))
+                if (assembly.GetTypes().Any(s => s.Name == className))
                 {
-                    return ass.GetTypes().First(s => s.Name == className);
+                    return assembly.GetTypes().First(s => s.Name == className);
                 }
             }
             var type = Type.GetType(className);
@@ -188,18 +188,18 @@ namespace BRIVIRIO.Utility
 
         public static IReadOnlyList<Type> GetImplementTypes(Type type)
         {
-            return Assembly.GetAssembly(type).GetTypes().Where(s => type.IsAssignableFrom(s)).ToArray().ToList();
+            return Assembly.GetAssembly(type).GetTypes().Where(s => type.IsAssignableFrom(s)).ToList();
         }
 
         /// <summary>
         /// Returns true when any public constructor passes the check, and false for a type with no
         /// public constructors.
         /// </summary>
-        private static bool HasExpectConstractor(Type type, params object[] args)
+        private static bool HasExpectedConstructor(Type type, params object[] args)
         {
             foreach (var constructorInfo in type.GetConstructors())
             {
-                if (HasExpectConstractor(constructorInfo.GetParameters(), args))
+                if (HasExpectedConstructor(constructorInfo.GetParameters(), args))
                 {
                     return true;
                 }
@@ -208,7 +208,7 @@ namespace BRIVIRIO.Utility
             return false;
         }
 
-        private static bool HasExpectConstractor(ParameterInfo[] parameterInfos, params object[] args)
+        private static bool HasExpectedConstructor(ParameterInfo[] parameterInfos, params object[] args)
         {
             var i = 0;
 

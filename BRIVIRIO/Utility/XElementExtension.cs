@@ -60,15 +60,15 @@ namespace BRIVIRIO.Utility
         /// </summary>
         public static string GetFullPath(this XElement element)
         {
-            var xextElement = element.Parent;
+            var parent = element.Parent;
             var name = element.Name.ToString();
 
-            if (xextElement == null)
+            if (parent == null)
             {
                 return name;
             }
 
-            return string.Join(",", xextElement.GetFullPath(), name);
+            return string.Join(",", parent.GetFullPath(), name);
         }
     }
 }
