@@ -217,7 +217,7 @@ namespace BRIVIRIO.EDID.Command
             }
 
             // No bank number is sent, so the device picks where it stores the data.
-            return "@SDG,SED," + convert.ToString();
+            return "@SDG,SED," + convert;
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace BRIVIRIO.EDID.Command
 
             // The device counts banks from zero: number 1 is sent as 0, and number 0 would be sent
             // as -1.
-            return "@SDG,SED," + (number - 1).ToString() + "," + convert.ToString();
+            return "@SDG,SED," + (number - 1).ToString() + "," + convert;
         }
 
         // NJRシリーズ用Edid送信用コマンドの構築メソッド
@@ -259,7 +259,7 @@ namespace BRIVIRIO.EDID.Command
             }
 
             // NJRシリーズは1のみ
-            return "@SEDI,1," + number.ToString() + ",1,1," + convert.ToString();
+            return "@SEDI,1," + number.ToString() + ",1,1," + convert;
         }
 
         // NJRシリーズ用Edid送信用コマンドの構築メソッド
@@ -281,7 +281,7 @@ namespace BRIVIRIO.EDID.Command
 
             // Number 0 sends bytes 0–127 and any other number sends bytes 128–255. The same number
             // is also written into the command.
-            return "@SME,0," + number.ToString() + "," + convert.ToString();
+            return "@SME,0," + number.ToString() + "," + convert;
         }
 
     }

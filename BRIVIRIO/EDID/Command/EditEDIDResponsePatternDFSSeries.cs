@@ -73,20 +73,18 @@ namespace BRIVIRIO.EDID.Command
         public override byte[] ConvertToBytes(string[] parameters, int parametersCount)
         {
             // The hex run is always the last field, matching the positions checked in Validate.
-            var s = parameters[parametersCount - 1];
+            var hexText = parameters[parametersCount - 1];
 
-            var length = s.Length / 2;
+            var length = hexText.Length / 2;
             // 256 slots hold the two-character pairs for up to 512 characters. The unused slots
             // stay null and are dropped before the IsByte filter.
-            var temp = new string[256];
+            var pairs = new string[256];
             for (int i = 0; i < length; i++)
             {
-                temp[i] = s.Substring(i * 2, 2);
+                pairs[i] = hexText.Substring(i * 2, 2);
             }
 
-            var result = temp.Where(s => s != null).Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
-
-            return result;
+            return pairs.Where(s => s != null).Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
         }
     }
 }

@@ -29,9 +29,7 @@ namespace BRIVIRIO.EDID.Command
 
             // 130 or 131 fields fit one 128-byte block plus 2 or 3 header fields; 258 or 259 fit
             // two blocks.
-            var result = (parametersCount == 130 || parametersCount == 131 || parametersCount == 258 || parametersCount == 259);
-
-            return result;
+            return parametersCount == 130 || parametersCount == 131 || parametersCount == 258 || parametersCount == 259;
         }
 
         /// <summary>
@@ -44,9 +42,7 @@ namespace BRIVIRIO.EDID.Command
         {
             // The first two fields are skipped and non-hex fields are dropped, so in a 131-field
             // reply the third header field also gets through if it parses as hex.
-            var result = parameters.Skip(2).Where(s => s != null).Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
-
-            return result;
+            return parameters.Skip(2).Where(s => s != null).Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
         }
     }
 }

@@ -62,20 +62,18 @@ namespace BRIVIRIO.EDID.Command
         /// <returns></returns>
         public override byte[] ConvertToBytes(string[] parameters, int parametersCount)
         {
-            var s = parameters[parametersCount - 1];
+            var hexText = parameters[parametersCount - 1];
 
-            var length = s.Length / 2;
+            var length = hexText.Length / 2;
             // A 512-character run fills all 256 slots; a 256-character run leaves 128 slots null,
             // which are filtered out.
-            var temp = new string[256];
+            var pairs = new string[256];
             for (int i = 0; i < length; i++)
             {
-                temp[i] = s.Substring(i * 2, 2);
+                pairs[i] = hexText.Substring(i * 2, 2);
             }
 
-            var result = temp.Where(s => s != null).Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
-
-            return result;
+            return pairs.Where(s => s != null).Where(s => IsByte(s)).Select(s => System.Convert.ToByte(s, 16)).ToArray();
         }
 
     }

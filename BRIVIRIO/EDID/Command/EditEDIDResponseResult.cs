@@ -6,9 +6,5 @@ namespace BRIVIRIO.EDID.Command
     /// Record equality compares both members, so identical replies with different completion flags
     /// are unequal.
     /// </summary>
-    public record EditEDIDResponseResult(ReceivedBRIVIRIOCommandResult ReceivedBRIVIRIOCommandResult, bool DispatchEdidCompleted)
-    {
-        public ReceivedBRIVIRIOCommandResult ReceivedBRIVIRIOCommandResult { get; init; } = ReceivedBRIVIRIOCommandResult;
-        public bool DispatchEdidCompleted { get; init; } = DispatchEdidCompleted;
-    }
+    public record EditEDIDResponseResult(ReceivedBRIVIRIOCommandResult ReceivedBRIVIRIOCommandResult, bool DispatchEdidCompleted);
 }
