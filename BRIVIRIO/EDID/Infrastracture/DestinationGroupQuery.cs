@@ -3,31 +3,16 @@ using BRIVIRIO.IO;
 namespace BRIVIRIO.EDID.Infrastracture
 {
     /// <summary>
-    /// ϑYN
+    /// Finds the units that answer, over LAN or the serial line, with the search settings.
     /// </summary>
     public class DestinationGroupQuery
     {
-        /// <summary>
-        /// Nݒ̃^Cvg߂܂
-        /// </summary>
-        /// <remarks>
-        /// QƌNĂݒ̗p
-        /// </remarks>
         public DestinationGroupQueryType Type { get; set; }
 
-        /// <summary>
-        /// fNgYͯLAXĪ
-        /// </summary>
         private DestinationLANSearcherParallel ParallelSearcher { get; init; }
 
-        /// <summary>
-        /// fNgYͲ𕪊Xʬ̕񋓌X
-        /// </summary>
         private DestinationLANSearcher LinearSearcher { get; init; }
 
-        /// <summary>
-        /// ݒ̃^CvƑAClAgCX^X߂܂
-        /// </summary>
         private IDestinationLANSearcher DestinationLANSearcher
         {
             get
@@ -44,23 +29,11 @@ namespace BRIVIRIO.EDID.Infrastracture
             }
         }
 
-        /// <summary>
-        /// ڑClAg
-        /// </summary>
         private BRIVIRIOClient Client { get; set; }
 
-        /// <summary>
-        /// ݒ
-        /// </summary>
         public DestinationSearchSettings Settings { get; set; }
 
 
-        /// <summary>
-        /// RXgN^
-        /// </summary>
-        /// <param name="socketPool">\PbgvZߑgݍ킹ێbZ</param>
-        /// <param name="client">YpClAg</param>
-        /// <param name="settings">ݒ</param>
         public DestinationGroupQuery(SocketPool socketPool, BRIVIRIOClient client, DestinationSearchSettings settings)
         {
             // Both searchers share one socket pool, so sockets opened by either are visible to the
@@ -71,11 +44,6 @@ namespace BRIVIRIO.EDID.Infrastracture
             Settings = settings;
         }
 
-        /// <summary>
-        /// ݒvZ
-        /// </summary>
-        /// <param name="progressToken">񓯊TŒʒmTi̍Cxg</param>
-        /// <returns>vZʃOJvXg</returns>
         /// <exception cref="NotImplementedException"></exception>
         public async Task<DestinationGroup> GetDestinationsAsync(SearchDestinationsProgressToken progressToken = null)
         {
@@ -94,39 +62,22 @@ namespace BRIVIRIO.EDID.Infrastracture
             }
         }
 
-        /// <summary>
-        /// ݒw肵đ܂
-        /// </summary>
-        /// <param name="settings">VݒlZbg</param>
         public void ConfigureSettings(DestinationSearchSettings settings)
         {
             Settings = settings;
         }
 
-        /// <summary>
-        /// x؂ւ
-        /// </summary>
-        /// <param name="type">Vx</param>
         public void ChangeType(DestinationGroupQueryType type)
         {
             Type = type;
         }
 
-        /// <summary>
-        /// LAŐݒpXɂݒ̌v郁\bh
-        /// </summary>
-        /// <param name="port">LANپ̃|[gԍ</param>
-        /// <param name="startIpAddress">͈͌JnA</param>
-        /// <param name="lastIpAddress">͈͏I[A</param>
-        /// <param name="progressToken">񓯊TŒʒmTi̍Cxg</param>
-        /// <returns>ݒ±̕񋓌X</returns>
         private async Task<DestinationGroup> GetLANDestinationsAsync(int port, string startIpAddress, string lastIpAddress, SearchDestinationsProgressToken? progressToken = null)
         {
-            // EthernetΉórPbgŞKvȂ̂RSConnectionSettingsݒsK
-            var productInfomations = new List<ProductInformation>();
+            var productInformations = new List<ProductInformation>();
             try
             {
-                productInfomations = await DestinationLANSearcher.Search(port, startIpAddress, lastIpAddress, progressToken);
+                productInformations = await DestinationLANSearcher.Search(port, startIpAddress, lastIpAddress, progressToken);
             }
             catch (System.Net.Sockets.SocketException)
             {
@@ -138,7 +89,7 @@ namespace BRIVIRIO.EDID.Infrastracture
             // LAN destinations still carry a fixed serial setting (port 1, 9600 baud, 8 data bits,
             // no parity, one stop bit) because ConnectionSettings needs both parts.
             var commonRSsettings = new RSConnectionSettings(1, new SerialPortSettings(9600, 8, System.IO.Ports.Parity.None, System.IO.Ports.StopBits.One));
-            var destinations = productInfomations.Select(s =>
+            var destinations = productInformations.Select(s =>
                 {
                     var lanSettings = new LANConnectionSettings(s.HostName, s.PortNumber);
                     var connectionSettings = new ConnectionSettings(ConnectionType.LAN, lanSettings, commonRSsettings);
@@ -149,12 +100,6 @@ namespace BRIVIRIO.EDID.Infrastracture
             return new DestinationGroup(destinations);
         }
 
-        /// <summary>
-        /// RS-232CÑpXɂݒ̃\bh
-        /// </summary>
-        /// <param name="settings">RS-232CڑߐΏۂݒVXe</param>
-        /// <param name="progressToken">񓯊TŒʒmTi̍Cxg</param>
-        /// <returns>ݒ±̕񋓌X</returns>
         private async Task<DestinationGroup> GetRS232CDestinationsAsync(RSConnectionSettings settings, SearchDestinationsProgressToken? progressToken = null)
         {
             // This changes the shared client's connection type and serial settings before sending,

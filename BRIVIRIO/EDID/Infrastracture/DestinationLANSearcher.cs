@@ -6,43 +6,33 @@ namespace BRIVIRIO.EDID.Infrastracture
     {
         private SocketPool SocketPool { get; set; }
 
-        /// <summary>
-        /// RXgN^
-        /// </summary>
-        /// <param name="socketPool">\PbgvZߑgݍ킹ێbZ</param>
         public DestinationLANSearcher(SocketPool socketPool)
         {
             SocketPool = socketPool;
         }
 
-        /// <summary>
-        /// LAŐݒpXɂݒ̌v\bh
-        /// </summary>
-        /// <param name="portNumber">ڑߐ|[^ԍ</param>
-        /// <param name="progressToken">񓯊TŒʒmTi̍Cxg</param>
-        /// <returns>ݒ±̕񋓌X</returns>
         public async Task<List<ProductInformation>> Search(int portNumber, string startHostName, string lastHostName, SearchDestinationsProgressToken? progressToken = null)
         {
             // Hosts are found first by DeviceSearcher; only those are asked for a version, one at
             // a time.
-            var exsistDeviceHostNames = (await DeviceSearcher.Search(startHostName, lastHostName)).ToList();
+            var existingDeviceHostNames = (await DeviceSearcher.Search(startHostName, lastHostName)).ToList();
             // Progress counts the ping sweep as one step, then each host that answered once its
             // version query is done.
-            progressToken?.SetMax(exsistDeviceHostNames.Count + 1);
+            progressToken?.SetMax(existingDeviceHostNames.Count + 1);
             progressToken?.AddCount();
 
-            return await Task<List<ProductInformation>>.Run(() =>
+            return await Task.Run(() =>
             {
                 var result = new List<ProductInformation>();
 
-                foreach (var hostName in exsistDeviceHostNames)
+                foreach (var hostName in existingDeviceHostNames)
                 {
                     // Each host is queried in turn inside one background task, so total time grows
                     // with the number of hosts found.
-                    var productInfomation = SendCommandByIsExistSerchTarget(hostName, portNumber);
+                    var productInformation = SendCommandByIsExistSearchTarget(hostName, portNumber);
                     progressToken?.AddCount();
-                    if (productInfomation is not null)
-                        result.Add(productInfomation);
+                    if (productInformation is not null)
+                        result.Add(productInformation);
                 }
 
                 return result;
@@ -51,7 +41,7 @@ namespace BRIVIRIO.EDID.Infrastracture
 
         private static string VersionGetCommand = VersionInfomationCommand.CreateGetCommand();
 
-        private ProductInformation? SendCommandByIsExistSerchTarget(string hostName, int portNumber)
+        private ProductInformation? SendCommandByIsExistSearchTarget(string hostName, int portNumber)
         {
             // The socket is closed after each send; the 3 second timeout applies per host.
             var result = SocketPool.GetSocket(hostName, portNumber)

@@ -12,7 +12,6 @@ namespace BRIVIRIO.EDID.Infrastracture
         /// search.
         /// </summary>
         private readonly int ConcurrentExecutionCount = 253;
-        private readonly int Bit32 = int.MaxValue;
         private readonly int SplitSequenceCount = 5;
 
         public DestinationLANSearcherParallel(SocketPool socketPool)
@@ -38,9 +37,9 @@ namespace BRIVIRIO.EDID.Infrastracture
 
             List<ProductInformation> results = new List<ProductInformation>();
             var hostName = IPAddressConverter.ValueToHostName(addressValue);
-            var productInfomation = await GetProductInfomation(hostName, portNumber, progressToken);
-            if (productInfomation is not null)
-                results.Add(productInfomation);
+            var productInformation = await GetProductInfomation(hostName, portNumber, progressToken);
+            if (productInformation is not null)
+                results.Add(productInformation);
 
 
             return results;
@@ -49,19 +48,15 @@ namespace BRIVIRIO.EDID.Infrastracture
 
         private async Task<List<ProductInformation>> Search(int portNumber, long startValue, long lastValue, SearchDestinationsProgressToken? progressToken = null)
         {
-            /*
-             * Ƃ1񌟏oƂS񂩂IPv4ڑ҂Ƃ藧B炭\PbgA𐶐بCɔjA邽߂łƉ
-             */
             ThreadPool.SetMinThreads(ConcurrentExecutionCount, ConcurrentExecutionCount);
 
             // The count includes the last address: start .1 and last .10 scan .1 to .10.
-            long num = lastValue - startValue + 1;
-            int intCount = 0;
+            long addressCount = lastValue - startValue + 1;
             // Counts above int.MaxValue cannot be held in an int, so the range is rejected.
-            if (num > Bit32)
+            if (addressCount > int.MaxValue)
                 throw new ArgumentException();
 
-            intCount = (int)num;
+            int intCount = (int)addressCount;
 
             // Progress max is the address count, and each address is counted once, either as a
             // failed ping or after its version query.
@@ -76,17 +71,16 @@ namespace BRIVIRIO.EDID.Infrastracture
 
             List<ProductInformation> results = new List<ProductInformation>();
 
-            var start = 0;
             await Parallel.ForEachAsync(Enumerable.Range(0, targetCount),
                                         new ParallelOptions { MaxDegreeOfParallelism = ConcurrentExecutionCount },
                                         async (s, c) =>
                                         {
-                                            var hostName = targetHostNames[start + s];
-                                            var productInfomation = await GetProductInfomation(hostName, portNumber, progressToken);
-                                            if (productInfomation is null) return;
+                                            var hostName = targetHostNames[s];
+                                            var productInformation = await GetProductInfomation(hostName, portNumber, progressToken);
+                                            if (productInformation is null) return;
 
                                             lock (results)
-                                                results.Add(productInfomation);
+                                                results.Add(productInformation);
                                         }
             );
 
@@ -102,19 +96,19 @@ namespace BRIVIRIO.EDID.Infrastracture
 
         private async Task<ProductInformation> GetProductInfomation(string hostName, int portNumber, SearchDestinationsProgressToken? progressToken = null)
         {
-            var productInfomation = await Search(portNumber, hostName);
+            var productInformation = await Search(portNumber, hostName);
             progressToken?.AddCount();
-            return productInfomation;
+            return productInformation;
         }
 
         private async Task<ProductInformation> Search(int portNumber, string hostName)
         {
-            return await Task<ProductInformation>.Run(() => SendCommandByIsExistSerchTarget(hostName, portNumber));
+            return await Task.Run(() => SendCommandByIsExistSearchTarget(hostName, portNumber));
         }
 
         private static string VersionGetCommand = VersionInfomationCommand.CreateGetCommand();
 
-        private ProductInformation? SendCommandByIsExistSerchTarget(string hostName, int portNumber)
+        private ProductInformation? SendCommandByIsExistSearchTarget(string hostName, int portNumber)
         {
             try
             {
@@ -140,10 +134,6 @@ namespace BRIVIRIO.EDID.Infrastracture
             }
         }
 
-        /*
-         * IP X܂炸TIMEOUTԂ܂ŏĂԑΉBɁALS̋LOIޏꍇ͑߂
-         * ߂ɂ͔lSendMessageTIMEOUT̉ݒς菈ŊԂsKv肻
-         */
         private void InitSockets(long startValue, int count, int portNumber)
         {
             for (int i = 0; i <= count - 1; i++)
@@ -165,18 +155,17 @@ namespace BRIVIRIO.EDID.Infrastracture
 
         private async Task<ReadOnlyCollection<string>> GetValidHostNames(long startValue, int count, int portNumber, SearchDestinationsProgressToken? progressToken = null)
         {
-            var countSendPingInOneSequence = 5;
             var start = 0;
             // Pings run in batches of 5; the loop runs count / 5 + 1 times, so for 10 addresses
             // the last batch has range 0 and does nothing.
-            var sequenceCount = count / countSendPingInOneSequence;
+            var sequenceCount = count / SplitSequenceCount;
             List<string> resultHostNames = new List<string>();
 
             for (int j = 0; j <= sequenceCount; j++)
             {
                 // The final batch is cut to the addresses left, e.g. 12 addresses give batches of
                 // 5, 5 and 2.
-                var range = countSendPingInOneSequence < count - start ? countSendPingInOneSequence : count - start;
+                var range = SplitSequenceCount < count - start ? SplitSequenceCount : count - start;
                 await Parallel.ForEachAsync(Enumerable.Range(start, range),
                                             new ParallelOptions { MaxDegreeOfParallelism = ConcurrentExecutionCount },
                                             async (s, c) =>
@@ -187,8 +176,8 @@ namespace BRIVIRIO.EDID.Infrastracture
                                                 // Each ping waits at most 300 milliseconds; the
                                                 // synchronous Send blocks a pool thread for that
                                                 // time.
-                                                var tResult = pingSender.Send(hostName, 300);
-                                                if (tResult.Status != IPStatus.Success)
+                                                var reply = pingSender.Send(hostName, 300);
+                                                if (reply.Status != IPStatus.Success)
                                                 {
                                                     progressToken?.AddCount();
                                                     return;
@@ -201,7 +190,7 @@ namespace BRIVIRIO.EDID.Infrastracture
                                                     resultHostNames.Add(hostName);
                                             }
                 );
-                start = start + countSendPingInOneSequence;
+                start = start + SplitSequenceCount;
             }
 
             return new ReadOnlyCollection<string>(resultHostNames);

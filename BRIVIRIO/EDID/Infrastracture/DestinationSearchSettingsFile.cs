@@ -26,37 +26,37 @@ public record DestinationSearchSettingsFile {
     [DataMember]
     public StopBits StopBits { get; private set; }
 
-    public DestinationSearchSettingsFile(DestinationSearchSettings ConnectionSettings) {
-        ConnectionType = ConnectionSettings.ConnectionType;
-        String? StartIpAddress = ConnectionSettings.LANSearchSettings.StartIpAddress;
-        String? LastIpAddress = ConnectionSettings.LANSearchSettings.LastIpAddress;
+    public DestinationSearchSettingsFile(DestinationSearchSettings connectionSettings) {
+        ConnectionType = connectionSettings.ConnectionType;
+        string? startIpAddress = connectionSettings.LANSearchSettings.StartIpAddress;
+        string? lastIpAddress = connectionSettings.LANSearchSettings.LastIpAddress;
         // A null or empty address keeps the initializer default instead of being saved blank.
-        if(!string.IsNullOrEmpty(StartIpAddress)) {
-            StartIp = StartIpAddress;
+        if(!string.IsNullOrEmpty(startIpAddress)) {
+            StartIp = startIpAddress;
         }
-        if(!string.IsNullOrEmpty(LastIpAddress)) {
-            EndIp = LastIpAddress;
+        if(!string.IsNullOrEmpty(lastIpAddress)) {
+            EndIp = lastIpAddress;
         }
         // Copied as is, so a zero port replaces the 1100 default.
-        PortNumber = ConnectionSettings.LANSearchSettings.LANPort;
+        PortNumber = connectionSettings.LANSearchSettings.LANPort;
 
         // Serial values are stored whatever ConnectionType is, so both LAN and serial settings
         // survive switching type.
-        ComPort = ConnectionSettings.RSConnectionSettings.ComPort;
-        BaudRate = ConnectionSettings.RSConnectionSettings.Settings.BaudRate;
-        DataBits = ConnectionSettings.RSConnectionSettings.Settings.DataBits;
-        Parity = ConnectionSettings.RSConnectionSettings.Settings.Parity;
-        StopBits = ConnectionSettings.RSConnectionSettings.Settings.StopBits;
+        ComPort = connectionSettings.RSConnectionSettings.ComPort;
+        BaudRate = connectionSettings.RSConnectionSettings.Settings.BaudRate;
+        DataBits = connectionSettings.RSConnectionSettings.Settings.DataBits;
+        Parity = connectionSettings.RSConnectionSettings.Settings.Parity;
+        StopBits = connectionSettings.RSConnectionSettings.Settings.StopBits;
     }
 
     public DestinationSearchSettings GetSettings() {
         // Deserialization by DataContractSerializer runs neither constructors nor field
         // initializers, so a missing or empty saved address arrives as null or empty here and
         // falls back to the default.
-        String StartIpAddress = !string.IsNullOrEmpty(StartIp) ? StartIp : "192.168.1.199";
-        String LastIpAddress = !string.IsNullOrEmpty(EndIp) ? EndIp : "192.168.1.199";
+        string startIpAddress = !string.IsNullOrEmpty(StartIp) ? StartIp : "192.168.1.199";
+        string lastIpAddress = !string.IsNullOrEmpty(EndIp) ? EndIp : "192.168.1.199";
 
-        return new DestinationSearchSettings(ConnectionType, new DestinationLANSearchSettings(PortNumber, StartIpAddress, LastIpAddress), new RSConnectionSettings(ComPort, new SerialPortSettings(BaudRate, DataBits, Parity, StopBits)));
+        return new DestinationSearchSettings(ConnectionType, new DestinationLANSearchSettings(PortNumber, startIpAddress, lastIpAddress), new RSConnectionSettings(ComPort, new SerialPortSettings(BaudRate, DataBits, Parity, StopBits)));
     }
 
 

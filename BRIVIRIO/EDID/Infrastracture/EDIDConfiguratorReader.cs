@@ -11,14 +11,10 @@ namespace BRIVIRIO.EDID.Infrastracture
         /// </summary>
         public static DestinationSearchSettingsFile Read(string fileName)
         {
-            DestinationSearchSettingsFile settingsFile = null;
-
             using (FileStream readStream = File.Open(fileName, FileMode.Open))
             {
-                settingsFile = (DestinationSearchSettingsFile)new DataContractJsonSerializer(typeof(DestinationSearchSettingsFile)).ReadObject(readStream);
+                return (DestinationSearchSettingsFile)new DataContractJsonSerializer(typeof(DestinationSearchSettingsFile)).ReadObject(readStream);
             }
-
-            return settingsFile;
         }
     }
 }

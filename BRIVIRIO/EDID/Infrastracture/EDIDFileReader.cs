@@ -18,7 +18,7 @@ namespace BRIVIRIO.EDID.Infrastracture
             if (fileName.Contains(".bin"))
                 return ReadToBinary(fileName);
 
-            return ReadToQuantam(fileName);
+            return ReadToQuantum(fileName);
         }
 
         private byte[] ReadToBRIVIRIO(string fileName)
@@ -58,7 +58,7 @@ namespace BRIVIRIO.EDID.Infrastracture
             return bytes.ToArray();
         }
 
-        private byte[] ReadToQuantam(string fileName)
+        private byte[] ReadToQuantum(string fileName)
         {
             return EDIDEditorFileReader.Read(fileName);
         }

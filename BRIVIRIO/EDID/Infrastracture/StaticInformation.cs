@@ -6,7 +6,7 @@ using BRIVIRIO.IO;
 namespace BRIVIRIO.EDID.Infrastracture;
 
 /// <summary>
-/// Информация о подключении
+/// A unit found by a search: its version and how it is reached.
 /// </summary>
 public record DestinationInfo(VersionInformation version, ConnectionSettings connectionSettings);
 
