@@ -131,7 +131,7 @@ namespace BRIVIRIO.IDKEDID
 			source.Slice(0, count).CopyTo(destination);
 		}
 
-		public static void Copy(Span<byte> destination, byte value, int count)
+		public static void Fill(Span<byte> destination, byte value, int count)
 		{
 			destination.Slice(0, count).Fill(value);
 		}

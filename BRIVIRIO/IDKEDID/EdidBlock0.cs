@@ -7,7 +7,7 @@ namespace BRIVIRIO.IDKEDID
 {
 	internal class EdidBlock0 : EdidBlockBase
 	{
-		#region Mtehods
+		#region Methods
 		/// <summary>
 		/// Order matters: the block is cleared, then filled, and the checksum must be computed
 		/// last, after the extension flag is written.
@@ -19,7 +19,7 @@ namespace BRIVIRIO.IDKEDID
 			{
 				extension = (byte)CONST.edid_extension_block_flag.EDID_EXTENSION_BLOCK_FLAG_OFF;
 			}
-			ByteArrayHelper.Copy(edid, 0, 0x80);
+			ByteArrayHelper.Fill(edid, 0, 0x80);
 
 			SetEdidCommonBlock(ref edid, analog);
 
@@ -38,7 +38,7 @@ namespace BRIVIRIO.IDKEDID
 
 			SetDescriptorBlock(edid, resolution);
 
-			edid[EXTENSION_FLAG_ADDR] = (byte)extension;
+			edid[EXTENSION_FLAG_ADDR] = extension;
 
 			edid[CHECKSUM_ADDR]       = CalculateEDIDCheckSum(edid);
 		}
@@ -64,7 +64,7 @@ namespace BRIVIRIO.IDKEDID
 		/// <summary>
 		/// Must be called before GenerateEdidBlock0, because the block copies these cached values.
 		/// </summary>
-		public void SetEdidCommonSeting(EDIDCommon common)
+		public void SetEdidCommonSetting(EDIDCommon common)
 		{
 			SetEdidModelName(common.model_name);
 			// Stored as an offset from 1990, e.g. 2015 is written as 25; the value has to fit in
@@ -213,9 +213,11 @@ namespace BRIVIRIO.IDKEDID
 			{
 				// Maps the pixel-rate class to the range-limits byte; classes 3 to 6 share 60, and
 				// unknown resolutions write 0.
-				case 1:										rate =  17; break;
-				case 2:										rate =  30; break;
-				case 3: case 4: case 5: case 6:				rate =  60; break;
+				case EdidPixelClock.PIXEL_RATE_170MHZ:		rate =  17; break;
+				case EdidPixelClock.PIXEL_RATE_300MHZ:		rate =  30; break;
+				case EdidPixelClock.PIXEL_RATE_320MHZ: case EdidPixelClock.PIXEL_RATE_340MHZ:
+				case EdidPixelClock.PIXEL_RATE_400MHZ: case EdidPixelClock.PIXEL_RATE_600MHZ:
+															rate =  60; break;
 				default:									rate =   0; break;
 			}
 			edid[MAX_PIXELRATE_ADDR] = rate;			
@@ -249,51 +251,51 @@ namespace BRIVIRIO.IDKEDID
 			byte rate;
 			switch(resolution)
 			{
-				case 0:
-				case 1:
-				case 2:
-				case 3:
-				case 4:
-				case 5:
-				case 6:
-				case 7:
-				case 8:
-				case 9:
-				case 10:
-				case 11:
-				case 12:
-				case 13:
-				case 14:
-				case 15:
-				case 16:
-				case 17:
-				case 26:
-				case 27:
-					rate = 1;
+				case EdidResolution.EDID_SVGA:
+				case EdidResolution.EDID_XGA:
+				case EdidResolution.EDID_720p:
+				case EdidResolution.EDID_WXGA_1280x768:
+				case EdidResolution.EDID_WXGA_1280x800:
+				case EdidResolution.EDID_QVGA:
+				case EdidResolution.EDID_SXGA:
+				case EdidResolution.EDID_WXGA_1360x768:
+				case EdidResolution.EDID_WXGA_1366x768:
+				case EdidResolution.EDID_SXGAPLUS:
+				case EdidResolution.EDID_WXGAPLUS:
+				case EdidResolution.EDID_WXGAPLUSPLUS:
+				case EdidResolution.EDID_UXGA:
+				case EdidResolution.EDID_WSXGAPLUS:
+				case EdidResolution.EDID_1080I:
+				case EdidResolution.EDID_1080P:
+				case EdidResolution.EDID_WUXGA:
+				case EdidResolution.EDID_QWXGA:
+				case EdidResolution.EDID_VESA_720p:
+				case EdidResolution.EDID_VESA_1080p:
+					rate = EdidPixelClock.PIXEL_RATE_170MHZ;
 					break;
-				case 18:
-				case 19:
-				case 20:
-				case 21:
-				case 23:
-				case 24:
-				case 28:
-				case 31:
-				case 32:
-					rate = 2;
+				case EdidResolution.EDID_WQHD:
+				case EdidResolution.EDID_WQXGA:
+				case EdidResolution.EDID_2160p_30:
+				case EdidResolution.EDID_2160p_60_420:
+				case EdidResolution.EDID_4096x2160_30:
+				case EdidResolution.EDID_4096x2160_60_420:
+				case EdidResolution.EDID_UWFHD:
+				case EdidResolution.EDID_DFHD:
+				case EdidResolution.EDID_3240x1080_3_1:
+					rate = EdidPixelClock.PIXEL_RATE_300MHZ;
 					break;
-				case 33:
-				case 34:
-					rate = 5;
+				case EdidResolution.EDID_5120x2160_30:
+				case EdidResolution.EDID_5120x2160_60_420:
+					rate = EdidPixelClock.PIXEL_RATE_400MHZ;
 					break;
-				case 22:
-				case 25:
-				case 29:
-				case 30:
-					rate = 6;
+				case EdidResolution.EDID_2160p_60_444:
+				case EdidResolution.EDID_4096x2160_60_444:
+				case EdidResolution.EDID_UWQHD:
+				case EdidResolution.EDID_UWQHDPLUS:
+					rate = EdidPixelClock.PIXEL_RATE_600MHZ;
 					break;
 				default:
-					rate = 0;
+					rate = EdidPixelClock.PIXEL_RATE_UNKNOWN;
 					break;
 			}
 			return rate;			

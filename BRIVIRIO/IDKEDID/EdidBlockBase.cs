@@ -36,7 +36,7 @@ namespace BRIVIRIO.IDKEDID
 
 		protected EdidSpecific EdidSpecific { get; } = new EdidSpecific();
 
-		#region Internal methodds
+		#region Internal methods
 		/// <summary>
 		/// Sums bytes 0..126 and returns the value that makes all 128 bytes sum to 0 mod 256; e.g.
 		/// a byte sum of 0x1234 gives 256-0x34 = 0xCC.

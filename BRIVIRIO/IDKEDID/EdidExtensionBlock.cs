@@ -17,7 +17,7 @@ namespace BRIVIRIO.IDKEDID
         /// <summary>
         /// Construct Extension Block
         /// </summary>
-        public void GenerateEdidExtensionBlock(ref byte[] edid, EDIDParameter edidParamater, byte block_no)
+        public void GenerateEdidExtensionBlock(ref byte[] edid, EDIDParameter edidParameter, byte block_no)
         {
             //Extension Block 0 is invalid.
             if (block_no == 0) block_no = 1;
@@ -28,10 +28,10 @@ namespace BRIVIRIO.IDKEDID
             //Address to write (Declared as reference)
             Span<byte> edid_extblock = edid.AsSpan(128 * block_no);
             // Clear the block in advance.
-            ByteArrayHelper.Copy(edid_extblock, 0x00, 128);
+            ByteArrayHelper.Fill(edid_extblock, 0x00, 128);
 
             //Copy CEA Header
-            if (edidParamater.audio_support == 1)//audio available
+            if (edidParameter.audio_support == 1)//audio available
             {
                 // CEA Extension Header
                 ByteArrayHelper.Copy(edid_extblock, EdidData.kEdid_CEA_Header, 4);
@@ -49,51 +49,51 @@ namespace BRIVIRIO.IDKEDID
             write_position = 4;
 
             //Set Video Data Block
-            write_position += SetVideoDataBlock(edid_extblock[4..], edidParamater);
-            if (edidParamater.audio_support == 1)
+            write_position += SetVideoDataBlock(edid_extblock[4..], edidParameter);
+            if (edidParameter.audio_support == 1)
             {
                 //Set Audio Data Block
-                write_position += SetAudioDataBlock(edid_extblock[write_position..], edidParamater.audio_param);
+                write_position += SetAudioDataBlock(edid_extblock[write_position..], edidParameter.audio_param);
                 //Set Speaker Assign Block
-                write_position += SetSpeakerAllocationBlock(edid_extblock[write_position..], edidParamater.audio_param.audio_speaker);
+                write_position += SetSpeakerAllocationBlock(edid_extblock[write_position..], edidParameter.audio_param.audio_speaker);
             }
 
-            write_position += SetVendorSpecificBlock14(edid_extblock[write_position..], edidParamater);
+            write_position += SetVendorSpecificBlock14(edid_extblock[write_position..], edidParameter);
 
             // The HDMI Forum block is added only for pixel-rate classes above 2, that is classes 5
             // and 6.
-            if (GetMaximumPixelRate((byte)edidParamater.resolution) > 2)
+            if (GetMaximumPixelRate((byte)edidParameter.resolution) > EdidPixelClock.PIXEL_RATE_300MHZ)
             {
                 // HDMI AVID VSDB
-                write_position += SetVendorSpecificBlock20(edid_extblock[write_position..], edidParamater);
+                write_position += SetVendorSpecificBlock20(edid_extblock[write_position..], edidParameter);
             }
 
-            if (edidParamater.resolution == 22 ||
-                edidParamater.resolution == 25)
+            if (edidParameter.resolution == EdidResolution.EDID_2160p_60_444 ||
+                edidParameter.resolution == EdidResolution.EDID_4096x2160_60_444)
             {
                 //YCbCr420 Capability Map Data Block
-                write_position += SetYcbcr420CapabilityMap(edid_extblock[write_position..], edid_extblock[4..].ToArray(), edidParamater);
+                write_position += SetYcbcr420CapabilityMap(edid_extblock[write_position..], edid_extblock[4..].ToArray(), edidParameter);
             }
 
-            if (edidParamater.resolution == 21 ||
-                edidParamater.resolution == 24 ||
-                edidParamater.resolution == 34)
+            if (edidParameter.resolution == EdidResolution.EDID_2160p_60_420 ||
+                edidParameter.resolution == EdidResolution.EDID_4096x2160_60_420 ||
+                edidParameter.resolution == EdidResolution.EDID_5120x2160_60_420)
             {
                 //YCbCr420 Video Data Block
-                write_position += SetYcbcr420VideoDataBlock(edid_extblock[write_position..], edidParamater);
+                write_position += SetYcbcr420VideoDataBlock(edid_extblock[write_position..], edidParameter);
             }
 
-            if (0 < edidParamater.hdr_support)
+            if (0 < edidParameter.hdr_support)
             {
                 //HDR Static Metadata Data Block
-                write_position += SetHDRStaticMetadataBlock(edid_extblock[write_position..], edidParamater);
+                write_position += SetHDRStaticMetadataBlock(edid_extblock[write_position..], edidParameter);
             }
 
             // Register Offset
             edid_extblock[DISCRIPTOR_OFFSET_ADDR] = write_position;
 
             //Set Detailed Timing 
-            SetExtensionDetailedTiming(edid, edid_extblock, write_position, edidParamater);
+            SetExtensionDetailedTiming(edid, edid_extblock, write_position, edidParameter);
 
             // Calculate checksum
             edid_extblock[127] = CalculateEDIDCheckSum(edid_extblock.ToArray());
@@ -102,19 +102,19 @@ namespace BRIVIRIO.IDKEDID
         /// <summary>
         /// Set Video Data Block
         /// </summary>
-        byte SetVideoDataBlock(Span<byte> edid, EDIDParameter edidParamater)
+        byte SetVideoDataBlock(Span<byte> edid, EDIDParameter edidParameter)
         {
             byte block_size = 0;
             byte block_add = 1;
 
-            byte block_resolution = GetExtensionBlockResolution(edidParamater);
-            byte nativeVIC = GetExtensionBlockNativeVIC(block_resolution, edidParamater.vertical_freq);
+            byte block_resolution = GetExtensionBlockResolution(edidParameter);
+            byte nativeVIC = GetExtensionBlockNativeVIC(block_resolution, edidParameter.vertical_freq);
             // VICs are emitted in three groups: table indices 15 to 30, then 5 to 14, then 2 to 4.
             // This order fixes each VIC's position, which the YCbCr 4:2:0 capability map relies
             // on. Only the first group can carry the native flag.
             for (byte vic_no = 15; vic_no < 31; vic_no++)
             {
-                if (CheckVICisValid(block_resolution, vic_no, edidParamater.vertical_freq) == 1)
+                if (CheckVICisValid(block_resolution, vic_no, edidParameter.vertical_freq) == 1)
                 {
                     edid[block_add] = this.EdidData.kEdid_VIC[vic_no];
                     if(vic_no > 14 && vic_no == nativeVIC)
@@ -129,7 +129,7 @@ namespace BRIVIRIO.IDKEDID
             }
             for (byte vic_no = 5; vic_no <= 14; vic_no++)
             {
-                if (CheckVICisValid(block_resolution, vic_no, edidParamater.vertical_freq) == 1)
+                if (CheckVICisValid(block_resolution, vic_no, edidParameter.vertical_freq) == 1)
                 {
                     edid[block_add] = this.EdidData.kEdid_VIC[vic_no];
                     block_add++;
@@ -138,7 +138,7 @@ namespace BRIVIRIO.IDKEDID
             }
             for (byte vic_no = 2; vic_no <= 4; vic_no++)
             {
-                if (CheckVICisValid(block_resolution, vic_no, edidParamater.vertical_freq) == 1)
+                if (CheckVICisValid(block_resolution, vic_no, edidParameter.vertical_freq) == 1)
                 {
                     edid[block_add] = this.EdidData.kEdid_VIC[vic_no];
                     block_add++;
@@ -165,52 +165,52 @@ namespace BRIVIRIO.IDKEDID
             byte MaximumPixelRate;
             switch (resolution)
             {
-                case 0:
-                case 1:
-                case 2:
-                case 3:
-                case 4:
-                case 5:
-                case 6:
-                case 7:
-                case 8:
-                case 9:
-                case 10:
-                case 11:
-                case 12:
-                case 13:
-                case 14:
-                case 15:
-                case 16:
-                case 17:
-                case 26:
-                case 27:
-                    MaximumPixelRate = 1;
+                case EdidResolution.EDID_SVGA:
+                case EdidResolution.EDID_XGA:
+                case EdidResolution.EDID_720p:
+                case EdidResolution.EDID_WXGA_1280x768:
+                case EdidResolution.EDID_WXGA_1280x800:
+                case EdidResolution.EDID_QVGA:
+                case EdidResolution.EDID_SXGA:
+                case EdidResolution.EDID_WXGA_1360x768:
+                case EdidResolution.EDID_WXGA_1366x768:
+                case EdidResolution.EDID_SXGAPLUS:
+                case EdidResolution.EDID_WXGAPLUS:
+                case EdidResolution.EDID_WXGAPLUSPLUS:
+                case EdidResolution.EDID_UXGA:
+                case EdidResolution.EDID_WSXGAPLUS:
+                case EdidResolution.EDID_1080I:
+                case EdidResolution.EDID_1080P:
+                case EdidResolution.EDID_WUXGA:
+                case EdidResolution.EDID_QWXGA:
+                case EdidResolution.EDID_VESA_720p:
+                case EdidResolution.EDID_VESA_1080p:
+                    MaximumPixelRate = EdidPixelClock.PIXEL_RATE_170MHZ;
                     break;
-                case 18:
-                case 19:
-                case 20:
-                case 21:
-                case 23:
-                case 24:
-                case 28:
-                case 31:
-                case 32:
-                    MaximumPixelRate = 2;
+                case EdidResolution.EDID_WQHD:
+                case EdidResolution.EDID_WQXGA:
+                case EdidResolution.EDID_2160p_30:
+                case EdidResolution.EDID_2160p_60_420:
+                case EdidResolution.EDID_4096x2160_30:
+                case EdidResolution.EDID_4096x2160_60_420:
+                case EdidResolution.EDID_UWFHD:
+                case EdidResolution.EDID_DFHD:
+                case EdidResolution.EDID_3240x1080_3_1:
+                    MaximumPixelRate = EdidPixelClock.PIXEL_RATE_300MHZ;
                     break;
-                case 33:
-                case 34:
-                    MaximumPixelRate = 5;
+                case EdidResolution.EDID_5120x2160_30:
+                case EdidResolution.EDID_5120x2160_60_420:
+                    MaximumPixelRate = EdidPixelClock.PIXEL_RATE_400MHZ;
                     break;
-                case 22:
-                case 25:
-                case 29:
-                case 30:
-                    MaximumPixelRate = 6;
+                case EdidResolution.EDID_2160p_60_444:
+                case EdidResolution.EDID_4096x2160_60_444:
+                case EdidResolution.EDID_UWQHD:
+                case EdidResolution.EDID_UWQHDPLUS:
+                    MaximumPixelRate = EdidPixelClock.PIXEL_RATE_600MHZ;
                     break;
 
                 default:
-                    MaximumPixelRate = 0;
+                    MaximumPixelRate = EdidPixelClock.PIXEL_RATE_UNKNOWN;
                     break;
             }
 
@@ -231,63 +231,63 @@ namespace BRIVIRIO.IDKEDID
             }
             switch (edid_param.resolution)
             {
-                case 0:
-                case 1:
+                case EdidResolution.EDID_SVGA:
+                case EdidResolution.EDID_XGA:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_1;
                     break;
-                case 2:
-                case 3:
-                case 4:
-                case 5:
-                case 6:
-                case 7:
-                case 8:
-                case 9:
-                case 10:
-                case 11:
-                case 12:
-                case 13:
-                case 26:
+                case EdidResolution.EDID_720p:
+                case EdidResolution.EDID_WXGA_1280x768:
+                case EdidResolution.EDID_WXGA_1280x800:
+                case EdidResolution.EDID_QVGA:
+                case EdidResolution.EDID_SXGA:
+                case EdidResolution.EDID_WXGA_1360x768:
+                case EdidResolution.EDID_WXGA_1366x768:
+                case EdidResolution.EDID_SXGAPLUS:
+                case EdidResolution.EDID_WXGAPLUS:
+                case EdidResolution.EDID_WXGAPLUSPLUS:
+                case EdidResolution.EDID_UXGA:
+                case EdidResolution.EDID_WSXGAPLUS:
+                case EdidResolution.EDID_VESA_720p:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_2;
                     break;
-                case 14:
+                case EdidResolution.EDID_1080I:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_3;
                     break;
-                case 15:
-                case 16:
-                case 17:
-                case 18:
-                case 19:
-                case 27:
-                case 28:
-                case 29:
-                case 30:
-                case 31:
-                case 32:
+                case EdidResolution.EDID_1080P:
+                case EdidResolution.EDID_WUXGA:
+                case EdidResolution.EDID_QWXGA:
+                case EdidResolution.EDID_WQHD:
+                case EdidResolution.EDID_WQXGA:
+                case EdidResolution.EDID_VESA_1080p:
+                case EdidResolution.EDID_UWFHD:
+                case EdidResolution.EDID_UWQHD:
+                case EdidResolution.EDID_UWQHDPLUS:
+                case EdidResolution.EDID_DFHD:
+                case EdidResolution.EDID_3240x1080_3_1:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_4;
                     break;
-                case 20:
+                case EdidResolution.EDID_2160p_30:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_5;
                     break;
-                case 21:
+                case EdidResolution.EDID_2160p_60_420:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_6;
                     break;
-                case 22:
+                case EdidResolution.EDID_2160p_60_444:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_7;
                     break;
-                case 23:
+                case EdidResolution.EDID_4096x2160_30:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_8;
                     break;
-                case 24:
+                case EdidResolution.EDID_4096x2160_60_420:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_9;
                     break;
-                case 25:
+                case EdidResolution.EDID_4096x2160_60_444:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_10;
                     break;
-                case 33:
+                case EdidResolution.EDID_5120x2160_30:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_11;
                     break;
-                case 34:
+                case EdidResolution.EDID_5120x2160_60_420:
                     block_resolution = (byte)EdidConstant_Extension_Resolution_Table.EDID_RESOLUTION_EN_12;
                     break;
 
@@ -307,7 +307,7 @@ namespace BRIVIRIO.IDKEDID
             // At a vertical frequency of 5000, the resolution is shifted by 100 so that it selects
             // the _10x table entries. This relies on those enum values lying exactly 100 above
             // their counterparts.
-            if (v_freq == 5000)
+            if (v_freq == CONST.EDID_VERTICAL_FREQ_50HZ)
             {
                 resolution += 100;
             }
@@ -487,7 +487,7 @@ namespace BRIVIRIO.IDKEDID
 
             // At a vertical frequency of 5000, VICs flagged as 60 Hz or 30 Hz are dropped, leaving
             // the 50 Hz variants.
-            if (v_freq == 5000)
+            if (v_freq == CONST.EDID_VERTICAL_FREQ_50HZ)
             {
                 if (Is60HzVic(vic) == 1 || Is30HzVic(vic) == 1)
                 {
@@ -725,16 +725,16 @@ namespace BRIVIRIO.IDKEDID
             // never come from GetMaximumPixelRate.
             switch (GetMaximumPixelRate((byte)edid_param.resolution))
             {
-                case 0:
-                case 2:
-                case 5:
-                case 6:
+                case EdidPixelClock.PIXEL_RATE_UNKNOWN:
+                case EdidPixelClock.PIXEL_RATE_300MHZ:
+                case EdidPixelClock.PIXEL_RATE_400MHZ:
+                case EdidPixelClock.PIXEL_RATE_600MHZ:
                     temp_hdmi14[0x07] = 0x3C;
                     break;
-                case 3:
+                case EdidPixelClock.PIXEL_RATE_320MHZ:
                     temp_hdmi14[0x07] = 0x40;
                     break;
-                case 4:
+                case EdidPixelClock.PIXEL_RATE_340MHZ:
                     temp_hdmi14[0x07] = 0x44;
                     break;
             }
@@ -745,11 +745,11 @@ namespace BRIVIRIO.IDKEDID
 
             // For these resolutions, extra HDMI VIC bytes follow the eight fixed bytes. They are
             // one byte shorter at 50 Hz.
-            if ((20 == edid_param.resolution) ||
-                (21 == edid_param.resolution) ||
-                (22 == edid_param.resolution))
+            if ((EdidResolution.EDID_2160p_30 == edid_param.resolution) ||
+                (EdidResolution.EDID_2160p_60_420 == edid_param.resolution) ||
+                (EdidResolution.EDID_2160p_60_444 == edid_param.resolution))
             {
-                if (edid_param.vertical_freq == 5000)
+                if (edid_param.vertical_freq == CONST.EDID_VERTICAL_FREQ_50HZ)
                 {
                     ByteArrayHelper.Copy(edid[block_add..], this.EdidData.kEdid_HdmiVendor14_HdmiVic_50Hz[0], 5);
                     block_add += 5;
@@ -762,11 +762,11 @@ namespace BRIVIRIO.IDKEDID
                     block_size += 6;
                 }
             }
-            else if ((23 == edid_param.resolution) ||
-                     (24 == edid_param.resolution) ||
-                     (25 == edid_param.resolution))
+            else if ((EdidResolution.EDID_4096x2160_30 == edid_param.resolution) ||
+                     (EdidResolution.EDID_4096x2160_60_420 == edid_param.resolution) ||
+                     (EdidResolution.EDID_4096x2160_60_444 == edid_param.resolution))
             {
-                if (edid_param.vertical_freq == 5000)
+                if (edid_param.vertical_freq == CONST.EDID_VERTICAL_FREQ_50HZ)
                 {
                     ByteArrayHelper.Copy(edid[block_add..], this.EdidData.kEdid_HdmiVendor14_HdmiVic_50Hz[1], 6);
                     block_add += 6;
@@ -826,15 +826,15 @@ namespace BRIVIRIO.IDKEDID
         /// </summary>
         /// <param name="edid">Address to write</param>
         /// <param name="p_vic_block">VIC data area</param>
-        /// <param name="edidPatameter">EDID parameters</param>
+        /// <param name="edidParameter">EDID parameters</param>
         /// <returns>Block size</returns>
-        byte SetYcbcr420CapabilityMap(Span<byte> edid, byte[] p_vic_block, EDIDParameter edidPatameter)
+        byte SetYcbcr420CapabilityMap(Span<byte> edid, byte[] p_vic_block, EDIDParameter edidParameter)
         {
             byte max_block_size = 0;
             // Map bytes start two bytes in, after the tag byte and the extended tag byte.
             byte block_add = 0x02;
 
-            if (edidPatameter.vertical_freq >= 5000)
+            if (edidParameter.vertical_freq >= CONST.EDID_VERTICAL_FREQ_50HZ)
             {
                 // At a vertical frequency of 5000, the VIC at table index 10 is also flagged,
                 // along with index 11.
@@ -845,9 +845,9 @@ namespace BRIVIRIO.IDKEDID
             WriteYcbcr420CapabilityMap(edid[block_add..], p_vic_block,
                 EdidData.kEdid_VIC[11],
                 ref max_block_size);
-            if (edidPatameter.resolution == 25)
+            if (edidParameter.resolution == EdidResolution.EDID_4096x2160_60_444)
             {
-                if (edidPatameter.vertical_freq >= 5000)
+                if (edidParameter.vertical_freq >= CONST.EDID_VERTICAL_FREQ_50HZ)
                 {
                     WriteYcbcr420CapabilityMap(edid[block_add..], p_vic_block,
                         EdidData.kEdid_VIC[5],
@@ -938,9 +938,9 @@ namespace BRIVIRIO.IDKEDID
         {
             byte block_size = 0;
 
-            if (edid_param.resolution == 21)
+            if (edid_param.resolution == EdidResolution.EDID_2160p_60_420)
             {
-                if (edid_param.vertical_freq == 5000)
+                if (edid_param.vertical_freq == CONST.EDID_VERTICAL_FREQ_50HZ)
                 {
                     ByteArrayHelper.Copy(edid, this.EdidData.kEdid_420VideoData[0], 3);
                     block_size = 0x03;
@@ -951,9 +951,9 @@ namespace BRIVIRIO.IDKEDID
                     block_size = 0x04;
                 }
             }
-            else if (edid_param.resolution == 24)
+            else if (edid_param.resolution == EdidResolution.EDID_4096x2160_60_420)
             {
-                if (edid_param.vertical_freq == 5000)
+                if (edid_param.vertical_freq == CONST.EDID_VERTICAL_FREQ_50HZ)
                 {
                     ByteArrayHelper.Copy(edid, this.EdidData.kEdid_420VideoData[2], 4);
                     block_size = 0x04;
@@ -964,9 +964,9 @@ namespace BRIVIRIO.IDKEDID
                     block_size = 0x06;
                 }
             }
-            else if (edid_param.resolution == 34)
+            else if (edid_param.resolution == EdidResolution.EDID_5120x2160_60_420)
             {
-                if (edid_param.vertical_freq == 5000)
+                if (edid_param.vertical_freq == CONST.EDID_VERTICAL_FREQ_50HZ)
                 {
                     ByteArrayHelper.Copy(edid, this.EdidData.kEdid_420VideoData[4], 5);
                     block_size = 0x05;
@@ -1077,7 +1077,7 @@ namespace BRIVIRIO.IDKEDID
                     byte[] p_edid_d;
                     switch (edid_param.vertical_freq)
                     {
-                        case 5000:
+                        case CONST.EDID_VERTICAL_FREQ_50HZ:
                             p_edid_d = this.EdidData.kEdid_Detailed_timing_50hz[block_offset];
                             break;
                         default:

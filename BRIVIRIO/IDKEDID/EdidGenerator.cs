@@ -23,7 +23,7 @@ namespace BRIVIRIO.IDKEDID
 			}
 
 			var block0 = new EdidBlock0();
-			block0.SetEdidCommonSeting(Common);
+			block0.SetEdidCommonSetting(Common);
 			var extension = parameter.hdmi_mode != CONST.EDID_HDMI_MODE_DVI && parameter.analog_mode != CONST.EDID_ANALOG_MODE_ANALOG
 				? CONST.edid_extension_block_flag.EDID_EXTENSION_BLOCK_FLAG_ON
 				: CONST.edid_extension_block_flag.EDID_EXTENSION_BLOCK_FLAG_OFF;
