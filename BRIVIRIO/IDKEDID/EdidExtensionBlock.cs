@@ -8,7 +8,7 @@ namespace BRIVIRIO.IDKEDID
         /// <summary>
         /// Offset of Descriptor
         /// </summary>
-        private const int DISCRIPTOR_OFFSET_ADDR = 0x02;
+        private const int DESCRIPTOR_OFFSET_ADDR = 0x02;
         /// <summary>
         /// Video Data Block Address
         /// </summary>
@@ -90,7 +90,7 @@ namespace BRIVIRIO.IDKEDID
             }
 
             // Register Offset
-            edid_extblock[DISCRIPTOR_OFFSET_ADDR] = write_position;
+            edid_extblock[DESCRIPTOR_OFFSET_ADDR] = write_position;
 
             //Set Detailed Timing 
             SetExtensionDetailedTiming(edid, edid_extblock, write_position, edidParameter);
@@ -861,7 +861,7 @@ namespace BRIVIRIO.IDKEDID
             if (max_block_size > 0)
             {
                 //Register header
-                edid[DISCRIPTOR_OFFSET_ADDR - 1] = 0x0F;
+                edid[DESCRIPTOR_OFFSET_ADDR - 1] = 0x0F;
                 max_block_size++;
                 edid[0] = (byte)(0xE0 | max_block_size);
                 max_block_size++;
