@@ -2,7 +2,7 @@ namespace BRIVIRIO.IDKEDID
 {
 	/// <summary>
 	/// Constants of the EDID builders. The resolution, frequency and colour-depth codes are the
-	/// ones in EDID_.cs.
+	/// ones in EdidCodes.cs.
 	/// </summary>
 	public static class CONST
 	{
