@@ -164,7 +164,7 @@ namespace EDIDBasicApp
                 string text = baseEdid.Info.Title;
                 // Titles that appear two or more times get their date-time order number appended,
                 // for example "Monitor (2)", so the entries can be told apart.
-                if (2 <= BaseEdids.CoutSameTitle(baseEdid.Info.Title))
+                if (2 <= BaseEdids.CountSameTitle(baseEdid.Info.Title))
                 {
                     text += $" ({sortedEdids.GetOrderByDateTime(baseEdid)})";
                 }

@@ -22,9 +22,9 @@ namespace BRIVIRIO.IDKEDID
             // block header or nothing is read; with no audio block nothing is read either.
             if (ctaBlock.Length == 0 || !ValidateStartIndex(ctaBlock, 0))
                 return dic;
-            var payloadlength = GetPayloadlength(ctaBlock[0]);
+            var payloadLength = GetPayloadLength(ctaBlock[0]);
 
-            for (var i = 1; i <= payloadlength - 1; i += 3)
+            for (var i = 1; i <= payloadLength - 1; i += 3)
             {
                 // Masks bits 3 to 6, the format code shifted left by 3; 0x08 is code 1.
                 var formatKeyInt = GetKey(ctaBlock[i] & 0x78);
@@ -50,7 +50,7 @@ namespace BRIVIRIO.IDKEDID
             return false;
         }
 
-        private static int GetPayloadlength(byte header)
+        private static int GetPayloadLength(byte header)
         {
             return header & 0x1F;
         }

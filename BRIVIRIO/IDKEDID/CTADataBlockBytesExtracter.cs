@@ -10,12 +10,12 @@ namespace BRIVIRIO.IDKEDID
     {
         public static byte[] Extractor(EDIDBlock edidBlock, Type type)
         {
-            var tModel = edidBlock.CTA.DataBlock.GetBlocks(type);
+            var blocks = edidBlock.CTA.DataBlock.GetBlocks(type);
             var list = new List<byte>();
-            foreach (var tmp in from s in tModel.ToList()
-                                select s.ToBytes())
+            foreach (var bytes in from s in blocks.ToList()
+                                  select s.ToBytes())
             {
-                list.AddRange(tmp);
+                list.AddRange(bytes);
             }
             return list.ToArray();
         }

@@ -11,9 +11,9 @@ namespace BRIVIRIO.IDKEDID
             // Search starts at offset 126 so that, after the extractor's start index of 4,
             // scanning begins at the CTA data block area.
             var vendorSpecificBlock14 = VendorSpecificBlock14Extracter.Extract(edid.Skip(126).ToArray());
-            if (vendorSpecificBlock14[6] == 0) return 0;
-            else if ((vendorSpecificBlock14[6] & 0x10) == 0x10) return 1;
-            else if ((vendorSpecificBlock14[6] & 0x20) == 0x20) return 2;
+            if (vendorSpecificBlock14[6] == 0) return EdidColorDepth.DEPTH_8BIT;
+            else if ((vendorSpecificBlock14[6] & 0x10) == 0x10) return EdidColorDepth.DEPTH_10BIT;
+            else if ((vendorSpecificBlock14[6] & 0x20) == 0x20) return EdidColorDepth.DEPTH_12BIT;
             else throw new KeyNotFoundException();
         }
     }

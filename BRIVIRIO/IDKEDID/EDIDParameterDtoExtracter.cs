@@ -46,7 +46,7 @@ namespace BRIVIRIO.IDKEDID
 
             // Colour depth, HDR and audio live in the CTA extension, which is only read when byte
             // 128 marks one.
-            if (hdmi_mode == 1)
+            if (hdmi_mode == CONST.EDID_HDMI_MODE_HDMI)
             {
                 color_depth = ExtractColorDepth(edid);
                 hdr_support = ExtractHDRSupport(edid);
@@ -83,7 +83,7 @@ namespace BRIVIRIO.IDKEDID
         private byte ExtractScreenSizeAdjust(byte[] edid, byte resolution)
         {
             var screen = EdidData.kEdid_Hv_Screen[EdidData.kEdid_timing_table[resolution][8]];
-            return (byte)(edid[21] == screen[0] && edid[22] == screen[1] ? 1 : 0);
+            return edid[21] == screen[0] && edid[22] == screen[1] ? CONST.SCREENSIZE_EDID_ADJUST_ENABLE : CONST.SCREENSIZE_EDID_ADJUST_DISABLE;
         }
 
         private byte ExtractHdmiMode(byte[] edid)
@@ -99,7 +99,7 @@ namespace BRIVIRIO.IDKEDID
         private byte ExtractAnalogMode(byte[] edid)
         {
             // Bit 7 of byte 20 set means a digital input, which maps to 0.
-            return 0x80 == (edid[INPUT_DEFINITION_ADDR] & 0x80) ? (byte)0 : (byte)1;
+            return 0x80 == (edid[INPUT_DEFINITION_ADDR] & 0x80) ? CONST.EDID_ANALOG_MODE_DEGITAL : CONST.EDID_ANALOG_MODE_ANALOG;
         }
 
         private short ExtractVerticalFrequency(byte[] edid)

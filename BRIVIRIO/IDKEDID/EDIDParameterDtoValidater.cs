@@ -15,7 +15,7 @@ namespace BRIVIRIO.IDKEDID
                 var hdmi_mode = HdmiModeExtracter.Extract(edid);
                 var v_freq = VerticalFrequencyExtracter.Extract(edid);
                 ResolutionExtractor.Extract(edid, hdmi_mode, v_freq);
-                if (hdmi_mode == 1) ColorDepthExtracter.Extract(edid);
+                if (hdmi_mode == CONST.EDID_HDMI_MODE_HDMI) ColorDepthExtracter.Extract(edid);
                 return true;
             }
             catch (KeyNotFoundException)

@@ -7,7 +7,7 @@ namespace BRIVIRIO.IDKEDID
     /// </summary>
     internal class EdidPattern
     {
-        const int BaseBlockLengh = 128;
+        const int BaseBlockLength = 128;
         const int VendorOffset = 8;
         const int VendorLength = 10;
         const int MonitorNameOffset = 90;

@@ -5,7 +5,7 @@ namespace BRIVIRIO.IDKEDID
         public static byte Extract(byte[] edid)
         {
             // Byte 128 equal to 2 is the CTA extension tag; any other value means no HDMI mode.
-            return (byte)(edid.Length > 128 && edid[128] == (byte)2 ? 1 : 0);
+            return edid.Length > 128 && edid[128] == 2 ? CONST.EDID_HDMI_MODE_HDMI : CONST.EDID_HDMI_MODE_DVI;
         }
     }
 }

@@ -7,8 +7,7 @@ namespace BRIVIRIO.IDKEDID
             // Stops 4 bytes before the end so the three identifier bytes after i stay in range.
             for (var i = 4; i <= ctaBlock.Length - 4; i++)
             {
-                var length = 0;
-                if (ValidateStartIndex(ctaBlock, i, out length))
+                if (ValidateStartIndex(ctaBlock, i, out var length))
                 {
                     return ctaBlock
                         .Skip(i).Take(length + 1)

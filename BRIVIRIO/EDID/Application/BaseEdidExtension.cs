@@ -8,7 +8,7 @@ namespace BRIVIRIO.EDID.Application
         /// Counts entries whose Info.Title equals the title exactly; the comparison is ordinal and
         /// case-sensitive, and an empty sequence gives 0.
         /// </summary>
-        public static int CoutSameTitle(this IEnumerable<BaseEdid> baseEdids, string title)
+        public static int CountSameTitle(this IEnumerable<BaseEdid> baseEdids, string title)
         {
             int count = 0;
             foreach (var baseEdid in baseEdids)

@@ -18,9 +18,9 @@ namespace BRIVIRIO.EDID.Application
         /// </summary>
         public bool IsYCbCr420 { get { return !YCbCr444 && !YCbCr422 && YCbCr420; } }
 
-        public ColorspaceDto(bool rGB, bool yCbCr444, bool yCbCr422, bool yCbCr420)
+        public ColorspaceDto(bool rgb, bool yCbCr444, bool yCbCr422, bool yCbCr420)
         {
-            RGB = rGB;
+            RGB = rgb;
             YCbCr444 = yCbCr444;
             YCbCr422 = yCbCr422;
             YCbCr420 = yCbCr420;
