@@ -37,17 +37,15 @@ namespace BRIVIRIO.EDID.Application
             var header = edidBlock.GetValue("EDID,CTABlock,Header") as CTABlockHeader;
             // Keeps underscan, basic audio and the native DTD count from the old header and
             // replaces only the 4:4:4 and 4:2:2 flags.
-            var suppoct = new CTASupport(header.Support.UnderScan, header.Support.BasicAudio, colorspace.YCbCr444, colorspace.YCbCr422, header.Support.TotalNumberOfNativeDTD);
-            var newHeader = new CTABlockHeader(header.Tag, header.RevisionNumber, header.ByteNumberOffset, suppoct);
+            var support = new CTASupport(header.Support.UnderScan, header.Support.BasicAudio, colorspace.YCbCr444, colorspace.YCbCr422, header.Support.TotalNumberOfNativeDTD);
+            var newHeader = new CTABlockHeader(header.Tag, header.RevisionNumber, header.ByteNumberOffset, support);
             dispatcher.Dispatch("EDID,CTABlock,Header", newHeader);
 
-            var updator = new YCbCr420Updater(edidBlock, dispatcher);
-            updator.Update(colorspace, resolution, v_Freq);
+            var updater = new YCbCr420Updater(edidBlock, dispatcher);
+            updater.Update(colorspace, resolution, v_Freq);
 
             var bytes = edidBlock.ToBytes();
             Dispatcher.Dispatch(EdidStore.ID, bytes);
-
-            var result = EDIDBlockConverter.Convert(EdidStore.GetValue());
         }
     }
 
@@ -63,12 +61,12 @@ namespace BRIVIRIO.EDID.Application
         /// are not listed add no block.
         /// </summary>
         private (byte Resolution, short V_Freq, int index)[] _420VideoDataBlockIndexTable { get; set; } = [
-            (0x15, 5000, 0),
-            (0x15, 6000, 1),
-            (0x18, 5000, 2),
-            (0x18, 6000, 3),
-            (0x22, 5000, 4),
-            (0x22, 6000, 5),
+            (EdidResolution.EDID_2160p_60_420, CONST.EDID_VERTICAL_FREQ_50HZ, 0),
+            (EdidResolution.EDID_2160p_60_420, CONST.EDID_VERTICAL_FREQ_60HZ, 1),
+            (EdidResolution.EDID_4096x2160_60_420, CONST.EDID_VERTICAL_FREQ_50HZ, 2),
+            (EdidResolution.EDID_4096x2160_60_420, CONST.EDID_VERTICAL_FREQ_60HZ, 3),
+            (EdidResolution.EDID_5120x2160_60_420, CONST.EDID_VERTICAL_FREQ_50HZ, 4),
+            (EdidResolution.EDID_5120x2160_60_420, CONST.EDID_VERTICAL_FREQ_60HZ, 5),
         ];
 
         public YCbCr420Updater(EDIDBlock edidBlock, Dispatcher dispatcher)
@@ -188,9 +186,8 @@ namespace BRIVIRIO.EDID.Application
             // The first 2 bytes of the table row are skipped and the rest become one VideoData
             // entry each.
             var datas = new EdidData().kEdid_420VideoData[targetTable.index].Skip(2).ToList();
-            var dataCount = datas.Count;
 
-            for (int index = 0; index <= dataCount - 1; index++)
+            for (int index = 0; index <= datas.Count - 1; index++)
             {
                 block.Add();
                 Dispatcher.Dispatch((block as HasDescrptorCTADataBlock)[index].GetFullPath(), new VideoData(datas[index], false));

@@ -41,8 +41,6 @@ namespace BRIVIRIO.EDID.Application
 
             var bytes = edidBlock.ToBytes();
             Dispatcher.Dispatch(EdidStore.ID, bytes);
-
-            var result = BRIVIRIO.EDIDUnsafe.EDIDBlockConverter.Convert(bytes);
         }
     }
 
