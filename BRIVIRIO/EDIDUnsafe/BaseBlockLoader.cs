@@ -12,9 +12,9 @@ namespace BRIVIRIO.EDIDUnsafe
         private EDIDBlock EDID { get; set; }
         private Dispatcher Dispatcher { get; set; }
 
-        public BaseBlockLoader(EDIDBlock eDID, Dispatcher dispatcher)
+        public BaseBlockLoader(EDIDBlock edidBlock, Dispatcher dispatcher)
         {
-            EDID = eDID;
+            EDID = edidBlock;
             Dispatcher = dispatcher;
         }
 
@@ -33,7 +33,7 @@ namespace BRIVIRIO.EDIDUnsafe
             SetPhotophorAndChromatocity(edidBytes.Skip(25).Take(10).ToArray());
             SetEstablishedTimings(edidBytes.Skip(35).Take(3).ToArray());
             SetStandardTimings(edidBytes.Skip(38).Take(16).ToArray());
-            SetDetailedTimingDescripntion(edidBytes.Skip(54).Take(72).ToArray());
+            SetDetailedTimingDescription(edidBytes.Skip(54).Take(72).ToArray());
             SetExtensionFlag(edidBytes[126]);
             SetCheckSum(edidBytes[127]);
         }
@@ -96,7 +96,7 @@ namespace BRIVIRIO.EDIDUnsafe
         }
 
 
-        private void SetDetailedTimingDescripntion(byte[] bytes)
+        private void SetDetailedTimingDescription(byte[] bytes)
         {
             // 72 bytes / 18 gives four descriptors, i = 0..3, each sent to the matching
             // DetailedTimingDescriptionBlock entry.

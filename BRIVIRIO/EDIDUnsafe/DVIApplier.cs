@@ -6,9 +6,9 @@ namespace BRIVIRIO.EDIDUnsafe
     {
         private EDIDBlock EDID { get; set; }
         private Dispatcher Dispatcher { get; set; }
-        public DVIApplier(EDIDBlock eDID, Dispatcher dispatcher)
+        public DVIApplier(EDIDBlock edidBlock, Dispatcher dispatcher)
         {
-            EDID = eDID;
+            EDID = edidBlock;
             Dispatcher = dispatcher;
         }
 

@@ -7,16 +7,16 @@ namespace BRIVIRIO.EDIDUnsafe
         public static EDIDBlock Convert(byte[] edid)
         {
             var dispatcher = new Dispatcher();
-            var eDIDBlock = EDIDBlock.Create();
+            var edidBlock = EDIDBlock.Create();
 
             // Must run before Load, so every item is registered with the dispatcher that the
             // loader uses.
-            eDIDBlock.Subscribe(null, dispatcher);
+            edidBlock.Subscribe(null, dispatcher);
 
             // dispatcherを買えるだけでステートは更新できる
-            var loader = new EDIDLoader(eDIDBlock, dispatcher);
+            var loader = new EDIDLoader(edidBlock, dispatcher);
             loader.Load(edid);
-            return eDIDBlock;
+            return edidBlock;
         }
     }
 }

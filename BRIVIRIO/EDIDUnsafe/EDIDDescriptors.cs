@@ -58,22 +58,22 @@ namespace BRIVIRIO.EDIDUnsafe
 
         public IEnumerable<string> IllegalProperties()
         {
-            var tmp = new List<string>();
-            if (!ValidateValid()) tmp.Add(nameof(Name));
-            return tmp;
+            var props = new List<string>();
+            if (!ValidateValid()) props.Add(nameof(Name));
+            return props;
         }
         public IEnumerable<int> GetBytePositionOfProperty(string propertyName)
         {
-            var tmp = new List<int>();
+            var ints = new List<int>();
             // Positions 5 to 17 match the text bytes written after the 5-byte header.
-            if (propertyName == nameof(Name)) tmp.AddRange(Enumerable.Range(5, 13));
-            return tmp;
+            if (propertyName == nameof(Name)) ints.AddRange(Enumerable.Range(5, 13));
+            return ints;
         }
         public IEnumerable<byte> GetBytesOfProperty(string propertyName)
         {
-            var tmp = new List<byte>();
-            if (propertyName == nameof(Name)) tmp.AddRange(ToBytes().Skip(5).Take(13));
-            return tmp;
+            var bytes = new List<byte>();
+            if (propertyName == nameof(Name)) bytes.AddRange(ToBytes().Skip(5).Take(13));
+            return bytes;
         }
     }
 

@@ -59,21 +59,21 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         public static EDIDFeatureSupport Create(byte value)
         {
-            var statndby = (value & 0b_1000_0000) != 0;
+            var standby = (value & 0b_1000_0000) != 0;
             var suspend = (value & 0b_100_0000) != 0;
             var activeOff = (value & 0b_10_0000) != 0;
-            var isDovierd10 = (value & 0b_1_0000) != 0;
-            var isDovierd01 = (value & 0b_1000) != 0;
+            var displayTypeBit4 = (value & 0b_1_0000) != 0;
+            var displayTypeBit3 = (value & 0b_1000) != 0;
             var displayType = DisplayType.Monochrome;
-            if(isDovierd10 == false && isDovierd01 == false) { displayType = DisplayType.Monochrome; }
-            else if(isDovierd10 == true && isDovierd01 == false) { displayType = DisplayType.NonRGBMultiColorDisplay; }
-            else if (isDovierd10 == false) { if (isDovierd01 == true) { displayType = DisplayType.RGBColorDisplay; } }
+            if(displayTypeBit4 == false && displayTypeBit3 == false) { displayType = DisplayType.Monochrome; }
+            else if(displayTypeBit4 == true && displayTypeBit3 == false) { displayType = DisplayType.NonRGBMultiColorDisplay; }
+            else if (displayTypeBit4 == false) { if (displayTypeBit3 == true) { displayType = DisplayType.RGBColorDisplay; } }
             else { displayType = DisplayType.Undefined; }
             var useStandardDefaultColorSpace = (value & 0b_100) != 0;
-            var usePreferreeTimingMode = (value & 0b_10) != 0;
+            var usePreferredTimingMode = (value & 0b_10) != 0;
             var supportDefaultGtf = (value & 0b_1) != 0;
 
-            return new EDIDFeatureSupport(statndby, suspend, activeOff, displayType, useStandardDefaultColorSpace, usePreferreeTimingMode, supportDefaultGtf);
+            return new EDIDFeatureSupport(standby, suspend, activeOff, displayType, useStandardDefaultColorSpace, usePreferredTimingMode, supportDefaultGtf);
         }
     }
 }

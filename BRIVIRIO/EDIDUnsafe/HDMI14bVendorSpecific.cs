@@ -158,23 +158,23 @@ namespace BRIVIRIO.EDIDUnsafe
         {
             // The reverse of GetPhysicalAddress: expects exactly four comma-separated hex digits
             // from 0 to f.
-            string[] str = PhysicalAddress.Split(',').Select((s) => s.ToUpper()).Select((s) => Convert.ToInt32(s, 16)).Select((s) => Convert.ToString(s, 2).PadLeft(4, '0')).ToArray();
-            return new List<byte>() { (byte)Convert.ToInt32(str[0] + str[1], 2), (byte)Convert.ToInt32(str[2] + str[3], 2) }.ToArray();
+            string[] nibbles = PhysicalAddress.Split(',').Select((s) => s.ToUpper()).Select((s) => Convert.ToInt32(s, 16)).Select((s) => Convert.ToString(s, 2).PadLeft(4, '0')).ToArray();
+            return new List<byte>() { (byte)Convert.ToInt32(nibbles[0] + nibbles[1], 2), (byte)Convert.ToInt32(nibbles[2] + nibbles[3], 2) }.ToArray();
         }
 
         private byte GetSupportByte()
         {
-            // str[i] stands for bit i. The array is reversed before parsing, so index 7 ends up as
+            // bits[i] stands for bit i. The array is reversed before parsing, so index 7 ends up as
             // the most significant bit.
-            string[] str = Enumerable.Repeat("0", 8).ToArray();
-            if ((Support & HDMI14bVendorSupport.AI) != 0) { str[7] = "1"; }
-            if ((Support & HDMI14bVendorSupport.DC48) != 0) { str[6] = "1"; }
-            if ((Support & HDMI14bVendorSupport.DC36) != 0) { str[5] = "1"; }
-            if ((Support & HDMI14bVendorSupport.DC30) != 0) { str[4] = "1"; }
-            if ((Support & HDMI14bVendorSupport.DCYcbCr444) != 0) { str[3] = "1"; }
-            if ((Support & HDMI14bVendorSupport.DVIDual) != 0) { str[0] = "1"; }
+            string[] bits = Enumerable.Repeat("0", 8).ToArray();
+            if ((Support & HDMI14bVendorSupport.AI) != 0) { bits[7] = "1"; }
+            if ((Support & HDMI14bVendorSupport.DC48) != 0) { bits[6] = "1"; }
+            if ((Support & HDMI14bVendorSupport.DC36) != 0) { bits[5] = "1"; }
+            if ((Support & HDMI14bVendorSupport.DC30) != 0) { bits[4] = "1"; }
+            if ((Support & HDMI14bVendorSupport.DCYcbCr444) != 0) { bits[3] = "1"; }
+            if ((Support & HDMI14bVendorSupport.DVIDual) != 0) { bits[0] = "1"; }
 
-            return Convert.ToByte(string.Join("", str.Reverse()), 2);
+            return Convert.ToByte(string.Join("", bits.Reverse()), 2);
         }
 
         private byte GetMaxTMDSClockByte()
@@ -185,16 +185,16 @@ namespace BRIVIRIO.EDIDUnsafe
 
         private byte GetPresentAndCNCByte()
         {
-            string[] str = Enumerable.Repeat("0", 8).ToArray();
-            if (Latencies.Latency.IsUsed) { str[7] = "1"; }
-            if (Latencies.InterracedLatency.IsUsed) { str[6] = "1"; }
-            if (HDMIVideo.IsUsed) { str[5] = "1"; }
-            if ((CNC & CNC.Game) != 0) { str[3] = "1"; }
-            if ((CNC & CNC.Cinema) != 0) { str[2] = "1"; }
-            if ((CNC & CNC.Photo) != 0) { str[1] = "1"; }
-            if ((CNC & CNC.Graphics) != 0) { str[0] = "1"; }
+            string[] bits = Enumerable.Repeat("0", 8).ToArray();
+            if (Latencies.Latency.IsUsed) { bits[7] = "1"; }
+            if (Latencies.InterracedLatency.IsUsed) { bits[6] = "1"; }
+            if (HDMIVideo.IsUsed) { bits[5] = "1"; }
+            if ((CNC & CNC.Game) != 0) { bits[3] = "1"; }
+            if ((CNC & CNC.Cinema) != 0) { bits[2] = "1"; }
+            if ((CNC & CNC.Photo) != 0) { bits[1] = "1"; }
+            if ((CNC & CNC.Graphics) != 0) { bits[0] = "1"; }
 
-            return Convert.ToByte(string.Join("", str.Reverse()), 2);
+            return Convert.ToByte(string.Join("", bits.Reverse()), 2);
         }
 
         private bool IsValidSupportByte()

@@ -121,50 +121,50 @@ namespace BRIVIRIO.EDIDUnsafe
         }
 
         /// <summary>
-        /// Low byte of the structure bitmap. The array index is the bit number and it is reversed
-        /// before parsing, so array[0] ends up as bit 0. Example: FramePacking plus BottomAndTop
+        /// Low byte of the structure bitmap. The index is the bit number and it is reversed
+        /// before parsing, so bits[0] ends up as bit 0. Example: FramePacking plus BottomAndTop
         /// gives 0b01000001 = 65.
         /// </summary>
         private byte Get3DStructureSecoundByte()
         {
-            string[] array = Enumerable.Repeat<string>("0", 8).ToArray<string>();
+            string[] bits = Enumerable.Repeat("0", 8).ToArray();
 
             if ((_3DStructureField._3DStructure & _3DStructure.FramePacking) != _3DStructure.None)
             {
-                array[0] = "1";
+                bits[0] = "1";
             }
 
             if ((_3DStructureField._3DStructure & _3DStructure.FieldAlternative) != _3DStructure.None)
             {
-                array[1] = "1";
+                bits[1] = "1";
             }
 
             if ((_3DStructureField._3DStructure & _3DStructure.LineAlternative) != _3DStructure.None)
             {
-                array[2] = "1";
+                bits[2] = "1";
             }
 
             if ((_3DStructureField._3DStructure & _3DStructure.SidebySideFull) != _3DStructure.None)
             {
-                array[3] = "1";
+                bits[3] = "1";
             }
 
             if ((_3DStructureField._3DStructure & _3DStructure.LPlusDepth) != _3DStructure.None)
             {
-                array[4] = "1";
+                bits[4] = "1";
             }
 
             if ((_3DStructureField._3DStructure & _3DStructure.LPlusGraphicsPlusGraphicsDepth) != _3DStructure.None)
             {
-                array[5] = "1";
+                bits[5] = "1";
             }
 
             if ((_3DStructureField._3DStructure & _3DStructure.BottomAndTop) != _3DStructure.None)
             {
-                array[6] = "1";
+                bits[6] = "1";
             }
 
-            return Convert.ToByte(string.Join("", array.Reverse<string>().ToArray<string>()), 2);
+            return Convert.ToByte(string.Join("", bits.Reverse()), 2);
         }
 
         /// <summary>
@@ -173,19 +173,19 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         private byte Get3DStructureFirstByte()
         {
-            string[] array = Enumerable.Repeat<string>("0", 8).ToArray<string>();
+            string[] bits = Enumerable.Repeat("0", 8).ToArray();
 
             if ((_3DStructureField._3DStructure & _3DStructure.SidebySideHalfHorizontal) != _3DStructure.None)
             {
-                array[0] = "1";
+                bits[0] = "1";
             }
 
             if ((_3DStructureField._3DStructure & _3DStructure.SidebySideHalfQuincux) != _3DStructure.None)
             {
-                array[7] = "1";
+                bits[7] = "1";
             }
 
-            return Convert.ToByte(string.Join("", array.Reverse<string>().ToArray<string>()), 2);
+            return Convert.ToByte(string.Join("", bits.Reverse()), 2);
         }
 
         private byte[] Get3DIndexMaskByte()
@@ -208,49 +208,49 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         private byte Get3DIndexMaskSecoundByte()
         {
-            string[] array = Enumerable.Repeat<string>("0", 8).ToArray<string>();
+            string[] bits = Enumerable.Repeat("0", 8).ToArray();
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index01) != _3DIndexMask.None)
             {
-                array[0] = "1";
+                bits[0] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index02) != _3DIndexMask.None)
             {
-                array[1] = "1";
+                bits[1] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index03) != _3DIndexMask.None)
             {
-                array[2] = "1";
+                bits[2] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index04) != _3DIndexMask.None)
             {
-                array[3] = "1";
+                bits[3] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index05) != _3DIndexMask.None)
             {
-                array[4] = "1";
+                bits[4] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index06) != _3DIndexMask.None)
             {
-                array[5] = "1";
+                bits[5] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index07) != _3DIndexMask.None)
             {
-                array[6] = "1";
+                bits[6] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index08) != _3DIndexMask.None)
             {
-                array[7] = "1";
+                bits[7] = "1";
             }
 
-            return Convert.ToByte(string.Join("", array.Reverse<string>().ToArray<string>()), 2);
+            return Convert.ToByte(string.Join("", bits.Reverse()), 2);
         }
 
         /// <summary>
@@ -259,49 +259,49 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         private byte Get3DIndexMaskFirstByte()
         {
-            string[] array = Enumerable.Repeat<string>("0", 8).ToArray<string>();
+            string[] bits = Enumerable.Repeat("0", 8).ToArray();
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index09) != _3DIndexMask.None)
             {
-                array[0] = "1";
+                bits[0] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index10) != _3DIndexMask.None)
             {
-                array[1] = "1";
+                bits[1] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index11) != _3DIndexMask.None)
             {
-                array[2] = "1";
+                bits[2] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index12) != _3DIndexMask.None)
             {
-                array[3] = "1";
+                bits[3] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index13) != _3DIndexMask.None)
             {
-                array[4] = "1";
+                bits[4] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index14) != _3DIndexMask.None)
             {
-                array[5] = "1";
+                bits[5] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index15) != _3DIndexMask.None)
             {
-                array[6] = "1";
+                bits[6] = "1";
             }
 
             if ((_3DIndexMaskField._3DIndexMask & _3DIndexMask.Index16) != _3DIndexMask.None)
             {
-                array[7] = "1";
+                bits[7] = "1";
             }
 
-            return Convert.ToByte(string.Join("", array.Reverse<string>().ToArray<string>()), 2);
+            return Convert.ToByte(string.Join("", bits.Reverse()), 2);
         }
     }
 }

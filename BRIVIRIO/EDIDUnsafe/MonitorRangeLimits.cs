@@ -74,26 +74,26 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         public byte[] CalucurateBytesOfGTFSupport()
         {
-            byte[] array = new byte[8];
+            byte[] bytes = new byte[8];
             if (GTFSupport is null)
             {
-                array[0] = 0x00;
-                array[1] = 0x0A;
-                array[2] = 0x20;
-                array[3] = 0x20;
-                array[4] = 0x20;
-                array[5] = 0x20;
-                array[6] = 0x20;
-                array[7] = 0x20;
+                bytes[0] = 0x00;
+                bytes[1] = 0x0A;
+                bytes[2] = 0x20;
+                bytes[3] = 0x20;
+                bytes[4] = 0x20;
+                bytes[5] = 0x20;
+                bytes[6] = 0x20;
+                bytes[7] = 0x20;
             }
-            else if (GTFSupport is SecondaryGTFSupported)
+            else if (GTFSupport is SecondaryGTFSupported secondaryGTFSupported)
             {
                 // Relies on SecondaryGTFSupported.ToByte returning the 8 bytes needed to keep the
                 // block 18 bytes long.
-                array = ((SecondaryGTFSupported)GTFSupport).ToByte();
+                bytes = secondaryGTFSupported.ToByte();
             }
 
-            return array;
+            return bytes;
         }
 
         public static object? CalucurateGTFSupport(byte[] bytes)

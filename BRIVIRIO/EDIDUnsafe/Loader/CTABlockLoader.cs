@@ -15,9 +15,9 @@ internal class CTABlockLoader
   const int CTABlockStart = 128;
   const int CTAHeaderLength = 4;
 
-  public CTABlockLoader(EDIDBlock eDID, Dispatcher dispatcher)
+  public CTABlockLoader(EDIDBlock edidBlock, Dispatcher dispatcher)
   {
-    EDID = eDID;
+    EDID = edidBlock;
     Dispatcher = dispatcher;
   }
 
@@ -27,7 +27,6 @@ internal class CTABlockLoader
 
   public void Load(byte[] edidBytes)
   {
-    int cTAHeaderLength = CTAHeaderLength;
     // Byte 130 is the offset of the first detailed timing within the block, counted from byte 128,
     // so it also covers the 4 header bytes. For example a value of 4 means there are no data
     // blocks and the timings start at byte 132.
@@ -35,17 +34,17 @@ internal class CTABlockLoader
     int detailedTimingDescriptionStart = CTABlockStart + dataBlockLength;
     // The data blocks fill the space between the header and the first timing. For example with
     // byte 130 = 40 they take 36 bytes, from 132 to 167.
-    int dataBlockDescriptorsLength = dataBlockLength - cTAHeaderLength;
+    int dataBlockDescriptorsLength = dataBlockLength - CTAHeaderLength;
 
-    SetCTAHeader(edidBytes.Skip(CTABlockStart).Take(cTAHeaderLength).ToArray());
+    SetCTAHeader(edidBytes.Skip(CTABlockStart).Take(CTAHeaderLength).ToArray());
     SetDataBlocks(
-      edidBytes.Skip(CTABlockStart + cTAHeaderLength).Take(dataBlockDescriptorsLength).ToArray());
+      edidBytes.Skip(CTABlockStart + CTAHeaderLength).Take(dataBlockDescriptorsLength).ToArray());
     // The timings run from the offset up to byte 254, and byte 255 is left out because it holds
     // the checksum. For example with an offset of 40 that is 87 bytes, which is 4 whole 18-byte
     // descriptors plus 15 bytes that are ignored.
     int dataBlocksLength = 127 - dataBlockLength;
     //(128 + dataBlockLength) からスタートする為に、127から引く
-    SetCTADetailedTimingDescripntion(
+    SetCTADetailedTimingDescription(
       edidBytes.Skip(detailedTimingDescriptionStart).Take(dataBlocksLength).ToArray());
     // The last byte of the 256-byte image is the checksum of this block, so input shorter than 256
     // bytes throws here.
@@ -126,7 +125,7 @@ internal class CTABlockLoader
     }
   }
 
-  private void SetCTADetailedTimingDescripntion(byte[] bytes)
+  private void SetCTADetailedTimingDescription(byte[] bytes)
   {
     //何もなければ0
     if (bytes.Length < 1) { return; }
@@ -137,7 +136,7 @@ internal class CTABlockLoader
     for (int i = 0; i <= bytes.Length / 18 - 1; i++)
     {
       //バリデーションを通す
-      var data = DetailedTimingDefinition.Create(bytes.Skip((0 + i) * 18).Take(18).ToArray());
+      var data = DetailedTimingDefinition.Create(bytes.Skip(i * 18).Take(18).ToArray());
       // The first descriptor that fails validation ends the list, and nothing after it is
       // dispatched, even if it would be valid.
       if (!data.ValidateValid())
