@@ -12,11 +12,11 @@ internal class ApplicationModeApplier
 
     private EDIDLoader EDIDLoader { get; set; }
 
-    public ApplicationModeApplier(EdidParameterMatcher edidParameterMatcher, Store<byte[]> edidStore, EDIDLoader eDIDLoader)
+    public ApplicationModeApplier(EdidParameterMatcher edidParameterMatcher, Store<byte[]> edidStore, EDIDLoader edidLoader)
     {
         EdidParameterMatcher = edidParameterMatcher;
         EdidStore = edidStore;
-        EDIDLoader = eDIDLoader;
+        EDIDLoader = edidLoader;
     }
 
     /// <summary>

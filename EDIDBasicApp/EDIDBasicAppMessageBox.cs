@@ -19,7 +19,7 @@ internal static class EDIDBasicAppMessageBox
         // The byte positions reported by the conversion error are listed comma-separated after the
         // message, so the user can see which bytes were rejected.
         MessageBox.Show(
-            Resources.IllegalValue + "(Byte Numer:" + string.Join<int>(",", ex.Error.Positions) + ")",
+            Resources.IllegalValue + "(Byte Numer:" + string.Join(",", ex.Error.Positions) + ")",
             Resources.ApplicationName,
             MessageBoxButtons.OK, MessageBoxIcon.Warning);
     }

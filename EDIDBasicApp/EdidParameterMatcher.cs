@@ -9,9 +9,9 @@ internal class EdidParameterMatcher
 
     private EDIDParameterDtoExtracter Extracter { get; set; } = new();
 
-    public EdidParameterMatcher(Store<byte[]> eDIDStore)
+    public EdidParameterMatcher(Store<byte[]> edidStore)
     {
-        EDIDStore = eDIDStore;
+        EDIDStore = edidStore;
     }
 
     /// <summary>

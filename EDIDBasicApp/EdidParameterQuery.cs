@@ -12,9 +12,9 @@ namespace EDIDBasicApp
         private ValnoLio.Generic.Store<byte[]> EDIDStore { get; set; }
         private EDIDParameterDtoExtracter EDIDParameterDtoExtracter { get; set; } = new EDIDParameterDtoExtracter();
 
-        public EdidParameterQuery(ValnoLio.Generic.Store<byte[]> eDIDStore)
+        public EdidParameterQuery(ValnoLio.Generic.Store<byte[]> edidStore)
         {
-            EDIDStore = eDIDStore;
+            EDIDStore = edidStore;
         }
 
         public bool GetIsValid()
@@ -33,14 +33,14 @@ namespace EDIDBasicApp
             // Only a value of exactly 1 counts as HDMI; any other byte, including 0, is reported
             // as DVI.
             var hdmi_mode = GetEDIDParameterDto().hdmi_mode;
-            return hdmi_mode == 1;
+            return hdmi_mode == CONST.EDID_HDMI_MODE_HDMI;
         }
 
         public Framerate GetFramerate()
         {
             // Only 6000 maps to 60; every other stored value, not just 5000, is reported as 50.
             var v_freq = GetEDIDParameterDto().v_freq;
-            return v_freq == 6000 ? Framerate._60Hz : Framerate._50Hz;
+            return v_freq == CONST.EDID_VERTICAL_FREQ_60HZ ? Framerate._60Hz : Framerate._50Hz;
         }
 
         public DeepColor GetDeepColor()
@@ -58,7 +58,7 @@ namespace EDIDBasicApp
         public bool GetScreenSizeAdjust()
         {
             var screen_size_adjust = GetEDIDParameterDto().screen_size_adjust;
-            return screen_size_adjust == 1;
+            return screen_size_adjust == CONST.SCREENSIZE_EDID_ADJUST_ENABLE;
         }
 
         public bool GetAudioSupport()

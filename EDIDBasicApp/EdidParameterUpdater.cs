@@ -54,10 +54,10 @@ namespace EDIDBasicApp
         private ColorspaceQuery ColorspaceQuery { get; set; }
         private ColorspaceUpdater ColorspaceUpdater { get; set; }
 
-        public EdidParameterUpdater(EdidGenerator edidGenerator, Store<byte[]> eDIDStore, Dispatcher dispatcher)
+        public EdidParameterUpdater(EdidGenerator edidGenerator, Store<byte[]> edidStore, Dispatcher dispatcher)
         {
             EdidGenerator = edidGenerator;
-            EDIDStore = eDIDStore;
+            EDIDStore = edidStore;
             Dispatcher = dispatcher;
             EdidProductInfoUpdater = new EdidProductInfoUpdater(EDIDStore, Dispatcher);
             EdidProductInfoQuery = new EdidProductInfoQuery(EDIDStore);
@@ -84,7 +84,7 @@ namespace EDIDBasicApp
 
             // Depth, HDR and audio are written only in HDMI mode; switching to DVI leaves the
             // previously extracted values unchanged.
-            if (edidParameter.hdmi_mode == 1)
+            if (edidParameter.hdmi_mode == CONST.EDID_HDMI_MODE_HDMI)
             {
                 edidParameter.color_depth = (byte)deepColor;
                 edidParameter.hdr_support = Convert.ToByte(isHDRSupport);
@@ -102,7 +102,7 @@ namespace EDIDBasicApp
             edidParameter.resolution = resolution.ToByte(colorSpace);
             // Stored in hundredths of a hertz: 60 becomes 6000 and 50 becomes 5000, matching what
             // EdidParameterQuery tests for.
-            edidParameter.vertical_freq = (short)(framerate == Framerate._60Hz ? 6000 : 5000);
+            edidParameter.vertical_freq = framerate == Framerate._60Hz ? CONST.EDID_VERTICAL_FREQ_60HZ : CONST.EDID_VERTICAL_FREQ_50HZ;
             UpdateEDID(edidParameter, colorSpace.ToColorSpaceDto());
         }
 
@@ -232,7 +232,7 @@ namespace EDIDBasicApp
             var parameter = GetEDIDParameter();
             // The stored resolution byte is first adapted to the requested colour space before
             // limits are applied.
-            var resolution = ResolutionApplier.ApplyOfColorapace(parameter.resolution, colorSpace);
+            var resolution = ResolutionApplier.ApplyOfColorspace(parameter.resolution, colorSpace);
             // A code that changes is made anew, so the video blocks carry the modes it lists.
             if (resolution != parameter.resolution)
             {

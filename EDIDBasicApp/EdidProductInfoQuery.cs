@@ -11,9 +11,9 @@ namespace EDIDBasicApp
         private Store<byte[]> EDIDStore { get; set; }
         private EdidProductInfoExtractor Extractor { get; set; } = new EdidProductInfoExtractor();
 
-        public EdidProductInfoQuery(Store<byte[]> eDIDStore)
+        public EdidProductInfoQuery(Store<byte[]> edidStore)
         {
-            EDIDStore = eDIDStore;
+            EDIDStore = edidStore;
         }
 
         /// <summary>

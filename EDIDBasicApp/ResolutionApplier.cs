@@ -1,4 +1,5 @@
 using BRIVIRIO.EDID.Application;
+using BRIVIRIO.IDKEDID;
 
 namespace EDIDBasicApp;
 
@@ -8,19 +9,19 @@ internal class ResolutionApplier
     /// Swaps between paired codes by the 4:2:0 flag: 25 and 24, 22 and 21. Turning 4:2:0 on moves
     /// 25 to 24; turning it off moves 24 to 25. Other codes are returned as is.
     /// </summary>
-    public static byte ApplyOfColorapace(byte resolution, ColorspaceDto colorspace)
+    public static byte ApplyOfColorspace(byte resolution, ColorspaceDto colorspace)
     {
-        if (resolution == 25 && colorspace.IsYCbCr420)
-            return 24;
+        if (resolution == EdidResolution.EDID_4096x2160_60_444 && colorspace.IsYCbCr420)
+            return EdidResolution.EDID_4096x2160_60_420;
 
-        if (resolution == 24 && !colorspace.IsYCbCr420)
-            return 25;
+        if (resolution == EdidResolution.EDID_4096x2160_60_420 && !colorspace.IsYCbCr420)
+            return EdidResolution.EDID_4096x2160_60_444;
 
-        if (resolution == 22 && colorspace.IsYCbCr420)
-            return 21;
+        if (resolution == EdidResolution.EDID_2160p_60_444 && colorspace.IsYCbCr420)
+            return EdidResolution.EDID_2160p_60_420;
 
-        if (resolution == 21 && !colorspace.IsYCbCr420)
-            return 22;
+        if (resolution == EdidResolution.EDID_2160p_60_420 && !colorspace.IsYCbCr420)
+            return EdidResolution.EDID_2160p_60_444;
 
         return resolution;
     }
