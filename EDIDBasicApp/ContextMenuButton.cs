@@ -22,9 +22,9 @@ class ContextMenuButton : System.Windows.Forms.Button
 
     public ContextMenuButton() 
     {
-        SetEventHanlder();
+        SetEventHandler();
     }
-    void SetEventHanlder()
+    void SetEventHandler()
     {
         this.Click += (sender, e) =>
         {
@@ -60,10 +60,10 @@ class ContextMenuDropDownButton : ContextMenuButton
         using var textBrush = new SolidBrush(ForeColor);
         pevent.Graphics.DrawString(Text, Font, textBrush, ((Width - ArrowWidth - ItemPadding.Left - ItemPadding.Right) / 2) - (measureTextSize.Width / 2), Height / 2 - (measureTextSize.Height / 2));
         // The arrow sits 4 pixels in from the right edge and is centred vertically.
-        var arroyRectangle = new Rectangle(clientRectangle.Right - ArrowWidth - ItemPadding.Left, Height / 2 - ArrowHeight / 2, this.ArrowWidth, this.ArrowHeight);
+        var arrowRectangle = new Rectangle(clientRectangle.Right - ArrowWidth - ItemPadding.Left, Height / 2 - ArrowHeight / 2, this.ArrowWidth, this.ArrowHeight);
         ToolStripRenderer.DrawArrow(new ToolStripArrowRenderEventArgs(pevent.Graphics,
             null,
-            arroyRectangle,
+            arrowRectangle,
             this.ForeColor,
             ArrowDirection.Down
             )

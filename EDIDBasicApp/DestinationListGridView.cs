@@ -95,12 +95,12 @@ namespace EDIDBasicApp
             AllowUserToOrderColumns = false;
             EditMode = DataGridViewEditMode.EditOnEnter;
             // Send and Read clicks are dispatched by fixed column index, so handler and column
-            // order in InitColmns must match.
+            // order in InitColumns must match.
             CellContentClick += CellContextClick;
             // Copy-number limits are applied each time an editor is shown, because the allowed
             // range depends on the row's model.
             EditingControlShowing += SetLimitTargetNumberCellEditingControl;
-            InitColmns();
+            InitColumns();
 
             // Store changes only raise a flag; this timer applies them on the UI thread at most
             // every 500 ms, which also merges bursts of changes into one rebuild.
@@ -141,7 +141,7 @@ namespace EDIDBasicApp
             //送信先が未設定なら何もしない
             //Storeの値更新でSetObjectを呼ぶのでここでカラムをクリアするので
             //これより前に処理すると送信先未設定でカラムが空になってしまう。
-            InitColmns();
+            InitColumns();
 
             // Columns are rebuilt before this check and the previous rows are dropped, so an empty
             // group leaves a grid with headers and no rows.
@@ -209,7 +209,7 @@ namespace EDIDBasicApp
         }
 
         /// <summary>カラムを設定する。</summary>
-        private void InitColmns()
+        private void InitColumns()
         {
             // Clearing and re-adding fixes column indices at No 0, Product 1, Version 2,
             // Destination 3, copy number 4, Send 5, Read 6, which the click handler and

@@ -18,9 +18,9 @@ namespace BRIVIRIO.EDIDUnsafe
         public double Gamma { get; private set; }
         public EDIDFeatureSupport FeatureSupport { get; private set; }
 
-        public BasicDisplayParameter(VideoInputDefinition videoInpurdefinition, int horizontal, int vertical, double gamma, EDIDFeatureSupport support)
+        public BasicDisplayParameter(VideoInputDefinition videoInputDefinition, int horizontal, int vertical, double gamma, EDIDFeatureSupport support)
         {
-            VideoInputDefinition = videoInpurdefinition;
+            VideoInputDefinition = videoInputDefinition;
             HorizontalImageSizeMax = horizontal;
             VerticalImageSizeMax = vertical;
             Gamma = gamma;

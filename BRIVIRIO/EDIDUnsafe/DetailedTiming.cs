@@ -25,13 +25,13 @@ namespace BRIVIRIO.EDIDUnsafe
             // the low byte; a value above 4095 gives a longer string, so the split is wrong.
             string horizontalActive = Convert.ToString(Horizontal.Active, 2).PadLeft(12, '0');
             byte1 = BitConverter.GetBytes(Convert.ToInt64(horizontalActive.Substring(4, 8), 2)).First();
-            string horizonalBrank = Convert.ToString(Horizontal.Blanking, 2).PadLeft(12, '0');
-            byte2 = BitConverter.GetBytes(Convert.ToInt64(horizonalBrank.Substring(4, 8), 2)).First();
+            string horizontalBlank = Convert.ToString(Horizontal.Blanking, 2).PadLeft(12, '0');
+            byte2 = BitConverter.GetBytes(Convert.ToInt64(horizontalBlank.Substring(4, 8), 2)).First();
 
 
             // Upper nibble of the active value followed by the upper nibble of blanking. Example:
             // active 1920 (0x780) with blanking 280 (0x118) gives 0x71.
-            byte byte3 = BitConverter.GetBytes(Convert.ToInt64(horizontalActive.Substring(0, 4) + horizonalBrank.Substring(0, 4), 2)).First();
+            byte byte3 = BitConverter.GetBytes(Convert.ToInt64(horizontalActive.Substring(0, 4) + horizontalBlank.Substring(0, 4), 2)).First();
 
 
             byte byte4 = 0;
@@ -60,15 +60,15 @@ namespace BRIVIRIO.EDIDUnsafe
             byte byte9 = 0;
             // Vertical sync offset and pulse width are 6-bit: a low nibble each in byte9 and two
             // high bits each in byte10.
-            string verticalSyuncOffset = Convert.ToString(Vertical.SyncOffset, 2).PadLeft(6, '0');
+            string verticalSyncOffset = Convert.ToString(Vertical.SyncOffset, 2).PadLeft(6, '0');
             string verticalSyncPulseWidth = Convert.ToString(Vertical.SyncPulseWidth, 2).PadLeft(6, '0');
-            byte9 = BitConverter.GetBytes(Convert.ToInt64(verticalSyuncOffset.Substring(2, 4) + verticalSyncPulseWidth.Substring(2, 4), 2)).First();
+            byte9 = BitConverter.GetBytes(Convert.ToInt64(verticalSyncOffset.Substring(2, 4) + verticalSyncPulseWidth.Substring(2, 4), 2)).First();
 
 
             byte byte10 = 0;
             // Order from bit 7 down: horizontal offset, horizontal width, vertical offset,
             // vertical width, two bits each. Create reads them back from the same positions.
-            byte10 = BitConverter.GetBytes(Convert.ToInt64(horizontalSyncOffset.Substring(0, 2) + horizontalSyncPulseWidth.Substring(0, 2) + verticalSyuncOffset.Substring(0, 2) + verticalSyncPulseWidth.Substring(0, 2), 2)).First();
+            byte10 = BitConverter.GetBytes(Convert.ToInt64(horizontalSyncOffset.Substring(0, 2) + horizontalSyncPulseWidth.Substring(0, 2) + verticalSyncOffset.Substring(0, 2) + verticalSyncPulseWidth.Substring(0, 2), 2)).First();
 
 
             byte byte11 = 0;
@@ -118,21 +118,21 @@ namespace BRIVIRIO.EDIDUnsafe
             int hSyncOffset = Convert.ToInt32(s[9].Substring(0, 2) + s[6], 2);
             int hSyncPulseWidth = Convert.ToInt32(s[9].Substring(2, 2) + s[7], 2);
             int hImageSize = Convert.ToInt32(s[12].Substring(0, 4) + s[10], 2);
-            int hBoader = Convert.ToInt32(s[13], 2);
+            int hBorder = Convert.ToInt32(s[13], 2);
 
             int vActive = Convert.ToInt32(s[5].Substring(0, 4) + s[3], 2);
             int vBlanking = Convert.ToInt32(s[5].Substring(4, 4) + s[4], 2);
             // Only the high nibble of byte 8 is used here; its low nibble is the vertical pulse
             // width.
-            int vSynuncOffset = Convert.ToInt32(s[9].Substring(4, 2) + s[8].Substring(0, 4), 2);
+            int vSyncOffset = Convert.ToInt32(s[9].Substring(4, 2) + s[8].Substring(0, 4), 2);
             int vSyncPulseWidth = Convert.ToInt32(s[9].Substring(6, 2) + s[8].Substring(4, 4), 2);
             int vImageSize = Convert.ToInt32(s[12].Substring(4, 4) + s[11], 2);
-            int vBoader = Convert.ToInt32(s[14], 2);
+            int vBorder = Convert.ToInt32(s[14], 2);
 
 
-            DetailedTimingOfDirection horizontal = new(hActive, hBlanking, hSyncOffset, hSyncPulseWidth, hImageSize, hBoader);
+            DetailedTimingOfDirection horizontal = new(hActive, hBlanking, hSyncOffset, hSyncPulseWidth, hImageSize, hBorder);
 
-            DetailedTimingOfDirection vertical = new(vActive, vBlanking, vSynuncOffset, vSyncPulseWidth, vImageSize, vBoader);
+            DetailedTimingOfDirection vertical = new(vActive, vBlanking, vSyncOffset, vSyncPulseWidth, vImageSize, vBorder);
 
             return new DetailedTiming(horizontal, vertical);
         }

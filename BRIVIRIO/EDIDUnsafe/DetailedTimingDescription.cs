@@ -46,7 +46,7 @@ namespace BRIVIRIO.EDIDUnsafe
         public DetailedTimingDescription()
         {
             Blocks = new ObservableCollection<EDIDBlockItem>();
-            Blocks.CollectionChanged += BloksChanged;
+            Blocks.CollectionChanged += BlocksChanged;
         }
         /// <summary>
         /// Under a CTA block the length check runs first, so an over-length add throws before the
@@ -99,7 +99,7 @@ namespace BRIVIRIO.EDIDUnsafe
             return value;
         }
 
-        private void BloksChanged(object? sender, NotifyCollectionChangedEventArgs e)
+        private void BlocksChanged(object? sender, NotifyCollectionChangedEventArgs e)
         {
             SubscribeToAddItem(e);
 

@@ -15,12 +15,12 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         List<EstablisedTiming> EstablishedTimings { get; set; }
 
-        public EstablishedTimingGroup(params EstablisedTiming[] estableshedTimings) 
+        public EstablishedTimingGroup(params EstablisedTiming[] establishedTimings) 
         {
             this.EstablishedTimings = new List<EstablisedTiming>();
-            if(estableshedTimings!=null)
+            if(establishedTimings!=null)
             {
-                this.EstablishedTimings.AddRange(estableshedTimings);
+                this.EstablishedTimings.AddRange(establishedTimings);
             }
         }
         public IEnumerable<EstablisedTiming> GetValues()

@@ -43,9 +43,9 @@ public class HDRStaticMetadataDataBlock : EDIDBlockItem, IBlockName, IVariableLe
         byte headerByte = GetHeaderByte();
 
         //Extensionのタグコード
-        byte extandTagCode = (byte)DataBlockTag.EXTENDED_6;
+        byte extendedTagCode = (byte)DataBlockTag.EXTENDED_6;
         // The extended tag byte follows the header, and the length includes it.
-        List<byte> result = [headerByte, extandTagCode];
+        List<byte> result = [headerByte, extendedTagCode];
 
         // Valueを変換
         HDRStaticMetadata value = (HDRStaticMetadata)Value;

@@ -85,12 +85,12 @@ namespace BRIVIRIO.EDIDUnsafe
             string idManufactureName = GetIDManufactureName(bytes.Take(2).ToArray());
             // The product code is read high byte first and upper-cased, so bytes 0x2B, 0x1A become
             // "1A2B".
-            string idProcuctCode = string.Join("", bytes.Skip(2).Take(2).Reverse().ToArray().Select<byte, string>(s => Convert.ToString(s, 16).ToUpper().PadLeft(2, '0')).ToArray());
+            string idProductCode = string.Join("", bytes.Skip(2).Take(2).Reverse().Select(s => Convert.ToString(s, 16).ToUpper().PadLeft(2, '0')).ToArray());
             // The serial number is not upper-cased, so it comes back as lowercase hex.
-            string idSerialNumber = string.Join("", bytes.Skip(4).Take(4).Reverse().ToArray().Select<byte, string>(s => Convert.ToString(s, 16).PadLeft(2, '0')).ToArray());
-            int week = (int)bytes.ElementAt(8);
-            int year = (int)bytes.ElementAt(9) + 1990;
-            return new ProductIdentification(idManufactureName, idProcuctCode, idSerialNumber, year, week);
+            string idSerialNumber = string.Join("", bytes.Skip(4).Take(4).Reverse().Select(s => Convert.ToString(s, 16).PadLeft(2, '0')).ToArray());
+            int week = bytes.ElementAt(8);
+            int year = bytes.ElementAt(9) + 1990;
+            return new ProductIdentification(idManufactureName, idProductCode, idSerialNumber, year, week);
         }
 
         /// <summary>

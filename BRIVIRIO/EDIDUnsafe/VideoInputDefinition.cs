@@ -20,7 +20,7 @@ namespace BRIVIRIO.EDIDUnsafe
         public bool IsSupportSerrationOfVsync { get; private set; }
         public bool IsCompatibleDFP1_x { get; private set; }
         /// <summary>
-        /// Private so instances only come from CreateAnanlog or CreateDigital, keeping analog-only
+        /// Private so instances only come from CreateAnalog or CreateDigital, keeping analog-only
         /// fields false for digital input.
         /// </summary>
         private VideoInputDefinition(
@@ -44,7 +44,7 @@ namespace BRIVIRIO.EDIDUnsafe
             IsCompatibleDFP1_x = isCompatibleDFP1_x;
         }
 
-        public static VideoInputDefinition CreateAnanlog(
+        public static VideoInputDefinition CreateAnalog(
             SignalLevelStandard signalLevelStandard,
             bool isSetup,
             bool isSupportSeparateSync,
@@ -128,7 +128,7 @@ namespace BRIVIRIO.EDIDUnsafe
                         var green = (value & 0b_10) != 0;
                         var serra = (value & 0b_1) != 0;
 
-                        return CreateAnanlog(slevel, setup, sep, compo, green, serra);
+                        return CreateAnalog(slevel, setup, sep, compo, green, serra);
                     }
                 // For digital input bits 6-1 are ignored, so a round trip clears them.
                 default:

@@ -44,7 +44,7 @@ namespace BRIVIRIO.EDIDView
         {
             var definition = optDigital.Checked
                 ? VideoInputDefinition.CreateDigital(digitalPanel.CompatibleDFP1_X)
-                : VideoInputDefinition.CreateAnanlog(analogPanel.SignalLevelStandard, analogPanel.IsSetup, analogPanel.IsSupportSeparateSync,
+                : VideoInputDefinition.CreateAnalog(analogPanel.SignalLevelStandard, analogPanel.IsSetup, analogPanel.IsSupportSeparateSync,
                     analogPanel.IsSupportCompositeSync, analogPanel.IsSupportSyncOnGreen, analogPanel.IsSupportSerrationOfVsync);
             var old = GetParameter();
             Dispatcher.Dispatch(Path, new BasicDisplayParameter(definition, old.HorizontalImageSizeMax, old.VerticalImageSizeMax, old.Gamma, old.FeatureSupport));

@@ -88,11 +88,11 @@ namespace BRIVIRIO.EDID.Infrastracture
             }
             // LAN destinations still carry a fixed serial setting (port 1, 9600 baud, 8 data bits,
             // no parity, one stop bit) because ConnectionSettings needs both parts.
-            var commonRSsettings = new RSConnectionSettings(1, new SerialPortSettings(9600, 8, System.IO.Ports.Parity.None, System.IO.Ports.StopBits.One));
+            var commonRSSettings = new RSConnectionSettings(1, new SerialPortSettings(9600, 8, System.IO.Ports.Parity.None, System.IO.Ports.StopBits.One));
             var destinations = productInformations.Select(s =>
                 {
                     var lanSettings = new LANConnectionSettings(s.HostName, s.PortNumber);
-                    var connectionSettings = new ConnectionSettings(ConnectionType.LAN, lanSettings, commonRSsettings);
+                    var connectionSettings = new ConnectionSettings(ConnectionType.LAN, lanSettings, commonRSSettings);
                     return new DestinationInfo(s.Version, connectionSettings);
                 }
             ).ToList();

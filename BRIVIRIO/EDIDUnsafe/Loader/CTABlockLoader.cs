@@ -420,9 +420,9 @@ internal class CTABlockLoader
     };
   }
 
-  private string GetIEEEOUI(byte[] ieeeOUIDegits)
+  private string GetIEEEOUI(byte[] ieeeOUIDigits)
   {
-    return string.Join("", ieeeOUIDegits.Select(s => Convert.ToString(s, 16).PadLeft(2, '0'))
+    return string.Join("", ieeeOUIDigits.Select(s => Convert.ToString(s, 16).PadLeft(2, '0'))
       .Reverse()).ToUpper();
   }
 
