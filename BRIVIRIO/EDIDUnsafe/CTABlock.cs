@@ -142,7 +142,7 @@ public class CTABlock : EDIDBlockItem, IBlockName
         var exceptHeader = (CTABlockHeader)HeaderBlock.GetValue(exceptOffsetPath);
         var type = exceptHeader.Tag;
         var revisionNumber = exceptHeader.RevisionNumber;
-        var support = (CTASupport)exceptHeader.Support;
+        var support = exceptHeader.Support;
         var offset = CaluculateByteNumberOffset();
         // The header is rebuilt with its tag, revision and support kept and only the offset
         // replaced, then dispatched to its own path.

@@ -40,9 +40,9 @@ public class HDRStaticMetadata : IBytesConvertible {
         SupportedStaticMetadataDescriptor bit2 = (SupportedStaticMetadataDescriptor)bytes[3];
         // Missing optional bytes read as zero, but the shorter length is remembered, so they are
         // not written back.
-        byte bit3 = bytes.Length >= 5 ? (byte)bytes[4] : (byte)0;
-        byte bit4 = bytes.Length >= 6 ? (byte)bytes[5] : (byte)0;
-        byte bit5 = bytes.Length >= 7 ? (byte)bytes[6] : (byte)0;
+        byte bit3 = bytes.Length >= 5 ? bytes[4] : (byte)0;
+        byte bit4 = bytes.Length >= 6 ? bytes[5] : (byte)0;
+        byte bit5 = bytes.Length >= 7 ? bytes[6] : (byte)0;
 
         // For example, a 5-byte input stores a length of 3, and ToBytes then emits only EOTF, the
         // descriptor and the maximum luminance.

@@ -58,7 +58,7 @@ namespace BRIVIRIO.IDKEDID
 			}
 			if(cnt < EDID_MODELNAME_MAX)
 			{
-				EdidModelName[cnt] = (byte)0x0a;
+				EdidModelName[cnt] = 0x0a;
 			}
 		}
 		/// <summary>
@@ -93,7 +93,7 @@ namespace BRIVIRIO.IDKEDID
 			edid[SERIAL_NUMBER_ADDR_HL] = 0x01;
 			edid[SERIAL_NUMBER_ADDR_HH] = 0x01;
 			// 016 WEEK OF MANUFACTURE
-			edid[WEEK_OF_MANUFACTURE_ADDR] = (byte)EDIDCommon.week_of_manufacture;
+			edid[WEEK_OF_MANUFACTURE_ADDR] = EDIDCommon.week_of_manufacture;
 			// 017 YEAR OF MANUFACTURE
 			edid[YEAR_OF_MANUFACTURE_ADDR] = (byte)EDIDCommon.year_of_manufacture;
 			// 018:034 VERSION:BASIC PARAM:COLOR CHAR

@@ -62,7 +62,7 @@ namespace BRIVIRIO.IDKEDID
 
             // The HDMI Forum block is added only for pixel-rate classes above 2, that is classes 5
             // and 6.
-            if (GetMaximumPixelRate((byte)edidParameter.resolution) > EdidPixelClock.PIXEL_RATE_300MHZ)
+            if (GetMaximumPixelRate(edidParameter.resolution) > EdidPixelClock.PIXEL_RATE_300MHZ)
             {
                 // HDMI AVID VSDB
                 write_position += SetVendorSpecificBlock20(edid_extblock[write_position..], edidParameter);
@@ -723,7 +723,7 @@ namespace BRIVIRIO.IDKEDID
             // The pixel-rate class can overwrite byte 7 set by the colour depth switch. Classes 0,
             // 2, 5 and 6 force 0x3C, class 1 keeps the colour depth value, and classes 3 and 4
             // never come from GetMaximumPixelRate.
-            switch (GetMaximumPixelRate((byte)edid_param.resolution))
+            switch (GetMaximumPixelRate(edid_param.resolution))
             {
                 case EdidPixelClock.PIXEL_RATE_UNKNOWN:
                 case EdidPixelClock.PIXEL_RATE_300MHZ:
