@@ -59,9 +59,7 @@ namespace BRIVIRIO.EDIDUnsafe
         /// </summary>
         public new object? GetValue(string blockName)
         {
-            object? value = null;
-
-            value = HeaderBlock.GetValue(blockName);
+            object? value = HeaderBlock.GetValue(blockName);
             if (value is not null) { return value; }
 
             value = ProductIdentificationBlock.GetValue(blockName);

@@ -83,8 +83,7 @@ public class CTABlock : EDIDBlockItem, IBlockName
     {
         // Children are searched in byte order, and the first non-null match wins; null is returned
         // when no child has the name.
-        object? value = null;
-        value = HeaderBlock.GetValue(blockName);
+        object? value = HeaderBlock.GetValue(blockName);
         if(value != null)
         {
             return value;

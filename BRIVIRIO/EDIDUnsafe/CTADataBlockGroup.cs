@@ -36,8 +36,7 @@ namespace BRIVIRIO.EDIDUnsafe
         {
             foreach (var block in this)
             {
-                object? returnObj = null;
-                returnObj = block.GetValue(blockName);
+                object? returnObj = block.GetValue(blockName);
                 if (returnObj is not null)
                 {
                     return returnObj;

@@ -49,7 +49,6 @@ namespace BRIVIRIO.EDIDUnsafe
         private byte GetHeaderByte()
         {
             var bin1 = "111";
-            var value = (Colorimetry)Value;
             // The length field is the constant 3 regardless of Value, so the header is always
             // 0xE3.
             var bin2 = Convert.ToString(0b11, 2).PadLeft(5, '0');

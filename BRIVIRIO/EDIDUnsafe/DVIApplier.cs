@@ -17,7 +17,6 @@ namespace BRIVIRIO.EDIDUnsafe
             // The comma-separated path used by the dispatcher to address the CTA header item.
             var path = "EDID,CTABlock,Header";
             var value = CTABlockHeader.DVI;
-            var apiData = new APIData(path, value);
             // Dispatches an all-zero DVI header.
             Dispatcher.Dispatch(path, value);
             

@@ -159,18 +159,12 @@ namespace BRIVIRIO.EDIDUnsafe
 
         private object SelectBaseObjectOrClone(object baseObject)
         {
-            object clonedValue = null;
-            
             if (baseObject is ICloneable copy)
             {
-                clonedValue = copy.Clone();
-            }
-            else
-            {
-                clonedValue = baseObject;
+                return copy.Clone();
             }
 
-            return clonedValue;
+            return baseObject;
         }
 
         public void Register(string id, EventHandler callback)

@@ -110,11 +110,6 @@ namespace BRIVIRIO.EDIDUnsafe
 
         public byte[] ToBytes()
         {
-            var notUsefulField = (byte)((int)this.ImageSize << 3);
-            var firstByte = this.HDMIVideo3D.Get3dPresentByte();
-            var hdmiVICLength = GetVICLengthByte();
-            var _4k_2k_vics = this.HDMIVICs.ToBytes();
-            var _3dStructureAndIndexMaskBytes = this.HDMIVideo3D.ToBytes();
             // Output is capped at UsedLength, so anything added after parsing that would go past
             // the original size is cut off.
             return GetAllBytes().Take(UsedLength).ToArray();

@@ -53,7 +53,6 @@ namespace BRIVIRIO.EDIDUnsafe
             // is fixed at 2 (extended tag plus one capability byte), so the header is always
             // 0b11100010 = 0xE2.
             var headerValue = "111";
-            var value = (VideoCapability)this.Value!;
             var payloadValue = Convert.ToString(2, 2).PadLeft(5, '0');
             return Convert.ToByte(headerValue + payloadValue, 2);
         }
