@@ -28,9 +28,8 @@ namespace BRIVIRIO.EDIDView
 
         private BRIVIRIO.EDIDUnsafe.CheckSum GetCheckSum()
         {
-            var value = Path;
             // Path must name a CheckSum entry in the EDID block, otherwise this cast throws.
-            return (BRIVIRIO.EDIDUnsafe.CheckSum)EDID.GetValue(value);
+            return (BRIVIRIO.EDIDUnsafe.CheckSum)EDID.GetValue(Path);
         }
 
         public bool ValidateInputParameter()
@@ -60,13 +59,13 @@ namespace BRIVIRIO.EDIDView
             }
 
             // 範囲チェック
-            int intDefaultGTF_C = int.Parse( this.txtCheckSum.Text , NumberStyles.AllowHexSpecifier);
-            if( intDefaultGTF_C < 0)
+            int checkSum = int.Parse( this.txtCheckSum.Text , NumberStyles.AllowHexSpecifier);
+            if( checkSum < 0)
             {
                 return false;
             }
             // The checksum is one byte, so anything above FF (255) is refused.
-            if (255 < intDefaultGTF_C )
+            if (255 < checkSum )
             {
                 return false;
             }
@@ -135,16 +134,11 @@ namespace BRIVIRIO.EDIDView
 
             #region 入力されたパラメータをデータ化して、IDispatcher経由でModelに適用
 
-            APIData APIData;
-            {
-                string Path = this.Path;
-                // Parsing cannot fail here, because ValidateInputParameter has already checked the
-                // text.
-                CheckSum data = new CheckSum( int.Parse( this.txtCheckSum.Text, System.Globalization.NumberStyles.AllowHexSpecifier));
+            // Parsing cannot fail here, because ValidateInputParameter has already checked the
+            // text.
+            CheckSum data = new CheckSum( int.Parse( this.txtCheckSum.Text, System.Globalization.NumberStyles.AllowHexSpecifier));
 
-                APIData = new APIData( Path , data);
-            }
-            this.Dispatcher.Dispatch( APIData);
+            this.Dispatcher.Dispatch( new APIData( this.Path , data));
             #endregion
 
         }
