@@ -16,7 +16,7 @@ namespace EDIDBasicApp
         private DestinationGroupService DestinationGroupService { get; set; }
         private EdidFileWorkspace EdidFileWorkspace { get; set; }
         private ImportFileAction ImportFileAction { get; } = new ImportFileAction();
-        private WriteFileAction2 WriteFileAction { get; } = new WriteFileAction2();
+        private WriteFileAction WriteFileAction { get; } = new WriteFileAction();
 
         public AddBaseEdidContextMenuButtonController(StoreDispatcherPair<DestinationGroup> destinationsStoreDispatcherPair, DestinationGroupService destinationGroupService, EdidFileWorkspace edidFileWorkspace)
         {

@@ -93,9 +93,9 @@ namespace EDIDBasicApp
             Updater.ChangeSpeakerConfiguration(speakerConfiguration);
         }
 
-        public void ChangeManufuctureName(string name)
+        public void ChangeManufactureName(string name)
         {
-            Updater.ChangeManufuctureName(name);
+            Updater.ChangeManufactureName(name);
         }
 
         public void ChangeProductCode(string productCode)

@@ -213,7 +213,7 @@ internal class EDIDBasicPanel : UserControl, IEdidSettingsControl
         {
             checkBox.CheckedChanged += (sender, e) => Change(() => Controller.ChangeSpeakerConfiguration(SpeakerConfiguration));
         }
-        txtManufactureName.Validated += (sender, e) => ChangeText(txtManufactureName, Controller.GetManufactureName, () => Controller.ChangeManufuctureName(txtManufactureName.Text));
+        txtManufactureName.Validated += (sender, e) => ChangeText(txtManufactureName, Controller.GetManufactureName, () => Controller.ChangeManufactureName(txtManufactureName.Text));
         txtProductCode.Validated += (sender, e) => ChangeText(txtProductCode, Controller.GetProductCode, () => Controller.ChangeProductCode(txtProductCode.Text));
         txtMonitorName.Validated += (sender, e) => ChangeText(txtMonitorName, () => Controller.GetMonitorName().TrimEnd(), () => Controller.UpdateMonitorName(txtMonitorName.Text));
         foreach (var textBox in new[] { txtManufactureName, txtProductCode, txtMonitorName })

@@ -143,7 +143,7 @@ namespace EDIDBasicApp
             UpdateEDID(edidParameter);
         }
 
-        public void ChangeManufuctureName(string name)
+        public void ChangeManufactureName(string name)
         {
             // The parameters are read before the product info is written so that UpdateEDID
             // regenerates with them; UpdateEDID then re-applies the product info it reads, which

@@ -17,7 +17,7 @@ namespace EDIDBasicApp;
 /// </summary>
 public partial class ExportFileForm : Form
 {
-	private readonly WriteFileAction2 _writeFileAction = new();
+	private readonly WriteFileAction _writeFileAction = new();
 
 	/// <summary>
 	/// 編集対象のEDID群.

@@ -12,7 +12,7 @@ internal class ImportFileAction
 {
     private EDIDFileReader Reader { get; } = new();
 
-    private WriteFileAction2 WriteFileAction { get; } = new();
+    private WriteFileAction WriteFileAction { get; } = new();
 
     public ImportFileAction()
     {

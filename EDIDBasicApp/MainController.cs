@@ -60,7 +60,7 @@ namespace EDIDBasicApp
         }
 
         private MonitorNameQuery MonitorNameQuery { get; set; }
-        private WriteFileAction2 WriteFileAction { get; } = new WriteFileAction2();
+        private WriteFileAction WriteFileAction { get; } = new WriteFileAction();
         private DeleteFileAction DeleteFileAction { get; } = new DeleteFileAction();
 
         #endregion Property

@@ -66,7 +66,7 @@ public class GeneratorTests
         controller.ChangeHDRSupport(true);
         controller.ChangeAudioFormat(new EdidAudioFormat(SamplingFrequency._48kHz, SamplingFrequency.Off, SamplingFrequency._44_1kHz, SamplingFrequency.Off, SamplingFrequency.Off, SamplingFrequency.Off, SamplingFrequency.Off));
         controller.ChangeSpeakerConfiguration(SpeakerConfiguration.CreateByAuto(6));
-        controller.ChangeManufuctureName("XYZ");
+        controller.ChangeManufactureName("XYZ");
         controller.ChangeProductCode("1A2B");
         controller.UpdateMonitorName("Lobby");
         controller.UpdateScreenSizeAdjust(true);

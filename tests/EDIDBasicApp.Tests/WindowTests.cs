@@ -42,7 +42,7 @@ public class WindowTests
         controller.DeleteBaseEdid(new[] { Load().First() }.ToList().AsReadOnly());
         Assert.Single(Load());
 
-        var writer = new WriteFileAction2();
+        var writer = new WriteFileAction();
         var reader = new EDIDFileReader();
         writer.WriteToBinaryFile(Path.Combine(bank, "..", "export.bin"), TestEdid.Bytes);
         writer.WriteToCommandFile(Path.Combine(bank, "..", "export.txt"), BRIVIRIO.ProductModel.Unknown, 1, TestEdid.Bytes);
@@ -55,7 +55,7 @@ public class WindowTests
     {
         var bank = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bank" + Guid.NewGuid())).FullName;
         var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
-        new WriteFileAction2().WriteToXmlFile(Path.Combine(bank, "first.xml"), TestEdid.Bytes, new BaseEdidInfo("First", ""));
+        new WriteFileAction().WriteToXmlFile(Path.Combine(bank, "first.xml"), TestEdid.Bytes, new BaseEdidInfo("First", ""));
         using var form = new Form();
         form.Show();
         var workspace = new EdidFileWorkspace(bank, new Store<BaseEdidGroup>("BaseEdidGroup", BaseEdidGroup.Empty, pair.Dispatcher), pair.Dispatcher, "BaseEdidGroup", form);
@@ -185,8 +185,8 @@ public class WindowTests
     {
         var bank = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bank" + Guid.NewGuid())).FullName;
         Settings.Default.EdidBankDirectory = bank;
-        new WriteFileAction2().WriteToXmlFile(Path.Combine(bank, "zeros.xml"), new byte[128], new BaseEdidInfo("zeros", ""));
-        new WriteFileAction2().WriteToXmlFile(Path.Combine(bank, "monitor.xml"), TestEdid.Bytes, new BaseEdidInfo("Monitor", ""));
+        new WriteFileAction().WriteToXmlFile(Path.Combine(bank, "zeros.xml"), new byte[128], new BaseEdidInfo("zeros", ""));
+        new WriteFileAction().WriteToXmlFile(Path.Combine(bank, "monitor.xml"), TestEdid.Bytes, new BaseEdidInfo("Monitor", ""));
         var pair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
         var form = new MainForm();
         var workspace = new EdidFileWorkspace(bank, new Store<BaseEdidGroup>("BaseEdidGroup", BaseEdidGroup.Empty, pair.Dispatcher), pair.Dispatcher, "BaseEdidGroup", form);

@@ -11,7 +11,7 @@ namespace EDIDBasicApp;
 /// <summary>
 /// Every method ends with Completed; failures surface only as exceptions thrown by the writer.
 /// </summary>
-internal class WriteFileAction2
+internal class WriteFileAction
 {
     private EDIDFileWriter Writer { get; } = new();
 
