@@ -30,8 +30,8 @@ namespace EDIDBasicApp
             // Invoked after the editor form closes, with the bytes that were edited.
             void onClosed(byte[] edid)
             {
-                var newEdidFileStructDto = new BaseEdidInfo("New EDID", "");
-                WriteFileAction.WriteToXmlFile(edid, newEdidFileStructDto);
+                var info = new BaseEdidInfo("New EDID", "");
+                WriteFileAction.WriteToXmlFile(edid, info);
             }
 
             SimpleEdidForm.Show(onClosed);
@@ -51,16 +51,16 @@ namespace EDIDBasicApp
             // characters such as a trailing newline; a name that starts with one yields only the
             // text before it, or an empty string.
             var monitorName = Regex.Match(monitorEdid.MonitorName, @"[\x20-\xFF]+").Value;
-            var newEdidFileStructDto = new BaseEdidInfo(monitorName, "");
-            WriteFileAction.WriteToXmlFile(monitorEdid.Edid, newEdidFileStructDto);
+            var info = new BaseEdidInfo(monitorName, "");
+            WriteFileAction.WriteToXmlFile(monitorEdid.Edid, info);
         }
 
         public void AddFromDevice()
         {
             bool onChecked(byte[] edid)
             {
-                var newEdidFileStructDto = new BaseEdidInfo("Device EDID", "");
-                WriteFileAction.WriteToXmlFile(edid, newEdidFileStructDto);
+                var info = new BaseEdidInfo("Device EDID", "");
+                WriteFileAction.WriteToXmlFile(edid, info);
                 // Returning true accepts the read EDID in the dialog.
                 return true;
             }

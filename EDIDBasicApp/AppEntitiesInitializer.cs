@@ -14,7 +14,7 @@ internal static class AppEntitiesInitializer
 
     public static StoreDispatcherPair<byte[]> GetEdidStoreDispatcherPair()
     {
-        // The starting EDID is a 256-byte buffer filled by the native routine; it is initialized
+        // The starting EDID is a 256-byte buffer filled by the generator; it is initialized
         // before the fill.
         var edid = new byte[256];
         BRIVIRIOEdid.EdidInitialize();

@@ -1,4 +1,5 @@
 using BRIVIRIO.EDID.Application;
+using BRIVIRIO.IDKEDID;
 using System.Collections.ObjectModel;
 using System.Linq;
 
@@ -11,19 +12,19 @@ internal class ColorspaceLimitApplier
 {
     private readonly ReadOnlyCollection<byte> Over18GbpsResolutionIn444 = new(new[]
     {
-        (byte)34
+        EdidResolution.EDID_5120x2160_60_420
     });
 
     private readonly ReadOnlyCollection<byte> Only420Resolution = new(new[]
     {
-        (byte)24,
-        (byte)21
+        EdidResolution.EDID_4096x2160_60_420,
+        EdidResolution.EDID_2160p_60_420
     });
 
     private readonly ReadOnlyCollection<byte> Has420Resolution = new(new[]
     {
-        (byte)25,
-        (byte)22
+        EdidResolution.EDID_4096x2160_60_444,
+        EdidResolution.EDID_2160p_60_444
     });
 
     public ColorspaceDto ApplyOfLimit(ColorspaceDto colorspace, byte resolution)

@@ -14,7 +14,6 @@ class ContextMenuButton : System.Windows.Forms.Button
         set
         {
             _ParentForm = value;
-            _ = _ParentForm;
         }
     }
 
@@ -30,14 +29,14 @@ class ContextMenuButton : System.Windows.Forms.Button
         {
             // Parent is in client coordinates of the container, so Left/Bottom map to the screen
             // point just under the button's lower-left corner.
-            var p = this.Parent.PointToScreen(new Point(this.Left, this.Bottom));
+            var screenPoint = this.Parent.PointToScreen(new Point(this.Left, this.Bottom));
             // Without a form to anchor to, the click does nothing; the menu is never shown.
             if (ParentForm == null)
                 return;
             // Show takes a point relative to the given control, so the screen point is converted
             // back into the form's client space.
-            var w = ParentForm.PointToClient(p);
-            ContextMenuStrip.Show(ParentForm, w);
+            var formPoint = ParentForm.PointToClient(screenPoint);
+            ContextMenuStrip.Show(ParentForm, formPoint);
         };
     }
 }

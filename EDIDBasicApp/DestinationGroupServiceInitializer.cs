@@ -12,7 +12,7 @@ internal class DestinationGroupServiceInitializer
     /// </summary>
     private static SocketPool SocketPool { get; set; } = SocketPool.GetSocketPool(Application.ProductName);
 
-    private static SerialPortPool SerialPortPool { get; set; } = SerialPortPool.GetSocketPool(Application.ProductName);
+    private static SerialPortPool SerialPortPool { get; set; } = SerialPortPool.GetSerialPortPool(Application.ProductName);
 
     private static BRIVIRIOClient Client { get; set; } = default!;
 

@@ -47,7 +47,7 @@ internal class VersionInformationForm : Form
     /// </summary>
     public void LoadVersion()
     {
-        var client = new BRIVIRIOClient(SocketPool.GetSocketPool(Application.ProductName), SerialPortPool.GetSocketPool(Application.ProductName));
+        var client = new BRIVIRIOClient(SocketPool.GetSocketPool(Application.ProductName), SerialPortPool.GetSerialPortPool(Application.ProductName));
         client.ChangConnectionSetting(new ConnectionSettings(Settings.ConnectionType, new LANConnectionSettings(txtHostName.Text.Trim(), (int)numPort.Value), Settings.RSConnectionSettings));
         lblModel.Text = lblFirmware.Text = string.Empty;
         new LoadVersionProcess(client, ShowVersion, result => EDIDConfiguratorMessageBox.ShowCommunicationMessage()).UpdateVersionInformation();

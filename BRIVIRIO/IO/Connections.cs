@@ -182,7 +182,7 @@ public class SerialPortPool
     private static readonly ConcurrentDictionary<string, SerialPortPool> Pools = new ConcurrentDictionary<string, SerialPortPool>();
     private readonly ConcurrentDictionary<int, SerialPortConnection> ports = new ConcurrentDictionary<int, SerialPortConnection>();
 
-    public static SerialPortPool GetSocketPool(string name)
+    public static SerialPortPool GetSerialPortPool(string name)
     {
         return Pools.GetOrAdd(name ?? string.Empty, s => new SerialPortPool());
     }

@@ -15,7 +15,7 @@ public class DeviceTests
 
     internal static BRIVIRIOClient Client(string host, int port)
     {
-        var client = new BRIVIRIOClient(SocketPool.GetSocketPool("tests"), SerialPortPool.GetSocketPool("tests"));
+        var client = new BRIVIRIOClient(SocketPool.GetSocketPool("tests"), SerialPortPool.GetSerialPortPool("tests"));
         client.ChangConnectionSetting(new ConnectionSettings(ConnectionType.LAN, new LANConnectionSettings(host, port), Serial));
         return client;
     }
