@@ -31,9 +31,7 @@ namespace EDIDBasicApp
 			// Probe a point just inside the screen's top-left corner; the nearest-monitor fallback
 			// still returns a handle if it lies on no display.
 			var monitor = MonitorFromPoint(new(screen.Bounds.Left + 1, screen.Bounds.Top + 1), MONITOR_DEFAULTTONEAREST);
-			uint rawX = 0;
-			uint rawY = 0;
-			_ = GetDpiForMonitor(monitor, DpiType.Effective, out rawX, out rawY);
+			_ = GetDpiForMonitor(monitor, DpiType.Effective, out var rawX, out var rawY);
 			return new Dpi(rawX, rawY);
 		}
 	}

@@ -67,7 +67,7 @@ namespace EDIDBasicApp
 
         private void ApplyEdidFromEdidBlock()
         {
-            EdidStoreDispatcher.Dispatch("1", EDIDBlock.ToBytes());
+            EdidStoreDispatcher.Dispatch(EdidStore.ID, EDIDBlock.ToBytes());
         }
 
         private void EDIDAdvancedPanel_Load(object sender, EventArgs e)

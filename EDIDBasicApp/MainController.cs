@@ -184,7 +184,7 @@ namespace EDIDBasicApp
         {
             // Dispatching changes the store's value, which raises OnValueChanged and sets the
             // flag, so the flag is cleared after the dispatch and not before it.
-            Dispatcher.Dispatch("1", edid);
+            Dispatcher.Dispatch(EdidStore.ID, edid);
             IsNeededConfirmSavingFile = false;
         }
 

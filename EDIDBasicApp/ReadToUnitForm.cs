@@ -44,7 +44,7 @@ internal class ReadToUnitForm : Form
     {
         btnUpdate.Enabled = false;
         var destinations = await DestinationGroupService.DestinationGroupQuery.GetDestinationsAsync();
-        DestinationsStoreDispatcherPair.Dispatcher.Dispatch("2", destinations);
+        DestinationsStoreDispatcherPair.Dispatcher.Dispatch(DestinationsStoreDispatcherPair.Store.ID, destinations);
         btnUpdate.Enabled = true;
     }
 }

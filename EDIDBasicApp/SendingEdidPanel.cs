@@ -84,7 +84,7 @@ public class SendingEdidPanel : UserControl
         ProgressNotifyControlsUpdater.Start(progressToken);
         var destinations = await DestinationGroupQuery.GetDestinationsAsync(progressToken);
 
-        DestinationsStoreDispatcherPair.Dispatcher.Dispatch("2", destinations);
+        DestinationsStoreDispatcherPair.Dispatcher.Dispatch(DestinationsStoreDispatcherPair.Store.ID, destinations);
 
         // This is set only after the search returns and its result has been dispatched, in local
         // time with current-culture formatting.
