@@ -43,7 +43,7 @@ namespace EDIDBasicApp
         /// <summary>
         /// チェックが入っているNodeを取得する
         /// </summary>
-        public ReadOnlyCollection<BaseEdid> CheckdNodes
+        public ReadOnlyCollection<BaseEdid> CheckedNodes
         {
             get
             {

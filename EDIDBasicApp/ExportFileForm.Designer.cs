@@ -37,7 +37,7 @@ partial class ExportFileForm
 		lblProduct = new System.Windows.Forms.Label();
 		numOutCh = new System.Windows.Forms.NumericUpDown();
 		lblNumber = new System.Windows.Forms.Label();
-		exportFileDateGridView1 = new ExportFileDateGridView();
+		exportFileDataGridView1 = new ExportFileDataGridView();
 		dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 		dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 		dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -46,7 +46,7 @@ partial class ExportFileForm
 		txtDestination = new System.Windows.Forms.TextBox();
 		groupBox1.SuspendLayout();
 		((System.ComponentModel.ISupportInitialize)numOutCh).BeginInit();
-		((System.ComponentModel.ISupportInitialize)exportFileDateGridView1).BeginInit();
+		((System.ComponentModel.ISupportInitialize)exportFileDataGridView1).BeginInit();
 		SuspendLayout();
 		// 
 		// optBinaryFile
@@ -157,21 +157,21 @@ partial class ExportFileForm
 		lblNumber.Text = "No:";
 		lblNumber.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 		// 
-		// exportFileDateGridView1
+		// exportFileDataGridView1
 		// 
-		exportFileDateGridView1.AllowUserToAddRows = false;
-		exportFileDateGridView1.AllowUserToDeleteRows = false;
-		exportFileDateGridView1.AllowUserToResizeColumns = false;
-		exportFileDateGridView1.AllowUserToResizeRows = false;
-		exportFileDateGridView1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-		exportFileDateGridView1.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-		exportFileDateGridView1.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] { dataGridViewTextBoxColumn1, dataGridViewTextBoxColumn2, dataGridViewTextBoxColumn3 });
-		exportFileDateGridView1.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
-		exportFileDateGridView1.Location = new System.Drawing.Point(12, 154);
-		exportFileDateGridView1.Name = "exportFileDateGridView1";
-		exportFileDateGridView1.RowHeadersVisible = false;
-		exportFileDateGridView1.Size = new System.Drawing.Size(971, 210);
-		exportFileDateGridView1.TabIndex = 8;
+		exportFileDataGridView1.AllowUserToAddRows = false;
+		exportFileDataGridView1.AllowUserToDeleteRows = false;
+		exportFileDataGridView1.AllowUserToResizeColumns = false;
+		exportFileDataGridView1.AllowUserToResizeRows = false;
+		exportFileDataGridView1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+		exportFileDataGridView1.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+		exportFileDataGridView1.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] { dataGridViewTextBoxColumn1, dataGridViewTextBoxColumn2, dataGridViewTextBoxColumn3 });
+		exportFileDataGridView1.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
+		exportFileDataGridView1.Location = new System.Drawing.Point(12, 154);
+		exportFileDataGridView1.Name = "exportFileDataGridView1";
+		exportFileDataGridView1.RowHeadersVisible = false;
+		exportFileDataGridView1.Size = new System.Drawing.Size(971, 210);
+		exportFileDataGridView1.TabIndex = 8;
 		// 
 		// dataGridViewTextBoxColumn1
 		// 
@@ -232,7 +232,7 @@ partial class ExportFileForm
 		Controls.Add(btnBrowseFolder);
 		Controls.Add(label1);
 		Controls.Add(txtDestination);
-		Controls.Add(exportFileDateGridView1);
+		Controls.Add(exportFileDataGridView1);
 		Controls.Add(groupBox1);
 		Controls.Add(btnCancel);
 		Controls.Add(btnExport);
@@ -243,7 +243,7 @@ partial class ExportFileForm
 		groupBox1.ResumeLayout(false);
 		groupBox1.PerformLayout();
 		((System.ComponentModel.ISupportInitialize)numOutCh).EndInit();
-		((System.ComponentModel.ISupportInitialize)exportFileDateGridView1).EndInit();
+		((System.ComponentModel.ISupportInitialize)exportFileDataGridView1).EndInit();
 		ResumeLayout(false);
 		PerformLayout();
 	}
@@ -259,7 +259,7 @@ partial class ExportFileForm
 	internal System.Windows.Forms.Label lblProduct;
 	internal System.Windows.Forms.NumericUpDown numOutCh;
 	internal System.Windows.Forms.Label lblNumber;
-	private ExportFileDateGridView exportFileDateGridView1;
+	private ExportFileDataGridView exportFileDataGridView1;
 	private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
 	private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
 	private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;

@@ -79,7 +79,7 @@ public partial class ExportFileForm : Form
 	public void Subscribe(IEnumerable<BaseEdid> baseEdids)
 	{
 		BaseEdids = baseEdids;
-		exportFileDateGridView1.SetObject(baseEdids);
+		exportFileDataGridView1.SetObject(baseEdids);
 	}
 
 	/// <summary>
@@ -100,7 +100,7 @@ public partial class ExportFileForm : Form
 	{
 		try
 		{
-			var rowObjects = exportFileDateGridView1.GetObject();
+			var rowObjects = exportFileDataGridView1.GetObject();
 
 			// A file that is not written ends the export with the error box below.
 			if (optBinaryFile.Checked && !WriteToBinaryFiles(rowObjects))
@@ -134,9 +134,9 @@ public partial class ExportFileForm : Form
 		}
 	}
 
-	private bool WriteToBinaryFiles(IEnumerable<ExportFileDateGridViewRowObject> rowObjects)
+	private bool WriteToBinaryFiles(IEnumerable<ExportFileDataGridViewRowObject> rowObjects)
 	{
-		foreach (ExportFileDateGridViewRowObject rowObject in rowObjects)
+		foreach (ExportFileDataGridViewRowObject rowObject in rowObjects)
 		{
 			// Row "monitor" with the binary option checked becomes "<destination>\monitor.bin".
 			string path = Path.Combine(txtDestination.Text, rowObject.FileName + FileExtension);
@@ -151,9 +151,9 @@ public partial class ExportFileForm : Form
 		return true;
 	}
 
-	private bool WriteCommandFiles(IEnumerable<ExportFileDateGridViewRowObject> rowObjects)
+	private bool WriteCommandFiles(IEnumerable<ExportFileDataGridViewRowObject> rowObjects)
 	{
-		foreach (ExportFileDateGridViewRowObject rowObject in rowObjects)
+		foreach (ExportFileDataGridViewRowObject rowObject in rowObjects)
 		{
 			string path = Path.Combine(txtDestination.Text, rowObject.FileName + FileExtension);
 			if (_writeFileAction.WriteToCommandFile(path, SelectedProduct, SelectedNumber, rowObject.Edid) != WriteFileActionResult.Completed)

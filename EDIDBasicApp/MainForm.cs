@@ -128,9 +128,9 @@ internal class MainForm : Form
     {
         btnSave.Click += (sender, e) => Save();
         mnuSave.Click += (sender, e) => Save();
-        btnRemove.Click += (sender, e) => MainController.DeleteBaseEdid(edidSelectTreeView.CheckdNodes);
-        btnClone.Click += (sender, e) => MainController.CloneBaseEdid(edidSelectTreeView.CheckdNodes);
-        btnExport.Click += (sender, e) => MainController.OpenExportFileForm(edidSelectTreeView.CheckdNodes);
+        btnRemove.Click += (sender, e) => MainController.DeleteBaseEdid(edidSelectTreeView.CheckedNodes);
+        btnClone.Click += (sender, e) => MainController.CloneBaseEdid(edidSelectTreeView.CheckedNodes);
+        btnExport.Click += (sender, e) => MainController.OpenExportFileForm(edidSelectTreeView.CheckedNodes);
         btnShare.Click += (sender, e) => MainController.CreateZipFileFromBaseEdidListDirectory();
         optAdvanced.CheckedChanged += (sender, e) => ChangeMode(optAdvanced.Checked ? ApplicationModeType.Advanced : ApplicationModeType.Basic);
         mnuVersion.Click += (sender, e) => MainController.OpenVersionUnitForm();

@@ -29,7 +29,7 @@ namespace EDIDBasicApp {
         /// </summary>
         /// <param name="connectionSettings">通信設定</param>
         public void ChangeConnection(ConnectionSettings connectionSettings) {
-            Client.ChangConnectionSetting(connectionSettings);
+            Client.ChangeConnectionSetting(connectionSettings);
         }
 
         /// <summary>

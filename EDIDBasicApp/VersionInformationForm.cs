@@ -48,7 +48,7 @@ internal class VersionInformationForm : Form
     public void LoadVersion()
     {
         var client = new BRIVIRIOClient(SocketPool.GetSocketPool(Application.ProductName), SerialPortPool.GetSerialPortPool(Application.ProductName));
-        client.ChangConnectionSetting(new ConnectionSettings(Settings.ConnectionType, new LANConnectionSettings(txtHostName.Text.Trim(), (int)numPort.Value), Settings.RSConnectionSettings));
+        client.ChangeConnectionSetting(new ConnectionSettings(Settings.ConnectionType, new LANConnectionSettings(txtHostName.Text.Trim(), (int)numPort.Value), Settings.RSConnectionSettings));
         lblModel.Text = lblFirmware.Text = string.Empty;
         new LoadVersionProcess(client, ShowVersion, result => EDIDConfiguratorMessageBox.ShowCommunicationMessage()).UpdateVersionInformation();
     }

@@ -30,7 +30,7 @@ namespace EDIDBasicApp
         /// <param name="connectionSettings">接続設定</param>
         public void ChangeConnection(ConnectionSettings connectionSettings)
         {
-            Client.ChangConnectionSetting(connectionSettings);
+            Client.ChangeConnectionSetting(connectionSettings);
         }
 
         /// <summary>

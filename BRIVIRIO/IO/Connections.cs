@@ -220,7 +220,7 @@ public class BRIVIRIOClient
         SerialPortPool = serialPortPool;
     }
 
-    public void ChangConnectionSetting(ConnectionSettings settings)
+    public void ChangeConnectionSetting(ConnectionSettings settings)
     {
         CurrentConnection = settings.ConnectionType;
         LANConnectionSettings = settings.LANConnectionSettings;

@@ -16,7 +16,7 @@ public class DeviceTests
     internal static BRIVIRIOClient Client(string host, int port)
     {
         var client = new BRIVIRIOClient(SocketPool.GetSocketPool("tests"), SerialPortPool.GetSerialPortPool("tests"));
-        client.ChangConnectionSetting(new ConnectionSettings(ConnectionType.LAN, new LANConnectionSettings(host, port), Serial));
+        client.ChangeConnectionSetting(new ConnectionSettings(ConnectionType.LAN, new LANConnectionSettings(host, port), Serial));
         return client;
     }
 

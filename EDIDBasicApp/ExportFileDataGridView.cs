@@ -3,11 +3,11 @@ using System.Collections.ObjectModel;
 
 namespace EDIDBasicApp;
 
-partial class ExportFileDateGridView : DataGridView
+partial class ExportFileDataGridView : DataGridView
 {
     private BindingSource BindingSource { get; set; } = new BindingSource();
 
-    public ExportFileDateGridView()
+    public ExportFileDataGridView()
     {
         RowHeadersVisible = false;
         AllowUserToAddRows = false;
@@ -37,7 +37,7 @@ partial class ExportFileDateGridView : DataGridView
     public void SetObject(IEnumerable<BaseEdid> baseEdids)
     {
         // The file name starts out equal to the title, and the user can change it in the grid.
-        var item = baseEdids.Select(s => new ExportFileDateGridViewRowObject(s.Info.Title, s.DateTime, s.Info.Title, s.Edid)).ToList();
+        var item = baseEdids.Select(s => new ExportFileDataGridViewRowObject(s.Info.Title, s.DateTime, s.Info.Title, s.Edid)).ToList();
 
         // Columns are rebuilt on every call, so calling again does not add duplicate columns.
         Columns.Clear();
@@ -53,7 +53,7 @@ partial class ExportFileDateGridView : DataGridView
     /// 設定したデータを取得する
     /// </summary>
     /// <returns></returns>
-    public ReadOnlyCollection<ExportFileDateGridViewRowObject> GetObject() => new((IList<ExportFileDateGridViewRowObject>)BindingSource.DataSource);
+    public ReadOnlyCollection<ExportFileDataGridViewRowObject> GetObject() => new((IList<ExportFileDataGridViewRowObject>)BindingSource.DataSource);
 
     /// <summary>
     /// タイトルカラム
@@ -93,7 +93,7 @@ partial class ExportFileDateGridView : DataGridView
 /// <summary>
 /// Export時のファイル日付の表示セットのクラス
 /// </summary>
-class ExportFileDateGridViewRowObject(string title, DateTime dateTime, string fileName, byte[] edid)
+class ExportFileDataGridViewRowObject(string title, DateTime dateTime, string fileName, byte[] edid)
 {
     public string Title { get; init; } = title;
     /// <summary>

@@ -2,7 +2,7 @@ using BRIVIRIO.IO;
 
 namespace EDIDBasicApp;
 
-partial class ExportFileDateGridView
+partial class ExportFileDataGridView
 {
     /// <summary>
     /// The file-name editor takes no character that a file name cannot hold.
