@@ -48,9 +48,9 @@ namespace EDIDBasicApp
         public bool IsUpdated => IsLoadRequest == 1;
         BaseEdidGroup BaseEdids => BaseEdidsStore.GetValue();
 
-        public EdidFileWorkspace(string directory, Store<BaseEdidGroup> copyEdidsStore, Dispatcher dispatcher, string dispatchPath, ISynchronizeInvoke synchronizeInvoke)
+        public EdidFileWorkspace(string directory, Store<BaseEdidGroup> baseEdidsStore, Dispatcher dispatcher, string dispatchPath, ISynchronizeInvoke synchronizeInvoke)
         {
-            BaseEdidsStore = copyEdidsStore;
+            BaseEdidsStore = baseEdidsStore;
             Dispatcher = dispatcher;
             DispatchPath = dispatchPath;
             Watcher = new WorkspaceFolderWatcher(synchronizeInvoke);
@@ -89,11 +89,11 @@ namespace EDIDBasicApp
             {
                 foreach (var path in paths)
                 {
-                    var copyEdid = EdidBasicAppFileReader.ReadBaseEdid(path);
+                    var baseEdid = EdidBasicAppFileReader.ReadBaseEdid(path);
 
-                    if (copyEdid == null) { continue; }
+                    if (baseEdid == null) { continue; }
 
-                    baseEdids.Add(copyEdid);
+                    baseEdids.Add(baseEdid);
                 }
             }
 
@@ -121,9 +121,9 @@ namespace EDIDBasicApp
         void SetNotGetStatusToGotUpdatedInstanceHistory()
         {
             // Only values are overwritten, and the keys are unchanged.
-            foreach (var instanceTable in GotUpdatedInstanceTable)
+            foreach (var entry in GotUpdatedInstanceTable)
             {
-                GotUpdatedInstanceTable[instanceTable.Key] = false;
+                GotUpdatedInstanceTable[entry.Key] = false;
             }
         }
     }
