@@ -20,7 +20,7 @@ internal class ImportFileAction
 
     public void Import()
     {
-        var d = new OpenFileDialog
+        var dialog = new OpenFileDialog
         {
             FilterIndex = 2,
             RestoreDirectory = true,
@@ -31,12 +31,12 @@ internal class ImportFileAction
         {
             // The chosen folder is saved before the name check, so a rejected file name still
             // moves the next dialog's starting folder.
-            if (d.ShowDialog() != DialogResult.OK) return;
+            if (dialog.ShowDialog() != DialogResult.OK) return;
 
-            Properties.Settings.Default.ImportFileDirectory = Path.GetDirectoryName(d.FileName)!;
+            Properties.Settings.Default.ImportFileDirectory = Path.GetDirectoryName(dialog.FileName)!;
             Properties.Settings.Default.Save();
 
-            if (!FileHelper.IsValidFileName(d.FileName))
+            if (!FileHelper.IsValidFileName(dialog.FileName))
             {
                 EDIDBasicAppMessageBox.ShowFileNameErrorMessage();
                 return;
@@ -44,10 +44,10 @@ internal class ImportFileAction
 
             // Only ByteConvertException is caught here; other read or write failures reach the
             // application-wide handlers set up in Program.
-            var edid = Reader.Read(d.FileName);
+            var edid = Reader.Read(dialog.FileName);
             // The bank entry is named after the imported file without its extension; the second
             // field is always empty on import.
-            var info = new BaseEdidInfo(Path.GetFileNameWithoutExtension(d.FileName), string.Empty);
+            var info = new BaseEdidInfo(Path.GetFileNameWithoutExtension(dialog.FileName), string.Empty);
 
             WriteFileAction.WriteToXmlFile(edid, info);
         }
