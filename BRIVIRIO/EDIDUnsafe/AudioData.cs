@@ -93,7 +93,7 @@ namespace BRIVIRIO.EDIDUnsafe
             // Bits are built as characters where index 0 is bit 0; the array is reversed before
             // parsing so index 7 becomes the leading character.
             string[] binaryStrings = Enumerable.Repeat("0", 8).ToArray();
-            string binaryString = string.Empty, bin3 = string.Empty;
+            string binaryString = string.Empty, channelBits = string.Empty;
 
             switch (Type)
             {
@@ -123,10 +123,10 @@ namespace BRIVIRIO.EDIDUnsafe
                     // Channels are stored minus one in three bits, so 2 channels writes 001 and 8
                     // channels writes 111; ValidateMaxNumberOfChannels keeps the count within 1..8
                     // for these types.
-                    bin3 = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(3, '0');
-                    binaryStrings[2] = bin3.Substring(0, 1);
-                    binaryStrings[1] = bin3.Substring(1, 1);
-                    binaryStrings[0] = bin3.Substring(2, 1);
+                    channelBits = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(3, '0');
+                    binaryStrings[2] = channelBits.Substring(0, 1);
+                    binaryStrings[1] = channelBits.Substring(1, 1);
+                    binaryStrings[0] = channelBits.Substring(2, 1);
 
                     break;
                 case AudioDataType.MPEG4_HE_AAC:
@@ -142,10 +142,10 @@ namespace BRIVIRIO.EDIDUnsafe
                     binaryStrings[4] = "1";
                     binaryStrings[3] = "1";
 
-                    bin3 = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(3, '0');
-                    binaryStrings[2] = bin3.Substring(0, 1);
-                    binaryStrings[1] = bin3.Substring(1, 1);
-                    binaryStrings[0] = bin3.Substring(2, 1);
+                    channelBits = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(3, '0');
+                    binaryStrings[2] = channelBits.Substring(0, 1);
+                    binaryStrings[1] = channelBits.Substring(1, 1);
+                    binaryStrings[0] = channelBits.Substring(2, 1);
                     break;
                 case AudioDataType.MPEG_H_3D_Audio:
                 case AudioDataType.AC4:
@@ -165,12 +165,12 @@ namespace BRIVIRIO.EDIDUnsafe
                     // L_PCM_3D_Audio uses five channel bits: the top one goes to byte 2 bit 7, the
                     // next to header bit 7, and the lower three to bits 2..0; 32 channels gives
                     // 11111.
-                    bin3 = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(5, '0');
-                    // Character 0 of bin3 is skipped here because GetByte2 writes it.
-                    binaryStrings[7] = bin3.Substring(1, 1);
-                    binaryStrings[2] = bin3.Substring(2, 1);
-                    binaryStrings[1] = bin3.Substring(3, 1);
-                    binaryStrings[0] = bin3.Substring(4, 1);
+                    channelBits = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(5, '0');
+                    // Character 0 of channelBits is skipped here because GetByte2 writes it.
+                    binaryStrings[7] = channelBits.Substring(1, 1);
+                    binaryStrings[2] = channelBits.Substring(2, 1);
+                    binaryStrings[1] = channelBits.Substring(3, 1);
+                    binaryStrings[0] = channelBits.Substring(4, 1);
                     break;
                 case AudioDataType.Reserved:
                     binaryStrings[6] = "1";
@@ -178,10 +178,10 @@ namespace BRIVIRIO.EDIDUnsafe
                     binaryStrings[4] = "1";
                     binaryStrings[3] = "1";
 
-                    bin3 = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(3, '0');
-                    binaryStrings[2] = bin3.Substring(0, 1);
-                    binaryStrings[1] = bin3.Substring(1, 1);
-                    binaryStrings[0] = bin3.Substring(2, 1);
+                    channelBits = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(3, '0');
+                    binaryStrings[2] = channelBits.Substring(0, 1);
+                    binaryStrings[1] = channelBits.Substring(1, 1);
+                    binaryStrings[0] = channelBits.Substring(2, 1);
                     break;
             }
 
@@ -197,7 +197,7 @@ namespace BRIVIRIO.EDIDUnsafe
         private byte GetByte2()
         {
             string[] binaryStrings = Enumerable.Repeat("0", 8).ToArray();
-            string bin3;
+            string channelBits;
 
             switch (Type)
             {
@@ -303,8 +303,8 @@ namespace BRIVIRIO.EDIDUnsafe
                 case AudioDataType.L_PCM_3D_Audio:
                     // Bit 7 of byte 2 carries the highest channel bit for L_PCM_3D_Audio, so it
                     // must match GetMaxNumberOfChannels.
-                    bin3 = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(5, '0');
-                    binaryStrings[7] = bin3.Substring(0, 1);
+                    channelBits = Convert.ToString(MaxNumberOfChannels - 1, 2).PadLeft(5, '0');
+                    binaryStrings[7] = channelBits.Substring(0, 1);
 
                     foreach (var rate in SamplingRates)
                     {

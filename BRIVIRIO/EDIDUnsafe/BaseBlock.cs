@@ -100,7 +100,7 @@ namespace BRIVIRIO.EDIDUnsafe
         {
             // Must run before CheckSumBlock.ToBytes below, otherwise a stale checksum would be
             // written.
-            AutoCaluculateCheckSum();
+            AutoCalculateCheckSum();
             var bytes = new List<byte>();
             bytes.AddRange(HeaderBlock.ToBytes());
             bytes.AddRange(ProductIdentificationBlock.ToBytes());
@@ -119,9 +119,9 @@ namespace BRIVIRIO.EDIDUnsafe
         /// Sends the new checksum through the dispatcher by path instead of setting it directly, so
         /// it goes through the same update route as other edits.
         /// </summary>
-        public void AutoCaluculateCheckSum()
+        public void AutoCalculateCheckSum()
         {
-            var checkSum = new CheckSum(CaluculationCheckSum());
+            var checkSum = new CheckSum(CalculationCheckSum());
             var path = CheckSumBlock.GetFullPath();
             Dispatcher.Dispatch(path, checkSum);
         }
@@ -166,7 +166,7 @@ namespace BRIVIRIO.EDIDUnsafe
         /// Returns the value that makes all bytes sum to 0 mod 256; e.g. sum 1000 gives 1000 % 256
         /// = 232, 256 - 232 = 24.
         /// </summary>
-        private int CaluculationCheckSum()
+        private int CalculationCheckSum()
         {
             var bytes = GetBytesExceptChecksum();
             Console.WriteLine(BitConverter.ToString(bytes).Replace("-", ","));

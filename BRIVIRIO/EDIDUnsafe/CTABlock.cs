@@ -114,8 +114,8 @@ public class CTABlock : EDIDBlockItem, IBlockName
 
         // The offset goes into the header before the checksum is taken, because changing the
         // header changes the summed bytes; swapping these two calls would give a stale checksum.
-        AutoCaluculateByteNumberOffset();
-        AutoCaluculateCheckSum();
+        AutoCalculateByteNumberOffset();
+        AutoCalculateCheckSum();
 
         var exceptChecksum = GetBytesExceptChecksum();
         var check = CheckSumBlock.ToBytes();
@@ -123,9 +123,9 @@ public class CTABlock : EDIDBlockItem, IBlockName
         return data.ToArray();
     }
 
-    public void AutoCaluculateCheckSum()
+    public void AutoCalculateCheckSum()
     {
-        var data = new CheckSum(CaluculationCheckSum());
+        var data = new CheckSum(CalculationCheckSum());
         var path = CheckSumBlock.GetFullPath();
         Dispatcher.Dispatch(path, data);
     }
@@ -134,7 +134,7 @@ public class CTABlock : EDIDBlockItem, IBlockName
     {
         
     }
-    public void AutoCaluculateByteNumberOffset()
+    public void AutoCalculateByteNumberOffset()
     {
         var path = HeaderBlock.GetFullPath();
         var exceptOffsetPath = $"EDID,CTABlock,Header";
@@ -142,7 +142,7 @@ public class CTABlock : EDIDBlockItem, IBlockName
         var type = exceptHeader.Tag;
         var revisionNumber = exceptHeader.RevisionNumber;
         var support = exceptHeader.Support;
-        var offset = CaluculateByteNumberOffset();
+        var offset = CalculateByteNumberOffset();
         // The header is rebuilt with its tag, revision and support kept and only the offset
         // replaced, then dispatched to its own path.
         var value = new CTABlockHeader(type, revisionNumber, offset, support);
@@ -157,7 +157,7 @@ public class CTABlock : EDIDBlockItem, IBlockName
         CheckSumBlock = CheckSum.CreateStore();
     }
 
-    private int CaluculationCheckSum()
+    private int CalculationCheckSum()
     {
         var bytes = GetBytesExceptChecksum();
         Console.WriteLine(BitConverter.ToString(bytes).Replace("-",","));
@@ -168,7 +168,7 @@ public class CTABlock : EDIDBlockItem, IBlockName
         return (256 - (sum % 256)) % 256;
 
     }
-    private int CaluculateByteNumberOffset()
+    private int CalculateByteNumberOffset()
     {
         // A DVI-mode block has no timing descriptors to point at, so the offset is 0.
         if(DVIMode)

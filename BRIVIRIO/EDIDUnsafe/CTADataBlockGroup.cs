@@ -234,13 +234,13 @@ namespace BRIVIRIO.EDIDUnsafe
             }
         }
 
-        private void OnCalucurationCTABlock(object sender, NotifyCollectionChangedEventArgs e)
+        private void OnCalculationCTABlock(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (Parent is CTABlock)
             {
                 CTABlock parent = (CTABlock)Parent;
-                parent.AutoCaluculateByteNumberOffset();
-                parent.AutoCaluculateCheckSum();
+                parent.AutoCalculateByteNumberOffset();
+                parent.AutoCalculateCheckSum();
             }
         }
 
@@ -262,7 +262,7 @@ namespace BRIVIRIO.EDIDUnsafe
 
             // Registered last, so the offset and checksum are computed after the new children are
             // subscribed.
-            CollectionChanged += OnCalucurationCTABlock;
+            CollectionChanged += OnCalculationCTABlock;
         }
 
         private void RemoveEventHandler()
@@ -270,7 +270,7 @@ namespace BRIVIRIO.EDIDUnsafe
             CollectionChanged -= SubscribeToAddItem;
             CollectionChanged -= DisposeItem;
 
-            CollectionChanged -= OnCalucurationCTABlock;
+            CollectionChanged -= OnCalculationCTABlock;
         }
         #endregion
 

@@ -37,7 +37,7 @@ namespace BRIVIRIO.EDIDUnsafe
             bytes.AddRange(DetailedTiming.ToByte());
 
             // Flags
-            bytes.Add(CaluculateFlagsByte());
+            bytes.Add(CalculateFlagsByte());
             return bytes.ToArray();
         }
 
@@ -73,7 +73,7 @@ namespace BRIVIRIO.EDIDUnsafe
         /// interlace, stereo bits 6 and 5, sync type bits 4 and 3, the two sync parameters in bits
         /// 2 and 1, and the stereo low bit in bit 0.
         /// </summary>
-        private byte CaluculateFlagsByte()
+        private byte CalculateFlagsByte()
         {
             string stereo_bit = IsInterrace ? "1" : "0";
 

@@ -69,16 +69,16 @@ public class HDMIForumVendorSpecificBlock : EDIDBlockItem, IBlockName, IVariable
     /// Recomputes offsets before the checksum, because the checksum covers bytes whose positions
     /// may have shifted.
     /// </summary>
-    private void OnCalucurationCTABlock(object? sender, NotifyCollectionChangedEventArgs e) {
+    private void OnCalculationCTABlock(object? sender, NotifyCollectionChangedEventArgs e) {
         // 情報の登録がなければ処理しない
         if (CTABlock == null) {
             return;
         }
 
         // IByteConvertible
-        CTABlock.AutoCaluculateByteNumberOffset();
+        CTABlock.AutoCalculateByteNumberOffset();
 
         //チェックサム
-        CTABlock.AutoCaluculateCheckSum();
+        CTABlock.AutoCalculateCheckSum();
     }
 }

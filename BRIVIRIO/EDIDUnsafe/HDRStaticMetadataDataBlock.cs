@@ -68,17 +68,17 @@ public class HDRStaticMetadataDataBlock : EDIDBlockItem, IBlockName, IVariableLe
     /// <summary>
     /// Offsets are recalculated first, because the checksum depends on the final byte layout.
     /// </summary>
-    private void OnCalucurationCTABlock(object? sender, NotifyCollectionChangedEventArgs e) {
+    private void OnCalculationCTABlock(object? sender, NotifyCollectionChangedEventArgs e) {
         // 情報の登録がなければ処理しない
         if (CTABlock == null) {
             return;
         }
 
         // IByteConvertible
-        CTABlock.AutoCaluculateByteNumberOffset();
+        CTABlock.AutoCalculateByteNumberOffset();
 
         //チェックサム
-        CTABlock.AutoCaluculateCheckSum();
+        CTABlock.AutoCalculateCheckSum();
     }
 
 }

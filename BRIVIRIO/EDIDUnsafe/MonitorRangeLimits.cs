@@ -41,7 +41,7 @@ namespace BRIVIRIO.EDIDUnsafe
 
             // Assumes at least 18 input bytes; fewer than 8 bytes after offset 10 throw during the
             // check.
-            object? gtfSupport = CalucurateGTFSupport(bytes.Skip(10).ToArray());
+            object? gtfSupport = CalculateGTFSupport(bytes.Skip(10).ToArray());
 
             return new MonitorRangeLimits(verticalRateMin, verticalRateMax, horizontalRateMin, horizontalRateMax, pixelClock, gtfSupport);
         }
@@ -63,16 +63,16 @@ namespace BRIVIRIO.EDIDUnsafe
                 BitConverter.GetBytes(HorizontalRateMax).First(),
                 BitConverter.GetBytes(PixelClock / 10).First()
             };
-            bytes.AddRange(CalucurateBytesOfGTFSupport());
+            bytes.AddRange(CalculateBytesOfGTFSupport());
 
             return bytes.ToArray();
         }
 
         /// <summary>
         /// The null pattern is 0x00, then line feed 0x0A, then six spaces (0x20);
-        /// CalucurateGTFSupport reads this back as null.
+        /// CalculateGTFSupport reads this back as null.
         /// </summary>
-        public byte[] CalucurateBytesOfGTFSupport()
+        public byte[] CalculateBytesOfGTFSupport()
         {
             byte[] bytes = new byte[8];
             if (GTFSupport is null)
@@ -96,7 +96,7 @@ namespace BRIVIRIO.EDIDUnsafe
             return bytes;
         }
 
-        public static object? CalucurateGTFSupport(byte[] bytes)
+        public static object? CalculateGTFSupport(byte[] bytes)
         {
             if (bytes[0] == 0x00 && bytes[1] == 0x0A && bytes[2] == 0x20 && bytes[3] == 0x20 && bytes[4] == 0x20 && bytes[5] == 0x20 && bytes[6] == 0x20 && bytes[7] == 0x20)
             {

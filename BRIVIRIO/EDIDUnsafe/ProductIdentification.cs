@@ -54,7 +54,7 @@ namespace BRIVIRIO.EDIDUnsafe
             // byte, serial number lowest byte first, week, then year offset from 1990, ten bytes
             // in all.
             List<byte> list = new List<byte>();
-            list.AddRange(CaluculateBitOfIDManufactureName());
+            list.AddRange(CalculateBitOfIDManufactureName());
             // IDProductCode must be at least four hex characters; the last pair is written first,
             // so "1A2B" becomes 0x2B, 0x1A.
             list.Add(BitConverter.GetBytes(Convert.ToInt32(IDProductCode.Substring(2, 2), 16)).First());
@@ -117,7 +117,7 @@ namespace BRIVIRIO.EDIDUnsafe
         /// <summary>
         /// 製造者名のビットを計算
         /// </summary>
-        private byte[] CaluculateBitOfIDManufactureName()
+        private byte[] CalculateBitOfIDManufactureName()
         {
             List<byte> list = new List<byte>();
             // Each letter is mapped to 1..26 (A=1) by subtracting 64, so IDManufactureName needs
@@ -144,7 +144,7 @@ namespace BRIVIRIO.EDIDUnsafe
         /// <param name="bytes">バイト配列</param>
         private static string GetIDManufactureName(byte[] bytes)
         {
-            // This is the inverse of CaluculateBitOfIDManufactureName; the top bit of the first
+            // This is the inverse of CalculateBitOfIDManufactureName; the top bit of the first
             // byte is ignored.
             string bit1 = Convert.ToString(bytes[0], 2).PadLeft(8, '0');
             string bit2 = Convert.ToString(bytes[1], 2).PadLeft(8, '0');

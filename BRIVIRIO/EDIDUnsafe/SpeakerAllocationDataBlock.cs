@@ -70,17 +70,17 @@ public class SpeakerAllocationDataBlock : EDIDBlockItem, IBlockName, IVariableLe
         }
     }
 
-    private void OnCalucurationCTABlock(object? sender, NotifyCollectionChangedEventArgs e) {
+    private void OnCalculationCTABlock(object? sender, NotifyCollectionChangedEventArgs e) {
         // 情報の登録がなければ処理しない
         if (CTABlock == null) {
             return;
         }
 
         // IByteConvertible
-        CTABlock.AutoCaluculateByteNumberOffset();
+        CTABlock.AutoCalculateByteNumberOffset();
 
         //チェックサム
-        CTABlock.AutoCaluculateCheckSum();
+        CTABlock.AutoCalculateCheckSum();
     }
 
 }

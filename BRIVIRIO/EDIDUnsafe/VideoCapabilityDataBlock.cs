@@ -63,13 +63,13 @@ namespace BRIVIRIO.EDIDUnsafe
             return 0;
         }
 
-        private void OnCalucurationCTABlock(object? sender, NotifyCollectionChangedEventArgs e)
+        private void OnCalculationCTABlock(object? sender, NotifyCollectionChangedEventArgs e)
         {
             // Does nothing until SubscribeCTABlock has been called. Otherwise it recomputes the
             // offset first and then the checksum, which covers the new offset.
             if(CTABlock is null) { return; }
-            CTABlock.AutoCaluculateByteNumberOffset();
-            CTABlock.AutoCaluculateCheckSum();
+            CTABlock.AutoCalculateByteNumberOffset();
+            CTABlock.AutoCalculateCheckSum();
         }
     }
 }

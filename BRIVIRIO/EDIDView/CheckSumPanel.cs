@@ -117,7 +117,7 @@ namespace BRIVIRIO.EDIDView
         public void UpdateDisplay()
         {
             //Checksumの自動計算
-            this.AutoCaluculateCheckSum();
+            this.AutoCalculateCheckSum();
 
             //Checksumの表示
             this.SetCheckSum( this.GetCheckSum());
@@ -143,12 +143,12 @@ namespace BRIVIRIO.EDIDView
 
         }
 
-        public void AutoCaluculateCheckSum()
+        public void AutoCalculateCheckSum()
         {
             //EDIDの現状を元に、CheckSumを再計算する
-            this.EDID.Base.AutoCaluculateCheckSum();
+            this.EDID.Base.AutoCalculateCheckSum();
             // Both the base and CTA checksums are recalculated, whichever Path this panel shows.
-            this.EDID.CTA.AutoCaluculateCheckSum();
+            this.EDID.CTA.AutoCalculateCheckSum();
         }
 
         protected override void Dispose(bool disposing)

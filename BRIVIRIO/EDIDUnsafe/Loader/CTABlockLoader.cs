@@ -373,7 +373,7 @@ internal class CTABlockLoader
   /// This returns the offset of the first 18-byte slot whose first byte is 0, or else the last slot
   /// that starts before 127.
   /// </summary>
-  private int CaluculatePaddingStart(int offset, byte[] bytes)
+  private int CalculatePaddingStart(int offset, byte[] bytes)
   {
     int paddingStart = offset;
     for (int i = 0; offset + 18 * i < 127; i++)

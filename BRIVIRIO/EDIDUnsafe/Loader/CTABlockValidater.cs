@@ -25,7 +25,7 @@ internal class CTABlockValidater
     // Only descriptors up to the first slot that starts with a 0 byte are validated, so the
     // padding is not checked as timings.
     int paddingStart =
-      CTADataBlockHelper.CaluculatePaddingStart(dataBlockLength, edidBytes.Skip(128).ToArray());
+      CTADataBlockHelper.CalculatePaddingStart(dataBlockLength, edidBytes.Skip(128).ToArray());
     error = ValidateCTADetailedTimingDescription(
       edidBytes.Skip(128 + dataBlockLength).Take(paddingStart - dataBlockLength).ToArray());
     if (error != null)

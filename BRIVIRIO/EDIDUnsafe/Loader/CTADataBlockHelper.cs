@@ -8,7 +8,7 @@ internal static class CTADataBlockHelper
   /// This returns offset itself when no slot in range starts with a 0 byte. The loader's version of
   /// this method returns the last slot start instead.
   /// </summary>
-  public static int CaluculatePaddingStart(int offset, byte[] bytes)
+  public static int CalculatePaddingStart(int offset, byte[] bytes)
   {
     int paddingStart = offset;
     for (int i = 0; offset + 18 * i < 127; i++)
