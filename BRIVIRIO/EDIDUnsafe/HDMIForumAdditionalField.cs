@@ -10,29 +10,29 @@ public class HDMIForumAdditionalField : IBytesConvertible {
 	public VRR VRR { get; private set; }
 	public DSC DSC { get; private set; }
 
-	public HDMIForumAdditionalField(bool isUsed, HDMIForumAdditonalParameter parameter, VRR vrr, DSC dSC) {
+	public HDMIForumAdditionalField(bool isUsed, HDMIForumAdditonalParameter parameter, VRR vrr, DSC dsc) {
 		IsUsed = isUsed;
 		Parameter = parameter;
 		VRR = vrr;
-		DSC = dSC;
+		DSC = dsc;
 	}
 
 	public byte[] ToBytes() {
 		byte byte1 = Parameter.ToByte();
-		byte[] byte23n = VRR.ToBytes();
+		byte[] vrrBytes = VRR.ToBytes();
 		byte[] dsc = DSC.ToBytes();
 
 		int offset = 0;
 		// The total length follows whatever the sub-parts return, which is currently 1 + 2 + 3 = 6
 		// bytes.
-		byte[] result = new byte[1 + byte23n.Length + dsc.Length];
+		byte[] result = new byte[1 + vrrBytes.Length + dsc.Length];
 
 		result[offset++] = byte1;  // byte1をバッファにコピー
 
-		// byte23nをコピー
-		ReadOnlySpan<byte> byte23nSpan = new ReadOnlySpan<byte>(byte23n);
-		byte23nSpan.CopyTo(new Span<byte>(result).Slice(offset, byte23nSpan.Length));
-		offset += byte23nSpan.Length;
+		// vrrBytesをコピー
+		ReadOnlySpan<byte> vrrSpan = new ReadOnlySpan<byte>(vrrBytes);
+		vrrSpan.CopyTo(new Span<byte>(result).Slice(offset, vrrSpan.Length));
+		offset += vrrSpan.Length;
 
 		// dscをコピー
 		ReadOnlySpan<byte> dscSpan = new ReadOnlySpan<byte>(dsc);

@@ -9,9 +9,9 @@ public class HDMIForumVendorSupport : IBytesConvertible {
 	public FRLRate FRLRate { get; set; }
 	public HDMIForumDeepColorSupports DeepColorSupports { get; set; }
 
-	public HDMIForumVendorSupport(HDMIForumSixByteSupports sixByteSupports, FRLRate fRLRate, HDMIForumDeepColorSupports deepColorSupports) {
+	public HDMIForumVendorSupport(HDMIForumSixByteSupports sixByteSupports, FRLRate frlRate, HDMIForumDeepColorSupports deepColorSupports) {
 		SixByteSupports = sixByteSupports;
-		FRLRate = fRLRate;
+		FRLRate = frlRate;
 		DeepColorSupports = deepColorSupports;
 	}
 

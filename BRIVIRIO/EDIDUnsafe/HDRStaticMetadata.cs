@@ -12,8 +12,8 @@ public class HDRStaticMetadata : IBytesConvertible {
     public byte ContentMinLuminanceData { get; init; }
     public int UsedByteLength { get; private set; }
 
-    public HDRStaticMetadata(SupportedEOTF eOTF, SupportedStaticMetadataDescriptor metadataDescriptor, byte contentMaxLuminanceData, byte contentMaxFrameAverageLuminanceData, byte contentMinLuminanceData, int usedByteLength) {
-        EOTF = eOTF;
+    public HDRStaticMetadata(SupportedEOTF eotf, SupportedStaticMetadataDescriptor metadataDescriptor, byte contentMaxLuminanceData, byte contentMaxFrameAverageLuminanceData, byte contentMinLuminanceData, int usedByteLength) {
+        EOTF = eotf;
         MetadataDescriptor = metadataDescriptor;
         ContentMaxLuminanceData = contentMaxLuminanceData;
         ContentMaxFrameAverageLuminanceData = contentMaxFrameAverageLuminanceData;

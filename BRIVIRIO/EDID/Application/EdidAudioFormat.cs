@@ -16,20 +16,20 @@ namespace BRIVIRIO.EDID.Application
 
         public EdidAudioFormat(
             SamplingFrequency linearPCM,
-            SamplingFrequency aAC,
+            SamplingFrequency aac,
             SamplingFrequency dolbyDigital,
             SamplingFrequency dolbyDigitalPlus,
             SamplingFrequency dolbyTrueHD,
-            SamplingFrequency dTS,
-            SamplingFrequency dTS_HD)
+            SamplingFrequency dts,
+            SamplingFrequency dtsHD)
         {
             LinearPCM = linearPCM;
-            AAC = aAC;
+            AAC = aac;
             DolbyDigital = dolbyDigital;
             DolbyDigitalPlus = dolbyDigitalPlus;
             DolbyTrueHD = dolbyTrueHD;
-            DTS = dTS;
-            DTS_HD = dTS_HD;
+            DTS = dts;
+            DTS_HD = dtsHD;
         }
     }
 }
