@@ -104,7 +104,7 @@ namespace BRIVIRIO.EDIDUnsafe
             {
                 var block = bytes.Skip(i * 18).Take(18).ToArray();
 
-                object infomation = null;
+                object information = null;
 
                 // A descriptor starting with two zero bytes is a display descriptor whose kind is
                 // taken from byte 3; anything else is decoded as a timing definition.
@@ -113,40 +113,40 @@ namespace BRIVIRIO.EDIDUnsafe
                     switch (DetailedTimingHelper.GetDetailedTimingTag(block[3]))
                     {
                         case DetailedTimingDescriptionType.MonitorName:
-                            infomation = MonitorName.Create(block);
+                            information = MonitorName.Create(block);
 
-                            APIData data0 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), infomation);
+                            APIData data0 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
                             Dispatcher.Dispatch(data0);
                             break;
 
                         case DetailedTimingDescriptionType.MonitorRangeLimits:
-                            infomation = MonitorRangeLimits.Create(block);
+                            information = MonitorRangeLimits.Create(block);
 
-                            APIData data1 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), infomation);
+                            APIData data1 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
                             Dispatcher.Dispatch(data1);
                             break;
 
                         case DetailedTimingDescriptionType.SerialNumber:
-                            infomation = MonitorSeriealNumber.Create(block);
+                            information = MonitorSeriealNumber.Create(block);
 
-                            APIData data2 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), infomation);
+                            APIData data2 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
                             Dispatcher.Dispatch(data2);
                             break;
 
                         case DetailedTimingDescriptionType.Reserved:
                             // Unrecognised descriptor kinds are published as the raw 18 bytes.
-                            infomation = block;
+                            information = block;
 
-                            APIData data3 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), infomation);
+                            APIData data3 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
                             Dispatcher.Dispatch(data3);
                             break;
                     }
                 }
                 else
                 { 
-                    infomation = DetailedTimingDefinition.Create(block);
+                    information = DetailedTimingDefinition.Create(block);
 
-                    APIData data4 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), infomation);
+                    APIData data4 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
                     Dispatcher.Dispatch(data4);
                 }
                 }

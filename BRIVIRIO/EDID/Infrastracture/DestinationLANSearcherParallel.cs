@@ -37,7 +37,7 @@ namespace BRIVIRIO.EDID.Infrastracture
 
             List<ProductInformation> results = new List<ProductInformation>();
             var hostName = IPAddressConverter.ValueToHostName(addressValue);
-            var productInformation = await GetProductInfomation(hostName, portNumber, progressToken);
+            var productInformation = await GetProductInformation(hostName, portNumber, progressToken);
             if (productInformation is not null)
                 results.Add(productInformation);
 
@@ -76,7 +76,7 @@ namespace BRIVIRIO.EDID.Infrastracture
                                         async (s, c) =>
                                         {
                                             var hostName = targetHostNames[s];
-                                            var productInformation = await GetProductInfomation(hostName, portNumber, progressToken);
+                                            var productInformation = await GetProductInformation(hostName, portNumber, progressToken);
                                             if (productInformation is null) return;
 
                                             lock (results)
@@ -94,7 +94,7 @@ namespace BRIVIRIO.EDID.Infrastracture
             return results;
         }
 
-        private async Task<ProductInformation> GetProductInfomation(string hostName, int portNumber, SearchDestinationsProgressToken? progressToken = null)
+        private async Task<ProductInformation> GetProductInformation(string hostName, int portNumber, SearchDestinationsProgressToken? progressToken = null)
         {
             var productInformation = await Search(portNumber, hostName);
             progressToken?.AddCount();
