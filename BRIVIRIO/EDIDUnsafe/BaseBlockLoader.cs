@@ -115,30 +115,26 @@ namespace BRIVIRIO.EDIDUnsafe
                         case DetailedTimingDescriptionType.MonitorName:
                             information = MonitorName.Create(block);
 
-                            APIData data0 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
-                            Dispatcher.Dispatch(data0);
+                            Dispatcher.Dispatch(new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information));
                             break;
 
                         case DetailedTimingDescriptionType.MonitorRangeLimits:
                             information = MonitorRangeLimits.Create(block);
 
-                            APIData data1 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
-                            Dispatcher.Dispatch(data1);
+                            Dispatcher.Dispatch(new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information));
                             break;
 
                         case DetailedTimingDescriptionType.SerialNumber:
                             information = MonitorSeriealNumber.Create(block);
 
-                            APIData data2 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
-                            Dispatcher.Dispatch(data2);
+                            Dispatcher.Dispatch(new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information));
                             break;
 
                         case DetailedTimingDescriptionType.Reserved:
                             // Unrecognised descriptor kinds are published as the raw 18 bytes.
                             information = block;
 
-                            APIData data3 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
-                            Dispatcher.Dispatch(data3);
+                            Dispatcher.Dispatch(new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information));
                             break;
                     }
                 }
@@ -146,8 +142,7 @@ namespace BRIVIRIO.EDIDUnsafe
                 { 
                     information = DetailedTimingDefinition.Create(block);
 
-                    APIData data4 = new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information);
-                    Dispatcher.Dispatch(data4);
+                    Dispatcher.Dispatch(new APIData(EDID.Base.DetailedTimingDescriptionBlock[i].GetFullPath(), information));
                 }
                 }
         }
