@@ -21,10 +21,10 @@ public class DSC : IBytesConvertible {
     public byte[] ToBytes() {
         // FRLRate fills the high nibble and MaxSlice the low nibble; each must fit in four bits or
         // the string exceeds eight characters and conversion throws.
-        string parameter1 = $"{FRLRate.ToBitString()}{MaxSlice.ToBitString()}";
+        string rateAndSliceBits = $"{FRLRate.ToBitString()}{MaxSlice.ToBitString()}";
 
         byte byte1 = Parameter.ToByte();
-        byte byte2 = Convert.ToByte(parameter1, 2);
+        byte byte2 = Convert.ToByte(rateAndSliceBits, 2);
         // Values above 255 are truncated to their low byte.
         byte byte3 = (byte)TotalChunkKBytes;
 
@@ -38,14 +38,14 @@ public class DSC : IBytesConvertible {
     public static DSC Create(byte[] bytes) {
         // The first byte is cast directly, so its bit layout must match the enum values that
         // ToByte writes back.
-        DSCParameter parameter1 = (DSCParameter)bytes[0];
+        DSCParameter parameter = (DSCParameter)bytes[0];
         string byte2 = Convert.ToString(bytes[1], 2).PadLeft(8, '0');
 
         // The high nibble of byte 1 is the rate; for example 0x53 gives rate 5 and slice 3.
         FRLRate frlRate = (FRLRate)Convert.ToInt32(byte2.Substring(0, 4), 2);
         MaxSlice maxSlice = (MaxSlice)Convert.ToInt32(byte2.Substring(4, 4), 2);
         int totalChunkKBytes = bytes[2];
-        return new DSC(true, parameter1, frlRate, maxSlice, totalChunkKBytes);
+        return new DSC(true, parameter, frlRate, maxSlice, totalChunkKBytes);
     }
 }
 

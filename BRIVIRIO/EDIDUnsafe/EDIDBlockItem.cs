@@ -80,9 +80,9 @@ namespace BRIVIRIO.EDIDUnsafe
                 return value.ToBytes();
             }
             
-            if (Value is byte[] value1)
+            if (Value is byte[] bytes)
             {
-                return value1;
+                return bytes;
             }
             return null;
         }

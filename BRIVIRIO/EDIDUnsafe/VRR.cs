@@ -15,14 +15,14 @@ public class VRR : IBytesConvertible {
 	}
 
 	public byte[] ToBytes() {
-		string min1 = Convert.ToString(Min, 2).PadLeft(6, '0');
-		string max = Convert.ToString(Max, 2).PadLeft(10, '0');
+		string minBits = Convert.ToString(Min, 2).PadLeft(6, '0');
+		string maxBits = Convert.ToString(Max, 2).PadLeft(10, '0');
 		// The first byte holds the low two bits of Max above the 6-bit Min; for example, Max 600
 		// with Min 48 gives 0x30 and 0x96.
-		string byte2 = max.Substring(max.Length - 2, 2) + min1;
+		string byte2 = maxBits.Substring(maxBits.Length - 2, 2) + minBits;
 		// The second byte holds the upper eight bits of Max; a Max above 1023 or a Min above 63
 		// lengthens the strings and breaks the conversion.
-		string byte3 = max.Substring(0, max.Length - 2);
+		string byte3 = maxBits.Substring(0, maxBits.Length - 2);
 
 		byte byte23 = Convert.ToByte(byte2, 2);
 		byte byte3n = Convert.ToByte(byte3, 2);
@@ -34,13 +34,13 @@ public class VRR : IBytesConvertible {
 		string byte1 = Convert.ToString(bytes[0], 2).PadLeft(8, '0');
 		string byte2 = Convert.ToString(bytes[1], 2).PadLeft(8, '0');
 
-		string min1 = byte1.Substring(2, byte1.Length - 2);
-		string max = byte2 + byte1.Substring(0, 2);
+		string minBits = byte1.Substring(2, byte1.Length - 2);
+		string maxBits = byte2 + byte1.Substring(0, 2);
 
-		int min = Convert.ToInt32(min1, 2);
-		int max1 = Convert.ToInt32(max, 2);
+		int min = Convert.ToInt32(minBits, 2);
+		int max = Convert.ToInt32(maxBits, 2);
 
 		// Decoded values are always marked unused, regardless of their content.
-		return new VRR(false, max1, min);
+		return new VRR(false, max, min);
 	}
 }
