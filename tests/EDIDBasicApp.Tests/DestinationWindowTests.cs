@@ -4,17 +4,36 @@ using BRIVIRIO.IO;
 using BRIVIRIO.MonitorEdid;
 using DeviceStandIn;
 using Microsoft.Win32;
+using System.Collections.Concurrent;
+using System.Threading;
+using Timer = System.Windows.Forms.Timer;
 
 namespace EDIDBasicApp.Tests;
 
 public class DestinationWindowTests
 {
+    /// <summary>
+    /// Mono's Windows Forms context posts every continuation to the thread that made the first
+    /// control, which need not be this test's thread; with this context the window's awaits
+    /// continue on the test's thread while WaitFor runs.
+    /// </summary>
+    private sealed class TestThreadContext : SynchronizationContext
+    {
+        public readonly ConcurrentQueue<(SendOrPostCallback Callback, object State)> Posted = new();
+
+        public override void Post(SendOrPostCallback d, object state) => Posted.Enqueue((d, state));
+    }
+
     private static void WaitFor(Func<bool> condition)
     {
         var until = DateTime.Now.AddSeconds(30);
         while (!condition() && DateTime.Now < until)
         {
             Application.DoEvents();
+            while (SynchronizationContext.Current is TestThreadContext context && context.Posted.TryDequeue(out var posted))
+            {
+                posted.Callback(posted.State);
+            }
             System.Threading.Thread.Sleep(20);
         }
         Assert.True(condition());
@@ -28,6 +47,7 @@ public class DestinationWindowTests
         Directory.CreateDirectory(Path.GetDirectoryName(ProgramFile.ConnectionSettingsFile));
         File.WriteAllText(ProgramFile.ConnectionSettingsFile,
             $"{{\"BaudRate\":9600,\"ComPort\":1,\"ConnectionType\":0,\"DataBits\":8,\"EndIp\":\"127.0.0.1\",\"Parity\":0,\"PortNumber\":{port},\"StartIp\":\"127.0.0.1\",\"StopBits\":1}}");
+        var context = SynchronizationContext.Current;
         try
         {
             var edidPair = AppEntitiesInitializer.GetEdidStoreDispatcherPair();
@@ -41,6 +61,8 @@ public class DestinationWindowTests
             form.Controls.AddRange(new Control[] { panel, strip });
             form.Show();
             panel.Subscribe(destinationsPair, edidPair.Store, service, new SearchDestinationsProgressNotifyControlsUpdater((ToolStripStatusLabel)strip.Items[0], progress));
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(new TestThreadContext());
 
             ((Button)panel.Controls.Find("btnUpdateDestinations", true).Single()).PerformClick();
             WaitFor(() => destinationsPair.Store.GetValue().Count == 1);
@@ -76,6 +98,8 @@ public class DestinationWindowTests
         }
         finally
         {
+            WindowsFormsSynchronizationContext.AutoInstall = true;
+            SynchronizationContext.SetSynchronizationContext(context);
             unit.Stop();
             File.Delete(ProgramFile.ConnectionSettingsFile);
         }
